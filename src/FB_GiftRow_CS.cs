@@ -1,0 +1,62 @@
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using Facebook.Unity;
+
+/// <summary>
+/// One row per gift request; subclasses decide what the row's button does with the stored request.
+/// </summary>
+public abstract class FB_GiftRow_CS : MonoBehaviour {
+	[SerializeField]
+	private Image _profileImage;
+	[SerializeField]
+	private Text _name;
+
+	protected FB_Request _request;
+
+	public string RequestID {
+		get {
+			return _request.request_id;
+		}
+	}
+
+	public abstract void OnButtonClick();
+
+	public void SetRow(FB_Request request) {
+		_request = request;
+
+		// A cached picture is shown at once so the row is not blank while the Graph request is
+		// pending.
+		Texture2D t = GetProfileImage(request.user_id);
+		if (t != null) {
+			// The sprite rect is fixed at 50x50, so the texture must be at least that size.
+			_profileImage.overrideSprite = Sprite.Create(t, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
+		}
+
+		// The fresh picture always replaces the cached one and overwrites the file, keeping the
+		// cache current.
+		FB.API("https://graph.facebook.com/" + request.user_id + "/picture?type=square", HttpMethod.GET, delegate(IGraphResult r) {
+			_profileImage.overrideSprite = Sprite.Create(r.Texture, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
+			SaveTexure(r.Texture, request.user_id);
+		});
+		
+		_name.text = request.name;
+	}
+
+	private Texture2D GetProfileImage(string userID) {
+		// Cache files are keyed only by user id, one file per friend under persistent storage.
+		string path = Application.persistentDataPath + "/" + userID + ".dat";
+		if (File.Exists(path)) {
+			byte[] b = File.ReadAllBytes(path);
+			Texture2D t = new Texture2D(50, 50);
+			t.LoadImage(b);
+			return t;
+		} else {
+			return null;
+		}
+	}
+
+	private void SaveTexure(Texture2D texture, string userId) {
+		File.WriteAllBytes(Application.persistentDataPath + "/" + userId + ".dat", texture.EncodeToPNG());
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FB_PanelButton_CS : MonoBehaviour {
+	[SerializeField]
+	private GameObject _indicator;
+	private Text _indicatorText;
+	
+	private void Awake() {
+		_indicatorText = _indicator.GetComponentInChildren<Text>();
+		_indicator.SetActive(false);
+	}
+
+	private void Start() {
+		FacebookController_CS.Instance.OnGiftSent += OnListUpdate;
+		FacebookController_CS.Instance.OnRequestListCreation += OnListUpdate;
+	}
+
+	/// <summary>
+	/// Counts above 99 show as 99 so the badge stays two digits.
+	/// </summary>
+	public void SetIndicator(int c) {
+		if (c > 0) {
+			if (c > 99) {
+				c = 99;
+			}
+
+			_indicator.SetActive(true);
+			_indicatorText.text = c.ToString();
+		} else {
+			_indicator.SetActive(false);
+		}
+	}
+
+	private void OnListUpdate(string s) {
+		OnListUpdate();
+	}
+
+	private void OnListUpdate() {
+		// The badge counts both requests to answer and gifts to claim.
+		SetIndicator(FacebookController_CS.Instance.askedGiftList.Count + FacebookController_CS.Instance.receivedGiftsByRequestID.Count);
+	}
+
+	private void OnDestroy() {
+		FacebookController_CS.Instance.OnGiftSent -= OnListUpdate;
+		FacebookController_CS.Instance.OnRequestListCreation -= OnListUpdate;
+	}
+}

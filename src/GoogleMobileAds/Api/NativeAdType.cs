@@ -1,0 +1,13 @@
+namespace GoogleMobileAds.Api {
+using GoogleMobileAds.Common;
+
+/// <summary>
+/// Native ad types.
+/// </summary>
+public enum NativeAdType {
+  /// <summary>
+  /// A custom template ad.
+  /// </summary>
+  CustomTemplate
+}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "HeroesResources", fileName = "HeroesResources")]
+public class Heroes_ScriptableObject : ScriptableObject
+{
+    public HeroResources[] heroesResources;
+}

@@ -1,0 +1,27 @@
+using UnityEngine;
+
+[ExecuteInEditMode]
+public class SetSortingLayer_CS : MonoBehaviour
+{
+
+	public int sortOrder = 0;
+	public bool refresh = false;
+	public string sortingLayerName = "Default";
+
+	// Use this for initialization
+	void Start () {
+
+	}
+
+	// Update is called once per frame
+	void Update () {
+
+		// One-shot inspector toggle: tick it to push sortOrder to the renderer. sortingLayerName
+		// is never applied.
+		if (refresh)
+		{
+			refresh = false;
+			GetComponent<Renderer>().sortingOrder = sortOrder;
+		}
+	}
+}

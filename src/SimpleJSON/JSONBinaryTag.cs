@@ -1,0 +1,16 @@
+namespace SimpleJSON
+{
+  /// <summary>
+  /// Tag values used to mark node types in SimpleJSON's binary format.
+  /// </summary>
+  public  enum JSONBinaryTag
+    {
+        Array = 1,
+        Class = 2,
+        Value = 3,
+        IntValue = 4,
+        DoubleValue = 5,
+        BoolValue = 6,
+        FloatValue = 7,
+    }
+}
