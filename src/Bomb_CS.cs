@@ -50,7 +50,7 @@ public class Bomb_CS : MonoBehaviour {
                     Explode();
                 }
                 else {
-                    SFXManagerVeltenor_CS.Instance.EnemyHit();
+                    SFXManagerFatine_CS.Instance.EnemyHit();
                     sprite.color = Color.red;
                     // Restarting the invoke keeps the red flash lasting 0.1 s after the latest hit
                     // rather than the first.
@@ -76,7 +76,7 @@ public class Bomb_CS : MonoBehaviour {
                 cloneExplosion.GetComponent<BombExplosion_CS>().MakeSafe();
             }
             cloneExplosion.SetActive(true);
-            SFXManagerVeltenor_CS.Instance.Bomb();
+            SFXManagerFatine_CS.Instance.Bomb();
         }
         Destroy(gameObject);
     }

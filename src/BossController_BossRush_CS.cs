@@ -41,7 +41,7 @@ public class BossController_BossRush_CS : BossController_CS {
             // A shield or bullet upgrade the player cannot use is discarded, and the flag is still
             // cleared.
             if ((powerupSample.type == PowerupTypes.Shield && !Player_CS.Instance.IsShieldActive) ||
-                (powerupSample.type == PowerupTypes.Bullet && !Player_CS.Instance.IsBulletsMax()) ||
+                (powerupSample.type == PowerupTypes.BulletUp && !Player_CS.Instance.IsBulletsMax()) ||
                 powerupSample.type == PowerupTypes.BulletDouble) {
                 Powerup_CS cloneB = Instantiate(powerupSample, transform.position, Quaternion.identity);
                 cloneB.gameObject.SetActive(true);
@@ -60,7 +60,7 @@ public class BossController_BossRush_CS : BossController_CS {
                 if (Player_CS.Instance != null) {
                     Player_CS.Instance.StartShooting(false);
                 }
-                SFXManagerVeltenor_CS.Instance.BossDeath();
+                SFXManagerFatine_CS.Instance.BossDeath();
                 BossRushGameController_CS.Instance.BossRushComplete();
                 Destroy(bossBulletsContainer.gameObject);
                 Destroy(gameObject);

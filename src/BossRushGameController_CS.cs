@@ -50,7 +50,7 @@ public class BossRushGameController_CS : MonoBehaviour {
         GameController.StartBossRush();
         Play();
         if (_firstRun) {
-            SFXManagerVeltenor_CS.Instance.BossAlert();
+            SFXManagerFatine_CS.Instance.BossAlert();
         }
     }
 
@@ -77,7 +77,7 @@ public class BossRushGameController_CS : MonoBehaviour {
             _boss.StartShooting();
         }
         else {
-            BGMusicVeltenor_CS.Instance.PlayBoss();
+            BGMusicFatine_CS.Instance.PlayBoss();
             // The prefab's boss component is swapped for the boss-rush subclass; its references
             // are copied across before the original component is destroyed.
             BossController_CS dataBoss = Instantiate(GameController.WeekBoss.boss);

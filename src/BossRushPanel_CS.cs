@@ -8,8 +8,6 @@ using System;
 /// </summary>
 public class BossRushPanel_CS : BasePanel_CS, IPanelWithMana
 {
-    public Action OnShow, OnHide;
-
     [SerializeField]
     protected GameObject _manaBox;
 
@@ -52,7 +50,7 @@ public class BossRushPanel_CS : BasePanel_CS, IPanelWithMana
 
     GameController_CS GameController { get { return GameController_CS.Instance; } }
 
-    public virtual bool IsOpen
+    public override bool IsOpen
     {
         get { return GetComponent<MainPanel_CS>().IsOpen; }
     }

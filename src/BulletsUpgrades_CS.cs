@@ -106,7 +106,7 @@ public class BulletsUpgrades_CS : MonoBehaviour {
             _bulletsDescription.SetDescription(G_CS.ResoucesData.bulletWaves[Bullet].GetPower(), G_CS.ResoucesData.bulletWaves[nextLevel].GetPower());
             SetPriceAndButtons();
 
-            SFXManagerVeltenor_CS.Instance.PowerUp();
+            SFXManagerFatine_CS.Instance.PowerUp();
         }
     }
     /// <summary>

@@ -120,35 +120,35 @@ public class ChestManager_CS : MonoBehaviour
     {
         FlatBuffers.FlatBufferBuilder builder = new FlatBuffers.FlatBufferBuilder(1);
 
-        var items = new FlatBuffers.Offset<ChestSlots.Level_FB>[_levels.Length];
+        var items = new FlatBuffers.Offset<Level_FB>[_levels.Length];
         // create items vector
         for (int i = 0; i < _levels.Length; i++)
         {
-            ChestSlots.Chest_FB.StartChest_FB(builder);
-            ChestSlots.Chest_FB.AddAmount(builder, _levels[i].chest.amount);
-            ChestSlots.Chest_FB.AddType(builder, _levels[i].chest.type);
-            var offsetChest = ChestSlots.Chest_FB.EndChest_FB(builder);
+            Chest_FB.StartChest_FB(builder);
+            Chest_FB.AddAmount(builder, _levels[i].chest.amount);
+            Chest_FB.AddType(builder, _levels[i].chest.type);
+            var offsetChest = Chest_FB.EndChest_FB(builder);
 
-            ChestSlots.Level_FB.StartLevel_FB(builder);
-            ChestSlots.Level_FB.AddLevel(builder, i);
-            ChestSlots.Level_FB.AddRestarts(builder, _levels[i].restarts);
-            ChestSlots.Level_FB.AddParts(builder, _levels[i].parts);
-            ChestSlots.Level_FB.AddOldSystem(builder, _levels[i].oldSystem);
-            ChestSlots.Level_FB.AddOpenTimeOldSystem(builder, _levels[i].openTimeOldSystem.Ticks);
-            ChestSlots.Level_FB.AddChest(builder, offsetChest);
+            Level_FB.StartLevel_FB(builder);
+            Level_FB.AddLevel(builder, i);
+            Level_FB.AddRestarts(builder, _levels[i].restarts);
+            Level_FB.AddParts(builder, _levels[i].parts);
+            Level_FB.AddOldSystem(builder, _levels[i].oldSystem);
+            Level_FB.AddOpenTimeOldSystem(builder, _levels[i].openTimeOldSystem.Ticks);
+            Level_FB.AddChest(builder, offsetChest);
 
-            items[i] = ChestSlots.Level_FB.EndLevel_FB(builder);
+            items[i] = Level_FB.EndLevel_FB(builder);
         }
 
-        var itemsVectorOffset = ChestSlots.TakenChestData_FB.CreateLevelsVector(builder, items);
+        var itemsVectorOffset = TakenChestData_FB.CreateLevelsVector(builder, items);
 
-        ChestSlots.TakenChestData_FB.StartTakenChestData_FB(builder);
+        TakenChestData_FB.StartTakenChestData_FB(builder);
 
-        ChestSlots.TakenChestData_FB.AddLevels(builder, itemsVectorOffset);
+        TakenChestData_FB.AddLevels(builder, itemsVectorOffset);
 
-        var item = ChestSlots.TakenChestData_FB.EndTakenChestData_FB(builder);
+        var item = TakenChestData_FB.EndTakenChestData_FB(builder);
 
-        ChestSlots.TakenChestData_FB.FinishTakenChestData_FBBuffer(builder, item);
+        TakenChestData_FB.FinishTakenChestData_FBBuffer(builder, item);
 
         // The builder fills its buffer from the end, so only the bytes from Position onward,
         // Offset long, are the finished data.
@@ -167,7 +167,7 @@ public class ChestManager_CS : MonoBehaviour
         }
 
         var buf = new FlatBuffers.ByteBuffer(Convert.FromBase64String(PlayerPrefs.GetString(FILE_NAME)));
-        var item = ChestSlots.TakenChestData_FB.GetRootAsTakenChestData_FB(buf);
+        var item = TakenChestData_FB.GetRootAsTakenChestData_FB(buf);
 
         // Entries missing from the save keep the defaults set in Initialize. The save must not
         // hold more levels than _levels.

@@ -170,7 +170,7 @@ public class ChestMap_CS : MonoBehaviour
 				_level.oldSystem = false;
 				_levelsController.AssignChest(_level.level);
                 Instantiate(G_CS.ResoucesData.moneyParticles);
-                SFXManagerVeltenor_CS.Instance.PurchaseSound();
+                SFXManagerFatine_CS.Instance.PurchaseSound();
 				ChestManager.SaveData();
 			}
         }

@@ -70,7 +70,7 @@ public class CompanionSelectionButton_CS : MonoBehaviour {
 
         if (withAudio)
         {
-            SFXManagerVeltenor_CS.Instance.ButtonClick();
+            SFXManagerFatine_CS.Instance.ButtonClick();
         }
     }
 

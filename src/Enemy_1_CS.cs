@@ -190,7 +190,7 @@ using DG.Tweening;
                 {
                     powerupShooted = true;
                     int randomPowerup = UnityEngine.Random.Range(0, GameController_CS.Instance.Data.powerups.Length);
-                    if (randomPowerup == (int)PowerupTypes.MAGNET)
+                    if (randomPowerup == (int)PowerupTypes.Magnet)
                     {
                         if (player.PowerupManager.IsMagnetEquipped)
                         {
@@ -199,7 +199,7 @@ using DG.Tweening;
                         Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
                         power.gameObject.SetActive(true);
                     }
-                    else if (randomPowerup == (int)PowerupTypes.BULLETS)
+                    else if (randomPowerup == (int)PowerupTypes.BulletUp)
                     {
                         if (GameController_CS.Instance.IsBulletsMax())
                         {
@@ -208,12 +208,12 @@ using DG.Tweening;
                         Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
                         power.gameObject.SetActive(true);
                     }
-                    else if (randomPowerup == (int)PowerupTypes.ENERGY)
+                    else if (randomPowerup == (int)PowerupTypes.BulletDouble)
                     {
                         Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
                         power.gameObject.SetActive(true);
                     }
-                    else if (randomPowerup == (int)PowerupTypes.SHIELD)
+                    else if (randomPowerup == (int)PowerupTypes.Shield)
                     {
                         if (player.IsShieldActive)
                         {

@@ -66,7 +66,7 @@ public class ExtraManaBox_CS : MonoBehaviour
         if (_filledExtraManas + 1 <= GameController_CS.Instance.UnlockedExtraMana)
         {
             _filledExtraManas++;
-            _manaIcons[_filledExtraManas-1].SetFill();
+            _manaIcons[_filledExtraManas-1].SetFill(null);
         }
     }
 

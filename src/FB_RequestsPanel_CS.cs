@@ -124,7 +124,7 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 		_canvasGroup.ActivateCanvas();
 		_animator.SetBool("Show", true);
 
-		SFXManagerVeltenor_CS.Instance.DrMenuFall();
+		SFXManagerFatine_CS.Instance.DrMenuFall();
 	}
 
 	public override void ClosePanel()
@@ -136,7 +136,7 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 
 		_animator.SetBool("Show", false);
 
-		SFXManagerVeltenor_CS.Instance.DrMenuFall();
+		SFXManagerFatine_CS.Instance.DrMenuFall();
 	}
 
 	/// <summary>
@@ -192,7 +192,7 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 		
 	public void PlayHit()
 	{
-		SFXManagerVeltenor_CS.Instance.DrMenuHit();
+		SFXManagerFatine_CS.Instance.DrMenuHit();
 	}
 
 	public override void SetNoBanner(float height)

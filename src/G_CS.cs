@@ -28,6 +28,17 @@ public class G_CS : MonoBehaviour
     public static readonly string MAGNET_TIME = "VideoMagnetTime";
     public static readonly string SHIELD_TIME = "VideoShieldTime";
 
+    /// <summary>
+    /// Start menu panels: swipes move between -2 and 2 with the map in the middle (endless is 1);
+    /// the drop-down panels (chests, daily rewards, Facebook requests) share one index outside.
+    /// </summary>
+    public const int HOME_PANEL = -2;
+    public const int BOSSRUSH_PANEL = -1;
+    public const int MAP_PANEL = 0;
+    public const int STORE_PANEL = 2;
+    public const int CHEST_PANEL = 3;
+    public const int FB_REQUESTS_PANEL = CHEST_PANEL;
+
     public static readonly string PARTICLES_MONEY = "ShopParticles/Money_Particles";
 
     public Resources_ScriptableObject resourcesData;

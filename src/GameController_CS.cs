@@ -776,7 +776,7 @@ public class GameController_CS : MonoBehaviour {
 
 		//Slow down the universe movement
 		Time.timeScale = 0.4f;
-		BGMusicVeltenor_CS.Instance.PlayBg();
+		BGMusicFatine_CS.Instance.PlayBg();
 		OpenEndPanel();
 		GoogleAnalytics.Instance.LogScreen("GameoverTime_" + timeElapsed); 
         if (OnDeath != null)
@@ -848,7 +848,7 @@ public class GameController_CS : MonoBehaviour {
 
 		//Activate it and fill with the final values
 		endPanel.ActivateLevelEnd (newBest, matchCoins, matchScore, actualLevel);
-		SFXManagerVeltenor_CS.Instance.VeltenorEndLevel ();
+		SFXManagerFatine_CS.Instance.VeltenorEndLevel ();
 	}
 
 	//Method to shift to another level
@@ -866,7 +866,7 @@ public class GameController_CS : MonoBehaviour {
         bestMatchScore = PlayerPrefs.GetInt ("BestScore" + actualLevel); 
 		_currentScene = SceneName.Levels;
 
-		BGMusicVeltenor_CS.Instance.PlayBg();
+		BGMusicFatine_CS.Instance.PlayBg();
         //Cargar la pantalla de loading
         SceneManager.LoadScene("Loading");
     }
@@ -879,14 +879,14 @@ public class GameController_CS : MonoBehaviour {
 		_currentScene = SceneName.Map;
         //The time comes back to normal
         SetPause(false);
-		BGMusicVeltenor_CS.Instance.PlayMapMusic ();
+		BGMusicFatine_CS.Instance.PlayMapMusic ();
         //Carga de la pantalla de loading
         SceneManager.LoadScene("Loading");
     }
 	public void LoadEndless()
 	{
 		_currentScene = SceneName.Endless;
-		BGMusicVeltenor_CS.Instance.PlayBg();
+		BGMusicFatine_CS.Instance.PlayBg();
 		//Carga de la pantalla de loading
 		SceneManager.LoadScene("Loading");
 	}

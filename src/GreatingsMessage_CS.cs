@@ -39,11 +39,11 @@ public class GreatingsMessage_CS : MonoBehaviour
 
 		if (GameController_CS.Instance.heroManager.CurrentHero.female)
 		{
-			SFXManagerVeltenor_CS.instance.PlayASFX(femaleSoundEffects[i]);
+			SFXManagerFatine_CS.instance.PlayASFX(femaleSoundEffects[i]);
 		}
 		else
 		{
-			SFXManagerVeltenor_CS.instance.PlayASFX(maleSoundEffects[i]);
+			SFXManagerFatine_CS.instance.PlayASFX(maleSoundEffects[i]);
 		}
 
 		// Cancelling a pending hide lets a new message stay the full two seconds instead of

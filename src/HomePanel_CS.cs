@@ -78,7 +78,7 @@ public class HomePanel_CS : MonoBehaviour
     //  Llama al GUI manager y abre el menu de companions
     public void OpenCompanionsPopup(bool isLeft)
     {
-        GUI_Manager_CS.Instance.OpenCompanion((isLeft) ? CompanionPosition.LEFT : CompanionPosition.RIGHT);
+        GUI_Manager_CS.Instance.OpenCompanion((isLeft) ? CompanionPosition.Left : CompanionPosition.Right);
     }
 
     private void OnSetHero(Hero_CS hero)
@@ -131,19 +131,19 @@ public class HomePanel_CS : MonoBehaviour
         // Two yoyo loops scale the button up and back, returning it to its original size after 0.4
         // seconds.
         _bulletsButton.transform.DOScale(Vector3.one * 1.15f, 0.2f).SetLoops(2, LoopType.Yoyo);
-        SFXManagerVeltenor_CS.Instance.PopupClose();
+        SFXManagerFatine_CS.Instance.PopupClose();
         yield return new WaitForSeconds(0.35f);
 
         _heroesButton.transform.DOScale(Vector3.one * 1.05f, 0.2f).SetLoops(2, LoopType.Yoyo);
-        SFXManagerVeltenor_CS.Instance.PopupClose();
+        SFXManagerFatine_CS.Instance.PopupClose();
         yield return new WaitForSeconds(0.2f);
 
         _leftCompanionButon.transform.DOScale(Vector3.one * 1.1f, 0.2f).SetLoops(2, LoopType.Yoyo);
-        SFXManagerVeltenor_CS.Instance.PopupClose();
+        SFXManagerFatine_CS.Instance.PopupClose();
         yield return new WaitForSeconds(0.2f);
 
         _rightCompanionButon.transform.DOScale(Vector3.one * 1.1f, 0.2f).SetLoops(2, LoopType.Yoyo);
-        SFXManagerVeltenor_CS.Instance.PopupClose();
+        SFXManagerFatine_CS.Instance.PopupClose();
 
         yield return new WaitForSeconds(5f);
         // Each pass waits again for the open condition before pulsing, so the loop pauses while

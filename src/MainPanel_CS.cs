@@ -108,7 +108,7 @@ public class MainPanel_CS : MonoBehaviour, IPanel_CS
             }
         } );
 
-        SFXManagerVeltenor_CS.Instance.DrMenuFall();
+        SFXManagerFatine_CS.Instance.DrMenuFall();
     }
 
     // Metodo para ocultar el panel
@@ -138,7 +138,7 @@ public class MainPanel_CS : MonoBehaviour, IPanel_CS
 			}
         });
 
-        SFXManagerVeltenor_CS.Instance.DrMenuFall();
+        SFXManagerFatine_CS.Instance.DrMenuFall();
     }
 
     // Metodo para modificar el canvas para mostrar el banner

@@ -86,7 +86,7 @@ public class PanelStartController_CS : MonoBehaviour
     public void OpenCompanionUpgrades(bool isLeft)
     {
         _isOnFocus = false;
-        GUI_Manager_CS.Instance.OpenCompanion(isLeft ? CompanionPosition.LEFT : CompanionPosition.RIGHT);
+        GUI_Manager_CS.Instance.OpenCompanion(isLeft ? CompanionPosition.Left : CompanionPosition.Right);
     }
     
 

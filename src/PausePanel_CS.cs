@@ -77,11 +77,11 @@ public class PausePanel_CS : PopupPanel_CS
         if (timer > 0 && _timer.text != timer.ToString())
         {
             _timer.text = timer.ToString();
-            SFXManagerVeltenor_CS.Instance.PlayASFX(_beepSound);
+            SFXManagerFatine_CS.Instance.PlayASFX(_beepSound);
         }
         else if (timer == 0 && _timer.text != "GO!")
         {
-            SFXManagerVeltenor_CS.Instance.PlayASFX(_beepSound);
+            SFXManagerFatine_CS.Instance.PlayASFX(_beepSound);
             _timer.text = "GO!";
         }
         else if (timer < 0)

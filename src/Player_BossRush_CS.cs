@@ -23,7 +23,7 @@ public class Player_BossRush_CS : Player_CS {
                 playerExplosion.transform.rotation);
             playerCloneExplosion.SetActive(true);
             BossRushGameController_CS.Instance.Death();
-            SFXManagerVeltenor_CS.Instance.Death();
+            SFXManagerFatine_CS.Instance.Death();
             _deathEffect.DOKill();
             _deathEffect.DOFade(0.4f, 0.3f).SetLoops(2, LoopType.Yoyo).SetUpdate(true);
             gameObject.SetActive(false);

@@ -102,7 +102,7 @@ public class PopupPanel_CS : MonoBehaviour, IPanel_CS
 		// Prendemos el canvas del panel.
 		_canvasGroup.ActivateCanvas();
 
-		SFXManagerVeltenor_CS.Instance.PopupOpen();
+		SFXManagerFatine_CS.Instance.PopupOpen();
 
 		if (_hasBlackPanel)
 		{
@@ -146,7 +146,7 @@ public class PopupPanel_CS : MonoBehaviour, IPanel_CS
 			_blackPanel.DOColor(Color.clear, DURATION).SetUpdate(true);
 		}
 
-		SFXManagerVeltenor_CS.Instance.PopupClose();
+		SFXManagerFatine_CS.Instance.PopupClose();
 		
 
 		_content.transform.DOKill();

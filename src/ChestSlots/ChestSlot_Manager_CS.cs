@@ -102,12 +102,12 @@ namespace ChestSlots
             // create items vector
             for (int i = 0; i < SLOTS; i++)
             {
-                ChestSlots.Chest_FB.StartChest_FB(builder);
+                Chest_FB.StartChest_FB(builder);
                 // The slot type is saved in the chest's type field, and Load restores both
                 // slotType and chest.type from it.
-                ChestSlots.Chest_FB.AddType(builder, _chestSlots[i].slotType);
-                ChestSlots.Chest_FB.AddAmount(builder, _chestSlots[i].chest.amount);
-                var offsetChest = ChestSlots.Chest_FB.EndChest_FB(builder);
+                Chest_FB.AddType(builder, _chestSlots[i].slotType);
+                Chest_FB.AddAmount(builder, _chestSlots[i].chest.amount);
+                var offsetChest = Chest_FB.EndChest_FB(builder);
 
                 ChestSlots.ChestSlot_FB.StartChestSlot_FB(builder);
                 ChestSlots.ChestSlot_FB.AddState(builder, _chestSlots[i].state);

@@ -53,7 +53,7 @@ namespace ChestSlots {
                 _tapStartPos = _tapToUnlock.transform.localPosition;
             }
 
-            if(chestSlot.state == ChestSlotState.NotAvaiable) {
+            if(chestSlot.state == ChestSlotState.NotAvalaible) {
                 SetNotAvaiable();
             }else if(chestSlot.state == ChestSlotState.Empty) {
                 SetEmpty();
@@ -168,7 +168,7 @@ namespace ChestSlots {
         public void OnClick() {
             // Locked slots lead to the purchase popup; full slots react only while connected,
             // since opening depends on server time.
-            if(_chestSlot.state == ChestSlotState.NotAvaiable) {
+            if(_chestSlot.state == ChestSlotState.NotAvalaible) {
                 GetComponentInParent<ChestSlotUIController_CS>().ShowExtraSlotPopup(_chestSlot, false);
             }else if (_chestSlot.state == ChestSlotState.Full && ServerDate.Connected) {
                 if(ChestSlot_Manager_CS.Instance.IsUnlockChestWithKeyMode) {

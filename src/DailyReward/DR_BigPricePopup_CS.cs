@@ -29,10 +29,10 @@ namespace DailyReward {
             _controller = controller;
 
             // The sprite table is indexed by the item type's numeric value, so its order must
-            // follow DR_ItemType.
+            // follow DR_Reward_Type.
             _rewardImage.sprite = guiController._typeImages[(int)_item.type];
 
-            if(_item.type == DR_ItemType.Coins) {
+            if(_item.type == DR_Reward_Type.Coin) {
                 _rewardAmount.text = _item.amount.ToString() + " COINS";
             }else {
                 _rewardAmount.text = _item.amount.ToString() + " MINUTES";

@@ -39,7 +39,7 @@ namespace DailyReward
             _dayText.text = day.Substring(0, 3) + " " + item.day;
             // Only Coins amounts are shown bare; every other reward type is shown as a count of
             // minutes.
-            if(_item.type == DR_Reward_Type.Coins)
+            if(_item.type == DR_Reward_Type.Coin)
             {
                 _amountText.text = item.amount.ToString();
             }
@@ -83,7 +83,7 @@ namespace DailyReward
             dummy.transform.position = _key.transform.position;
             Image flyingKey = Instantiate(_key, dummy.transform);
             flyingKey.transform.localPosition = Vector3.zero;
-            SFXManagerVeltenor_CS.Instance.KeyFly();
+            SFXManagerFatine_CS.Instance.KeyFly();
             // Arc direction alternates in pairs: indices 0 and 1 swing right, 2 and 3 swing left,
             // then the pattern repeats.
             int rot = _ix % 4 < 2 ? 1 : -1;
@@ -102,7 +102,7 @@ namespace DailyReward
             flyingKey.transform.DOScale(Vector3.one*1.5f, ANIM_DURATION).OnComplete(()=>
             {
                 Destroy(flyingKey.gameObject);
-                SFXManagerVeltenor_CS.Instance.KeyOn();
+                SFXManagerFatine_CS.Instance.KeyOn();
                 _typeImage.color = Color.grey;
                 _cardImage.color = Color.grey;
                 _drController.SpawnParticles(_item, this.transform.position);

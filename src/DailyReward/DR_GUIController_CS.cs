@@ -80,7 +80,7 @@ namespace DailyReward
             _isMoving = true;
             _canvasGroup.ActivateCanvas();
             _animator.SetBool("Show", true);
-            SFXManagerVeltenor_CS.Instance.DrMenuFall();
+            SFXManagerFatine_CS.Instance.DrMenuFall();
         }
 
         public override void ClosePanel()
@@ -91,7 +91,7 @@ namespace DailyReward
             if (IsGettingReward) return;
             _isMoving = true;
             _animator.SetBool("Show", false);
-            SFXManagerVeltenor_CS.Instance.DrMenuFall();
+            SFXManagerFatine_CS.Instance.DrMenuFall();
         }
 
         void SetOpen()
@@ -189,7 +189,7 @@ namespace DailyReward
             GUI_Manager_CS.Instance.BlockScreen();
             ScaleCard(_bigPrize.gameObject);
             _bigPrize.PlayParticles();
-            SFXManagerVeltenor_CS.Instance.KeyFly();
+            SFXManagerFatine_CS.Instance.KeyFly();
             yield return new WaitForSeconds(2f);
             _bigPricePopup.Set(bigPrize, this, _drController);
             _bigPricePopup.ShowPanel();
@@ -237,7 +237,7 @@ namespace DailyReward
 
         public void PlayHit()
         {
-            SFXManagerVeltenor_CS.Instance.DrMenuHit();
+            SFXManagerFatine_CS.Instance.DrMenuHit();
         }
 
         public void BlockScreen()

@@ -130,7 +130,7 @@ namespace DailyReward
 
             foreach (DR_Item item in _data.dailyRewards) //scorro il json delle reward per ordinare le reward con dictionary
             {
-                if (item.bigPrize == Big_Prize.None)    //se non è un premio grande lo aggiungo a _mounthItems ordinato per giorno
+                if (item.bigPrize == BigPrize.Day)    //se non è un premio grande lo aggiungo a _mounthItems ordinato per giorno
                 {
                     // If a date appears twice, the first entry in the JSON wins; the same goes for
                     // a week with several big prizes.

@@ -1,0 +1,44 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+public class ServicesTests : GameTest
+{
+    [Fact]
+    public void ServerDateWithoutAnAnswerIsNotConnected()
+    {
+        string url;
+        using (var server = Servers.TimeServer.Start()) url = server.Url;
+        var date = new GameObject("GameController").AddComponent<GetServerDate_CS>();
+        typeof(GetServerDate_CS).GetField("_timeServerUrl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(date, url);
+        var heard = new List<bool>();
+        date.OnCheckConnection += heard.Add;
+
+        date.GetConnectionSilently();
+        for (int i = 0; i < 600 && heard.Count == 0; i++) { Engine.Frame(); System.Threading.Thread.Sleep(1); }
+
+        Assert.False(date.Connected);
+        Assert.Equal(new[] { false }, heard);
+    }
+
+    [Fact]
+    public void OnlyAPaidPurchaseSetsItsBoughtFlag()
+    {
+        var store = new GameObject("InAppManager", typeof(PurchasedManager_CS), typeof(InAppManager_CS)).GetComponent<InAppManager_CS>();
+        Engine.RunFrames(2);
+
+        store.BuyProductID(InAppManager_CS.kProductID_Magnet);
+        Engine.RunFrames(2);
+        Assert.False(store.PurchasedManager.IsMagnetBought);
+        Assert.Equal(0, PlayerPrefs.GetInt(G_CS.BLOCK_ADS));
+
+        StandInStore.PayNextPurchase();
+        store.BuyProductID(InAppManager_CS.kProductID_Magnet);
+        Engine.RunFrames(2);
+        Assert.True(store.PurchasedManager.IsMagnetBought);
+        Assert.Equal(1, PlayerPrefs.GetInt(G_CS.MAGNET_BOUGHT));
+        Assert.Equal(1, PlayerPrefs.GetInt(G_CS.BLOCK_ADS));
+    }
+}
