@@ -1,18 +1,53 @@
 // The start: does Unity's part for the game and no more. It sets the screen and the save folder
-// (GAME_DATA, else ./playerdata) and runs the engine stand-in's frames.
+// (GAME_DATA, else ./playerdata), runs the time server replacement on 127.0.0.1, registers the
+// scene builders and the prefabs, loads the Map scene, then reads typed commands from standard
+// input, one per line, and prints what the game logs.
 using System;
+using System.Reflection;
 using UnityEngine;
+
+public static class Startup
+{
+    public static string TimeServerUrl;
+
+    /// <summary>Readies the engine stand-in, the servers and the scenes; the returned handle stops the servers.</summary>
+    public static IDisposable Boot(string dataPath)
+    {
+        Screen.width = 1080;
+        Screen.height = 1920;
+        Engine.Reset(dataPath);
+        // The player settings' identifier: the prefix of the game's own product ids.
+        string bundle = (string)typeof(Bundle01Popup_CS).GetField("bundle01ID", BindingFlags.NonPublic | BindingFlags.Static).GetRawConstantValue();
+        Application.identifier = bundle.Substring(0, bundle.LastIndexOf('.'));
+        var timeServer = Servers.TimeServer.Start();
+        TimeServerUrl = timeServer.Url + "time";
+        Assets.Load();
+        Engine.RegisterScene("Map", MapScene.Build);
+        Engine.RegisterScene("Loading", GameScenes.Loading);
+        Engine.RegisterScene("Game", GameScenes.Game);
+        Engine.RegisterScene("Endless", GameScenes.Endless);
+        Engine.RegisterScene("BossRush", GameScenes.BossRush);
+        return timeServer;
+    }
+}
 
 public static class Program
 {
     public static int Main(string[] args)
     {
-        Screen.width = 1080;
-        Screen.height = 1920;
-        Engine.Reset(Environment.GetEnvironmentVariable("GAME_DATA") ?? "playerdata");
-        Engine.RunFrames(60);
-        PlayerPrefs.Save();
-        Console.WriteLine("Ran " + Time.frameCount + " frames");
+        using (Startup.Boot(Environment.GetEnvironmentVariable("GAME_DATA") ?? "playerdata"))
+        {
+            Engine.LoadFirstScene("Map");
+            Engine.RunFrames(1);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+            {
+                Console.WriteLine("> " + line);
+                if (!Commands.Run(line)) break;
+            }
+            Engine.Broadcast("OnApplicationQuit", null);
+            PlayerPrefs.Save();
+        }
         return 0;
     }
 }

@@ -68,7 +68,8 @@ namespace DG.Tweening
         internal void Finish()
         {
             killed = true;
-            onComplete?.Invoke();
+            try { onComplete?.Invoke(); }
+            catch (Exception ex) { Debug.LogException(ex); }
         }
 
         /// <summary>Loop position and direction for a time: the eased 0..1 progress and the loop index.</summary>
@@ -169,8 +170,18 @@ namespace DG.Tweening
                 t.elapsed += dt;
                 if (t.elapsed < t.delay) continue;
                 float time = t.elapsed - t.delay;
-                t.Goto(Math.Min(time, t.FullDuration));
-                if (time >= t.FullDuration) { Active.Remove(t); t.Finish(); }
+                try
+                {
+                    t.Goto(Math.Min(time, t.FullDuration));
+                    if (time >= t.FullDuration) { Active.Remove(t); t.Finish(); }
+                }
+                catch (Exception ex)
+                {
+                    // As DOTween's safe mode: a tween whose target fails is killed with a warning.
+                    t.killed = true;
+                    Active.Remove(t);
+                    Debug.LogWarning("DOTween: a tween was killed because its target failed: " + ex.GetType().Name + ": " + ex.Message);
+                }
             }
         }
     }

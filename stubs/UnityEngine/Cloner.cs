@@ -86,7 +86,7 @@ namespace UnityEngine
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out var mapped) ? mapped : o;
                 case string _: return value;
-                case Delegate _: return value;
+                case Delegate d: return Remap(d, map);
                 case Array a:
                     var arr = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
                     for (int i = 0; i < a.Length; i++) arr.SetValue(CloneValue(a.GetValue(i), map, stub), i);
@@ -106,6 +106,16 @@ namespace UnityEngine
             if (copy == null) return value;
             CopyFields(value, copy, map);
             return copy;
+        }
+
+        /// <summary>A listener on an object inside the copied hierarchy calls the copy, as Unity's persistent listeners do.</summary>
+        private static Delegate Remap(Delegate d, Dictionary<Object, Object> map)
+        {
+            Delegate result = null;
+            foreach (var call in d.GetInvocationList())
+                result = Delegate.Combine(result, call.Target is Object o && map.TryGetValue(o, out var copy)
+                    ? Delegate.CreateDelegate(call.GetType(), copy, call.Method) : call);
+            return result;
         }
 
         private static object CreateObject(Type type)

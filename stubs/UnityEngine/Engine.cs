@@ -57,7 +57,8 @@ namespace UnityEngine
             return go;
         }
         public static void RegisterResource(string path, Object asset) { Resources.registry[path] = asset; }
-        public static bool IsAsset(GameObject go) { return go.isAsset; }
+        /// <summary>The root objects of the loaded scenes, inactive ones too.</summary>
+        public static GameObject[] SceneRoots() { return objects.Where(g => !g.destroyed && g.transform.parent == null).ToArray(); }
 
         /// <summary>Loads a scene at once, as the first scene of the app.</summary>
         public static void LoadFirstScene(string name) { _pendingScene = name; DoSceneLoad(); }

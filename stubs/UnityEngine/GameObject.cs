@@ -60,6 +60,10 @@ namespace UnityEngine
                 if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.ReplaceWith(new RectTransform());
                 return transform;
             }
+            // As in Unity, the components a type requires come first.
+            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var t in r.types)
+                    if (GetComponent(t) == null) AddComponent(t);
             var c = (Component)Activator.CreateInstance(type, true);
             c.AttachTo(this);
             Engine.ComponentAdded(c);

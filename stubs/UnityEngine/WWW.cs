@@ -1,5 +1,7 @@
 // Stand-in for Unity's WWW. Not Unity: real HTTP with HttpClient, to this machine only (127.0.0.1,
-// localhost); any other host answers with an error, as a device without connection would.
+// localhost); any other host answers with an error, as a device without connection would. As frames
+// are simulated, a request is done by the first time the game looks at it: that frame waits for
+// the answer.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -10,6 +12,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly Task<(byte[] body, string error)> _task;
+        private readonly int _frame = Time.frameCount;
 
         public WWW(string url)
         {
@@ -18,7 +21,7 @@ namespace UnityEngine
         }
 
         public string url { get; }
-        public bool isDone { get { return _task.IsCompleted; } }
+        public bool isDone { get { if (Time.frameCount == _frame) return false; _task.Wait(TimeSpan.FromSeconds(15)); return _task.IsCompleted; } }
         public override bool keepWaiting { get { return !isDone; } }
         public string error { get { return isDone ? _task.Result.error : null; } }
         public byte[] bytes { get { return isDone ? _task.Result.body ?? new byte[0] : new byte[0]; } }

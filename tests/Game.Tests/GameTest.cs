@@ -2,19 +2,36 @@ using System;
 using System.IO;
 using UnityEngine;
 
-/// <summary>Each test starts from a clean engine with its own save folder.</summary>
+/// <summary>Each test starts from a clean engine, with its own save folder, the servers and the scene builders of the start.</summary>
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    private readonly IDisposable _servers;
 
     protected GameTest()
     {
-        Engine.Reset(DataPath);
+        _servers = Startup.Boot(DataPath);
+    }
+
+    /// <summary>Starts the game on its first scene, as the app does, and runs the given seconds.</summary>
+    protected void StartGame(float seconds = 1)
+    {
+        Engine.LoadFirstScene("Map");
+        Engine.Run(seconds);
+    }
+
+    /// <summary>From the map into a level's Game scene, its pre-play panel up.</summary>
+    protected void EnterLevel(int level)
+    {
+        StartGame();
+        GameController_CS.Instance.GoToLevel(level);
+        Engine.Run(1.5f);
     }
 
     public virtual void Dispose()
     {
         Engine.Reset(DataPath);
+        _servers.Dispose();
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
     }
 }

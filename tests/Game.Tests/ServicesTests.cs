@@ -11,7 +11,7 @@ public class ServicesTests : GameTest
     {
         string url;
         using (var server = Servers.TimeServer.Start()) url = server.Url;
-        var date = new GameObject("GameController").AddComponent<GetServerDate_CS>();
+        var date = new GameObject("ServerDate").AddComponent<GetServerDate_CS>();
         typeof(GetServerDate_CS).GetField("_timeServerUrl", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(date, url);
         var heard = new List<bool>();
         date.OnCheckConnection += heard.Add;

@@ -1,0 +1,93 @@
+// The start's typed commands, one per line: tap OBJECT [METHOD [ARG]], touch X Y, release, key NAME,
+// wait S, screen, pause, resume, quit.
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+public static class Commands
+{
+    /// <summary>Runs one command; false once the input asks to quit.</summary>
+    public static bool Run(string line)
+    {
+        var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return true;
+        switch (words[0])
+        {
+            case "tap": Tap(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); Engine.RunFrames(1); break;
+            case "touch": Input.HostTouch(Float(words[1]), Float(words[2])); Engine.RunFrames(1); break;
+            case "release": Input.HostRelease(); Engine.RunFrames(1); break;
+            case "key": Input.HostPressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Engine.RunFrames(1); break;
+            case "wait": Engine.Run(Float(words[1])); break;
+            case "screen": Console.Write(Screen()); break;
+            case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Broadcast("OnApplicationFocus", false); Engine.RunFrames(1); break;
+            case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Broadcast("OnApplicationFocus", true); Engine.RunFrames(1); break;
+            case "quit": return false;
+            default: Console.WriteLine("Unknown command: " + words[0]); break;
+        }
+        return true;
+    }
+
+    private static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+    /// <summary>Taps the active object: its button's click, or the method as the button wired to it would call it.</summary>
+    public static void Tap(string objectName, string method, string arg)
+    {
+        var go = GameObject.Find(objectName);
+        if (go == null) { Console.WriteLine("No active object named " + objectName); return; }
+        if (method == null)
+        {
+            foreach (var handler in go.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(new PointerEventData { position = go.transform.position });
+            return;
+        }
+        foreach (var c in go.GetComponents<MonoBehaviour>())
+        {
+            var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
+            if (m == null) continue;
+            var args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
+            try { m.Invoke(c, args); }
+            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+            return;
+        }
+        Console.WriteLine("No method " + method + " on " + objectName);
+    }
+
+    private static object Convert(string arg, Type type)
+    {
+        if (type.IsEnum) return Enum.Parse(type, arg, true);
+        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+
+    /// <summary>What a person would see: each visible object with its text, its sprite and whether it is a button.</summary>
+    public static string Screen()
+    {
+        var sb = new StringBuilder("--- screen ---\n");
+        foreach (var root in Engine.SceneRoots().Where(r => r.activeSelf)) Print(root, 0, sb);
+        return sb.ToString();
+    }
+
+    private static void Print(GameObject go, int depth, StringBuilder sb)
+    {
+        if (!go.activeSelf) return;
+        var group = go.GetComponent<CanvasGroup>();
+        if (group != null && group.alpha <= 0.01f) return;
+        var parts = new StringBuilder();
+        var text = go.GetComponent<Text>();
+        if (text != null && text.enabled && text.text != "" && text.color.a > 0.01f) parts.Append(" \"" + text.text.Replace("\n", " ") + "\"");
+        var image = go.GetComponent<Image>();
+        if (image != null && image.enabled && image.activeSprite != null && image.color.a > 0.01f) parts.Append(" [" + image.activeSprite.name + "]");
+        var sprite = go.GetComponent<SpriteRenderer>();
+        if (sprite != null && sprite.enabled && sprite.sprite != null) parts.Append(" [" + sprite.sprite.name + "]");
+        var button = go.GetComponent<Button>();
+        if (button != null) parts.Append(button.IsInteractable() ? " (button)" : " (button, off)");
+        var children = new StringBuilder();
+        foreach (Transform child in go.transform) Print(child.gameObject, depth + 1, children);
+        if (parts.Length == 0 && children.Length == 0) return;
+        sb.Append(new string(' ', depth * 2)).Append(go.name).Append(parts).Append('\n').Append(children);
+    }
+}
