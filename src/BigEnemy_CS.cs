@@ -102,8 +102,6 @@ public class BigEnemy_CS : Enemy_1_CS
             _pivot.transform.position = transform.position;
             MoveHorizontal();
         });
-        // The delay is a float but Attack takes an int, so the call by string relies on Unity
-        // converting the argument.
         StartCoroutine("Attack", 3 + Random.value * 5);
         _soundDelay = Random.value * 2 + 2f;
     }
@@ -186,7 +184,7 @@ public class BigEnemy_CS : Enemy_1_CS
     /// Dive: show smoke as a warning, wait 0.7 s, then drop at 6 units/s. Update ends the dive once
     /// the enemy passes minPosY.
     /// </summary>
-    private IEnumerator Attack(int delay)
+    private IEnumerator Attack(float delay)
     {
         yield return new WaitForSeconds(delay);
         _smokeParticles.Play();

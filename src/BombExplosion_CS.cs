@@ -22,6 +22,7 @@ public class BombExplosion_CS : MonoBehaviour
         Invoke("Autodestroy", duration);
         transform.localScale = new Vector3(0.01f, 0.01f, 1);
         transform.DOScale(new Vector3(targetScale, targetScale, 1), duration);
+        sprite = GetComponentInChildren<SpriteRenderer>();
         sprite.DOFade(0, duration);
     }
 

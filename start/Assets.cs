@@ -84,7 +84,7 @@ public static class Assets
         BigEnemy = Enemy<BigEnemy_CS>("BigEnemy", 10, 100, 3);
         BossRushConfig.powerups = Config.powerups;
 
-        Thunder = P(null, () => { var g = B.Go("Thunder", null, typeof(SpriteRenderer), typeof(AutoDestroy_CS)); g.GetComponent<AutoDestroy_CS>().destroyTime = 0.3f; g.SetActive(false); return g; });
+        Thunder = P(null, () => { var g = B.Go("Thunder", null, typeof(SpriteRenderer), typeof(AutoDestroy_CS)); g.GetComponent<AutoDestroy_CS>().destroyTime = 0.3f; return g; });
         Griffon = P(null, () => Body("Griffon", "Griffon", new Vector2(6, 1.5f), true));
         Chest = P(null, () =>
         {
@@ -92,7 +92,6 @@ public static class Assets
             var c = g.AddComponent<PowerupChest_CS>();
             c.sprite = g.GetComponentInChildren<SpriteRenderer>();
             c.explosion = Effect;
-            g.SetActive(false);
             return g;
         }).GetComponent<PowerupChest_CS>();
 
@@ -142,7 +141,6 @@ public static class Assets
     {
         var g = B.Go(name, null, typeof(ParticleSystem), typeof(AutoDestroy_CS));
         g.GetComponent<AutoDestroy_CS>().destroyTime = life;
-        g.SetActive(false);
         return g;
     }
 
@@ -205,7 +203,6 @@ public static class Assets
                 B.Set(w, "bullet_" + i + "_velocity_x", (i - (count + 1) / 2f) * 0.4f);
                 B.Set(w, "bullet_" + i + "_Pos", new Vector2((i - (count + 1) / 2f) * 0.15f, 0));
             }
-            g.SetActive(false);
             return g;
         });
     }
@@ -220,7 +217,6 @@ public static class Assets
             c.body = g.GetComponent<Rigidbody2D>();
             c.explosion = Effect;
             c.value = int.Parse(type.ToString().Substring(4));
-            g.SetActive(false);
             return g;
         }).GetComponent<Coin_CS>();
     }
@@ -236,7 +232,6 @@ public static class Assets
             p.type = type;
             p.body = g.GetComponent<Rigidbody2D>();
             p.explosion = Effect;
-            g.SetActive(false);
             return g;
         }).GetComponent<Powerup_CS>();
     }
@@ -254,7 +249,6 @@ public static class Assets
             B.Set(e, "_life", life);
             B.Set(e, "coinsToDrop", new[] { new CoinDrop { number = coins, coinType = CointType.Coin1 } });
             if (e is BigEnemy_CS) { B.Set(e, "_followVelocity", 2f); B.Set(e, "_smokeParticles", B.Go<ParticleSystem>("Smoke", g.transform)); }
-            g.SetActive(false);
             return g;
         }).GetComponent<T>();
     }
@@ -266,8 +260,7 @@ public static class Assets
             var g = B.Go(name, null, typeof(SpriteRenderer), typeof(CircleCollider2D), typeof(BombExplosion_CS));
             g.layer = LayerMask.NameToLayer("BombExplosion");
             g.GetComponent<CircleCollider2D>().isTrigger = true;
-            g.GetComponent<CircleCollider2D>().radius = 2f;
-            g.SetActive(false);
+            g.GetComponent<CircleCollider2D>().radius = 1f;
             return g;
         });
     }
@@ -281,7 +274,6 @@ public static class Assets
             m.body = g.GetComponent<Rigidbody2D>();
             m.sprite = g.GetComponentInChildren<SpriteRenderer>();
             m.explosion = Explosion(name + "Explosion");
-            g.SetActive(false);
             return g;
         }).GetComponent<Meteor_CS>();
     }
@@ -292,7 +284,6 @@ public static class Assets
         {
             var g = Body(name, "Bomb", new Vector2(0.7f, 0.7f), true);
             g.AddComponent<Bomb_CS>().explosion = Explosion(name + "Explosion");
-            g.SetActive(false);
             return g;
         }).GetComponent<Bomb_CS>();
     }
@@ -303,7 +294,6 @@ public static class Assets
         {
             var g = Body(name, "EnemyBullet", new Vector2(0.2f, 0.2f), true);
             g.AddComponent<EnemyBullet_CS>();
-            g.SetActive(false);
             return g;
         }).GetComponent<EnemyBullet_CS>();
     }
@@ -335,13 +325,12 @@ public static class Assets
             b.body = g.GetComponent<Rigidbody2D>();
             b.sprite = g.GetComponentInChildren<SpriteRenderer>();
             b.energyBar = B.Go("EnergyBar", g.transform).transform;
-            b._life = 20;
+            b._life = 100;
             b.score = 500 * level;
             b.explosion = Effect;
             b.enemyBullets = new[] { EnemyBullet("BossBullet" + level + "a"), EnemyBullet("BossBullet" + level + "b") };
             b.coins = new[] { Config.coins[0].gameObject, Config.coins[1].gameObject };
             B.Set(b, "_world", (level - 1) / 6);
-            g.SetActive(false);
             return g;
         }).GetComponent<BossController_CS>();
     }

@@ -8,6 +8,7 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 public static class Commands
 {
@@ -37,7 +38,9 @@ public static class Commands
     /// <summary>Taps the active object: its button's click, or the method as the button wired to it would call it.</summary>
     public static void Tap(string objectName, string method, string arg)
     {
-        var go = GameObject.Find(objectName);
+        // A person taps what is shown: of the active objects with that name, a visible one first.
+        var named = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == objectName).ToList();
+        var go = named.FirstOrDefault(Visible) ?? named.FirstOrDefault();
         if (go == null) { Console.WriteLine("No active object named " + objectName); return; }
         if (method == null)
         {
@@ -55,6 +58,11 @@ public static class Commands
             return;
         }
         Console.WriteLine("No method " + method + " on " + objectName);
+    }
+
+    private static bool Visible(GameObject go)
+    {
+        return go.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0.01f);
     }
 
     private static object Convert(string arg, Type type)
@@ -82,7 +90,7 @@ public static class Commands
         var image = go.GetComponent<Image>();
         if (image != null && image.enabled && image.activeSprite != null && image.color.a > 0.01f) parts.Append(" [" + image.activeSprite.name + "]");
         var sprite = go.GetComponent<SpriteRenderer>();
-        if (sprite != null && sprite.enabled && sprite.sprite != null) parts.Append(" [" + sprite.sprite.name + "]");
+        if (sprite != null && sprite.enabled && sprite.sprite != null) parts.Append(" [" + sprite.sprite.name + "] at " + (Vector2)go.transform.position);
         var button = go.GetComponent<Button>();
         if (button != null) parts.Append(button.IsInteractable() ? " (button)" : " (button, off)");
         var children = new StringBuilder();

@@ -111,7 +111,7 @@ namespace UnityEngine
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
         {
-            if (p == this || (p != null && p.IsChildOf(this))) { Debug.LogError("Cannot make " + name + " a child of itself"); return; }
+            if (p == this || (p != null && p.IsChildOf(this))) { Debug.LogWarning("Cannot make " + name + " a child of itself"); return; }
             bool wasActive = gameObject.activeInHierarchy;
             Vector3 pos = position, scale = lossyScale;
             Quaternion rot = rotation;

@@ -1,21 +1,122 @@
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class LevelTests : GameTest
 {
+    private static Text Find(string name) { return GameObject.Find(name).GetComponent<Text>(); }
+
+    private void PlayLevel(int level)
+    {
+        EnterLevel(level);
+        Random.InitState(level);
+        InGameLevelController_CS.Instance.Play();
+    }
+
+    [Fact]
+    public void AWonLevelSavesItsScoreAndCoinsAndOpensTheNextLevel()
+    {
+        PlayLevel(1);
+        Pilot.Fly(120, guarded: true, until: () => GameObject.Find("PanelEnd").GetComponent<CanvasGroup>().alpha > 0);
+        Engine.Run(1);
+
+        Assert.Equal("LEVEL 1\nCOMPLETED", Find("Title").text);
+        Assert.Equal(1, PlayerPrefs.GetInt("LevelBeaten"));
+        int score = PlayerPrefs.GetInt("BestScore1");
+        Assert.True(score > 0);
+        Assert.Equal(score.ToString(), Find("Score").text);
+        Assert.Equal(PlayerPrefs.GetInt("coins").ToString(), Find("CoinsText").text);
+        Assert.True(PlayerPrefs.GetFloat("DifficultyIncrease") > 0.05f);
+
+        // The end panel's video doubles the coins of the level, twice at most.
+        int levelCoins = int.Parse(Find("Coins").text), coins = PlayerPrefs.GetInt("coins");
+        var end = Object.FindObjectOfType<PanelEndController_CS>();
+        for (int video = 0; video < 2; video++)
+        {
+            end.VideoCoinsMultiplier();
+            Engine.Run(1);
+        }
+        Assert.Equal(coins + levelCoins + 2 * levelCoins, PlayerPrefs.GetInt("coins"));
+        Assert.False(end.videoButton.interactable);
+
+        end.ToMap();
+        Engine.Run(2);
+        Assert.True(GameObject.Find("LevelButton2").GetComponent<Button>().interactable);
+        Assert.False(GameObject.Find("LevelButton3").GetComponent<Button>().interactable);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ALostLevelEndsOnTheEndPanelAndKeepsTheBestScore()
+    {
+        PlayerPrefs.SetInt("BestScore1", 99999);
+        PlayerPrefs.SetFloat("DifficultyIncrease", 0.5f);
+        PlayLevel(1);
+        for (int s = 0; s < 45 && Player_CS.Instance.IsPlayerAlive; s++) Engine.Run(1);
+        Assert.False(Player_CS.Instance.IsPlayerAlive);
+        Assert.Equal(0.4f, Time.timeScale);
+        Engine.Run(3);
+
+        Assert.Equal(1, GameObject.Find("PanelEnd").GetComponent<CanvasGroup>().alpha);
+        Assert.Equal(99999, PlayerPrefs.GetInt("BestScore1"));
+        Assert.Equal(0, PlayerPrefs.GetInt("LevelBeaten"));
+        Assert.True(PlayerPrefs.GetFloat("DifficultyIncrease") < 0.5f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ADeathBeforeTheBossContinuesAfterAVideoWithAShield()
+    {
+        PlayLevel(1);
+        Pilot.Fly(60, guarded: true, until: () => InGameLevelController_CS.Instance.IsBossActive);
+        Assert.True(InGameLevelController_CS.Instance.IsBossActive);
+        Engine.RunFrames(40);
+        Player_CS.Instance.ActivateShield(false);
+        Player_CS.Instance.SendMessage("Death");
+        Engine.Run(3);
+
+        var panel = Object.FindObjectOfType<ContinuePanel_CS>();
+        Assert.True(panel.IsOpen);
+        panel.OnVideoButtonClick();
+        Engine.Run(5);
+
+        Assert.False(panel.IsOpen);
+        Assert.True(Player_CS.Instance.IsPlayerAlive);
+        Assert.True(Player_CS.Instance.IsShieldActive);
+        Assert.False(GameController_CS.Instance.IsPaused);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void PauseStopsTimeAndTheCountdownResumesIt()
+    {
+        PlayLevel(1);
+        Engine.Run(1);
+        GameObject.Find("PauseButton").GetComponent<PauseButton_CS>().OnClick();
+        Engine.Run(1);
+        Assert.True(GameController_CS.Instance.IsPaused);
+        Assert.Equal(0, Time.timeScale);
+
+        Object.FindObjectOfType<PausePanel_CS>().OnReturnClick();
+        Engine.Run(2);
+        Assert.True(GameController_CS.Instance.IsPaused);
+        Engine.Run(3);
+        Assert.False(GameController_CS.Instance.IsPaused);
+        Assert.Equal(1, Time.timeScale);
+        Assert.Empty(Engine.Errors);
+    }
+
     [Fact]
     public void AFullGriffinMeterCallsTheGriffinAcrossTheScreen()
     {
         PlayerPrefs.SetInt(G_CS.GRIFFIN_BOUGHT, 1);
-        EnterLevel(1);
-        InGameLevelController_CS.Instance.Play();
+        PlayLevel(1);
         var griffin = GriffonManager_CS.Instance;
-        var button = GameObject.Find("GriffonInvokeButton");
-        Assert.Null(button);
+        Assert.Null(GameObject.Find("GriffonInvokeButton"));
 
         for (int kill = 0; kill < griffin.MaxLevel; kill++) griffin.IncreaseLevel(1);
         Engine.RunFrames(1);
-        button = GameObject.Find("GriffonInvokeButton");
+        var button = GameObject.Find("GriffonInvokeButton");
         Assert.NotNull(button);
 
         button.GetComponent<GriffonInvokeButton_CS>().OnClick();
@@ -29,8 +130,7 @@ public class LevelTests : GameTest
     [Fact]
     public void WithoutTheGriffinEquippedAFullMeterShowsNoButton()
     {
-        EnterLevel(1);
-        InGameLevelController_CS.Instance.Play();
+        PlayLevel(1);
         for (int kill = 0; kill < GriffonManager_CS.Instance.MaxLevel; kill++) GriffonManager_CS.Instance.IncreaseLevel(1);
         Engine.RunFrames(1);
         Assert.Null(GameObject.Find("GriffonInvokeButton"));
