@@ -107,7 +107,7 @@ public static class Assets
             B.Set(c, "_previewImage", Sprite.Blank("Companion" + c.Id));
             B.Set(c, "_lockedImage", Sprite.Blank("CompanionLocked" + c.Id));
             B.Set(c, "_inGameImage", Sprite.Blank("CompanionInGame" + c.Id));
-            var prefab = P(null, () => { var g = B.Go("Companion" + c.Id, null, typeof(SpriteRenderer), typeof(CompanionsScaleController_CS)); return g; });
+            var prefab = P(null, () => { var g = B.Go("Companion" + c.Id, null, typeof(SpriteRenderer), typeof(CompanionsScaleController_CS)); g.GetComponent<SpriteRenderer>().sprite = c.InGameImage; return g; });
             B.Set(c, "_prefab", prefab);
             B.Set(c, "_previewPrefab", prefab);
         }

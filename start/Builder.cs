@@ -120,8 +120,10 @@ public static class B
         if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type == typeof(Camera)) return null;
         if (type.Assembly == GameAssembly) { Unlinked.Add(owner.GetType().Name + "." + f.Name + " on " + owner.name); return null; }
         if (typeof(Transform).IsAssignableFrom(type)) { var g = Child(name, owner); created.Add(g); return g.transform; }
+        // A body, collider, animator or audio source the object has is its own; images, texts and
+        // the rest are children of their own.
         var own = owner.GetComponent(type);
-        if (own != null) return own;
+        if (own != null && (own is Rigidbody2D || own is Collider2D || own is Animator || own is AudioSource)) return own;
         var child = Child(name, owner);
         created.Add(child);
         var c = child.AddComponent(type);

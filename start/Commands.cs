@@ -44,7 +44,11 @@ public static class Commands
         if (go == null) { Console.WriteLine("No active object named " + objectName); return; }
         if (method == null)
         {
-            foreach (var handler in go.GetComponents<IPointerClickHandler>()) handler.OnPointerClick(new PointerEventData { position = go.transform.position });
+            foreach (var handler in go.GetComponents<IPointerClickHandler>())
+            {
+                try { handler.OnPointerClick(new PointerEventData { position = go.transform.position }); }
+                catch (Exception ex) { Debug.LogException(ex); }
+            }
             return;
         }
         foreach (var c in go.GetComponents<MonoBehaviour>())

@@ -172,6 +172,13 @@ public static class GameScenes
         end.retryButtonText = B.Button("RestartButton", end.content.transform, end.Restart, "RETRY").GetComponentInChildren<Text>();
 
         s.PanelStart = PanelStart(s);
+        var waves = B.Ui("WaveSelector", s.Hud).AddComponent<WaveSelector>();
+        B.Ui<InputField>("LevelField", waves.transform);
+        B.Button("CoinsButton", waves.transform, waves.Coins, "+COINS");
+        B.Button("SetLevelButton", waves.transform, waves.SetLevel, "SET LEVEL");
+        B.Button("NextWaveButton", waves.transform, waves.NextWave, "WAVE +");
+        B.Button("PrevWaveButton", waves.transform, waves.PrevWave, "WAVE -");
+        B.Ui<MultipliersDEBUG_CS>("Multipliers", s.Hud);
         s.Player.panelStart = s.PanelStart.gameObject;
         B.Go("InterstitialShower", null, typeof(InterstitialShowerNew_CS));
         return s;

@@ -27,6 +27,8 @@ public static class MapScene
         camera.tag = "MainCamera";
         camera.transform.position = new Vector3(0, 0, -10);
         B.Go("G").AddComponent<G_CS>().resourcesData = Assets.ResourcesData;
+        // Social_CS wakes first: the companions' migration reports to it from GameController_CS.Awake.
+        B.Go("Social", null, typeof(Social_CS));
         var store = B.Go("InAppManager", null, typeof(PurchasedManager_CS), typeof(InAppManager_CS));
         var game = B.Go("GameController");
         var date = game.AddComponent<GetServerDate_CS>();
@@ -48,7 +50,6 @@ public static class MapScene
         B.Go("BGMusic", null, typeof(AudioSource), typeof(BGMusicFatine_CS));
         B.Go("UnityAds", null, typeof(UnityAds_CS));
         B.Go("GoogleAds", null, typeof(GoogleAds_CS), typeof(InterstitialBannerLauncher_CS));
-        B.Go("Social", null, typeof(Social_CS));
     }
 
     private static GUI_Manager_CS GuiManager()
@@ -118,6 +119,8 @@ public static class MapScene
         var lb = leaderboard.gameObject.AddComponent<LeaderboardButton_CS>();
         leaderboard.onClick.AddListener(lb.OnButtonClick);
         B.Set(lb, "_panel", social);
+        B.Set(lb, "_button", leaderboard);
+        B.Set(lb, "_buttonImage", leaderboard.GetComponent<Image>());
         B.Set(menu, "_leaderbordButton", lb);
 
         Popups.Store(popups);

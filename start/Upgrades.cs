@@ -81,6 +81,7 @@ public static class Upgrades
             var b = B.Button("Companion" + i, list, null);
             var s = b.gameObject.AddComponent<CompanionSelectionButton_CS>();
             b.onClick.AddListener(s.OnButtonClick);
+            B.Set(s, "_check", B.Ui("Check", b.transform, typeof(Image)));
             return s;
         }).ToArray());
         return companions;

@@ -6,7 +6,7 @@ using UnityEngine;
 public abstract class GameTest : IDisposable
 {
     protected readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-    private readonly IDisposable _servers;
+    private IDisposable _servers;
 
     protected GameTest()
     {
@@ -18,6 +18,15 @@ public abstract class GameTest : IDisposable
     {
         Engine.LoadFirstScene("Map");
         Engine.Run(seconds);
+    }
+
+    /// <summary>Quits the app and starts it again on the same saves.</summary>
+    protected void RestartGame()
+    {
+        PlayerPrefs.Save();
+        _servers.Dispose();
+        _servers = Startup.Boot(DataPath);
+        StartGame();
     }
 
     /// <summary>From the map into a level's Game scene, its pre-play panel up.</summary>
