@@ -222,9 +222,9 @@ public class ChestManager_CS : MonoBehaviour
         Level temp = _levels[level];
         if (temp.parts < 4)
         {
-            // This adds 2^(2 - type value): 4 parts for value 0, 2 for 1 and 1 for 2. A chest
-            // counts as complete at exactly 4 parts.
-            temp.parts += (int)Mathf.Pow(2, 2 - (int)temp.chest.type);
+            // This adds 2^(2 - type value): 4 parts for value 0, 2 for 1 and 1 for 2, up to the 4
+            // parts of a complete chest, also for a chest migrated with parts in between.
+            temp.parts = Mathf.Min(4, temp.parts + (int)Mathf.Pow(2, 2 - (int)temp.chest.type));
             temp.chest.amount = GetAmount(level);
         }
         SaveData();

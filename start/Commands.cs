@@ -1,5 +1,5 @@
-// The start's typed commands, one per line: tap OBJECT [METHOD [ARG]], touch X Y, release, key NAME,
-// wait S, screen, pause, resume, quit.
+// The start's typed commands, one per line: tap OBJECT[/CHILD] [METHOD [ARG]], touch X Y,
+// release, key NAME, wait S, screen, pause, resume, quit.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -39,7 +39,7 @@ public static class Commands
     public static void Tap(string objectName, string method, string arg)
     {
         // A person taps what is shown: of the active objects with that name, a visible one first.
-        var named = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == objectName).ToList();
+        var named = Object.FindObjectsOfType<Transform>().Where(t => Named(t, objectName)).Select(t => t.gameObject).ToList();
         var go = named.FirstOrDefault(Visible) ?? named.FirstOrDefault();
         if (go == null) { Console.WriteLine("No active object named " + objectName); return; }
         if (method == null)
@@ -62,6 +62,17 @@ public static class Commands
             return;
         }
         Console.WriteLine("No method " + method + " on " + objectName);
+    }
+
+    /// <summary>The object's name, or the end of its path with its parents' names, as "Level2/ChestMap(Clone)".</summary>
+    private static bool Named(Transform t, string path)
+    {
+        foreach (var name in path.Split('/').Reverse())
+        {
+            if (t == null || t.name != name) return false;
+            t = t.parent;
+        }
+        return true;
     }
 
     private static bool Visible(GameObject go)

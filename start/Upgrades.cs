@@ -9,7 +9,8 @@ public static class Upgrades
     private static GameObject Panel(string name, Transform parent, GUI_Manager_CS gui)
     {
         var go = B.Ui(name, parent, typeof(CanvasGroup));
-        go.AddComponent<UpgradesPanel_CS>();
+        var panel = go.AddComponent<UpgradesPanel_CS>();
+        B.Set(panel, "_adaptableContent", B.Ui("AdaptableContent", go.transform, typeof(VerticalLayoutGroup)).transform);
         go.transform.localPosition = new Vector3(0, -700, 0);
         B.Button("CloseButton", go.transform, () => gui.CloseUpgradePanels(false), "CLOSE");
         return go;

@@ -119,6 +119,8 @@ namespace ChestSlots {
 
         private void EnableTap() {
             _header.gameObject.SetActive(false);
+            // Shown first: the label's text is found only on an active object.
+            _tapToUnlock.SetActive(true);
             // Key mode only shows "USE KEY" while time is left; a chest whose time is up just
             // opens.
             if(ChestSlot_Manager_CS.Instance.IsUnlockChestWithKeyMode && _remainingTime > TimeSpan.Zero) {
@@ -126,7 +128,6 @@ namespace ChestSlots {
             } else {
                 _tapToUnlock.GetComponentInChildren<Text>().text = "TAP TO\nUNLOCK";
             }
-            _tapToUnlock.SetActive(true);
             // Killing the old tween and resetting the position stops repeated EnableTap calls from
             // stacking offsets and drifting the label downward.
             _tapToUnlock.transform.DOKill();

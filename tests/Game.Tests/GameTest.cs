@@ -37,6 +37,14 @@ public abstract class GameTest : IDisposable
         Engine.Run(1.5f);
     }
 
+    /// <summary>Into a level and Play, with the randomness fixed by the level.</summary>
+    protected void PlayLevel(int level)
+    {
+        EnterLevel(level);
+        UnityEngine.Random.InitState(level);
+        InGameLevelController_CS.Instance.Play();
+    }
+
     public virtual void Dispose()
     {
         Engine.Reset(DataPath);

@@ -6,13 +6,6 @@ public class LevelTests : GameTest
 {
     private static Text Find(string name) { return GameObject.Find(name).GetComponent<Text>(); }
 
-    private void PlayLevel(int level)
-    {
-        EnterLevel(level);
-        Random.InitState(level);
-        InGameLevelController_CS.Instance.Play();
-    }
-
     [Fact]
     public void AWonLevelSavesItsScoreAndCoinsAndOpensTheNextLevel()
     {

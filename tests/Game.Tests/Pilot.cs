@@ -23,6 +23,17 @@ public static class Pilot
         }
     }
 
+    /// <summary>Keeps the finger on the target, so the hero flies into it, until it is gone.</summary>
+    public static void Catch(Component target, float seconds)
+    {
+        for (int i = 0; i < Mathf.RoundToInt(seconds / Engine.FrameTime) && target != null; i++)
+        {
+            var screen = Camera.main.WorldToScreenPoint(target.transform.position + Vector3.down * 0.5f);
+            Input.HostTouch(screen.x, screen.y);
+            Engine.Frame();
+        }
+    }
+
     private static void Steer(Vector3 me)
     {
         var layers = Threats.Select(LayerMask.NameToLayer).ToArray();
