@@ -128,7 +128,9 @@ public static class DailyRewards
             return day;
         }).ToArray());
         var keys = B.Ui("Keys", content).AddComponent<DR_KeysController_CS>();
-        B.Set(keys, "_keys", Enumerable.Range(0, 6).Select(i => B.Ui<Image>("Key" + i, keys.transform)).ToArray());
+        Image Key(string name) { var key = B.Ui<Image>(name, keys.transform); key.sprite = Sprite.Blank(name); return key; }
+        B.Set(keys, "_keys", Enumerable.Range(0, 6).Select(i => Key("Key" + i)).ToArray());
+        B.Set(keys, "_unlockedChest", Key("UnlockedChest"));
         B.Set(gui, "_keyController", keys);
         var tap = Popups.Popup<DR_TapToUnlockPopup_CS>("TapToUnlockPopup", popups, "WATCH A VIDEO TO HALVE THE TIME");
         B.Set(tap, "_videoButton", B.Button("VideoButton", Popups.Content(tap), tap.OnButtonClick, "WATCH VIDEO"));

@@ -378,12 +378,12 @@ namespace DailyReward
         }
 
         /// <summary>
-        /// Sets the new open time to today plus the remaining time it is given and saves it, so it
-        /// persists.
+        /// Sets the new open time to the server's time now plus the remaining time it is given and
+        /// saves it, so it persists.
         /// </summary>
         public void HalveBigPriceTimer(TimeSpan timeRemaining)
         {
-            _bigPriceOpenTime = Today + timeRemaining;
+            _bigPriceOpenTime = ServerDate.TodayUTC.ToLocalTime() + timeRemaining;
             PlayerPrefs.SetString("BigPriceOpenTime", _bigPriceOpenTime.ToString());
         }
 
