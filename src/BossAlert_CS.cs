@@ -18,6 +18,7 @@ public class BossAlert_CS : MonoBehaviour {
     }
 
     public void Show() {
+        _delta = 0;
         enabled = true;
         canvasGroup.DOKill();
         canvasGroup.DOFade(1, 1);
@@ -30,8 +31,7 @@ public class BossAlert_CS : MonoBehaviour {
     }
 
     /// <summary>
-    /// _delta is never reset, so only the first Show gets its full 3 seconds before the automatic
-    /// Stop.
+    /// Each Show gets its 3 seconds before the automatic Stop.
     /// </summary>
     void Update() {
         _delta += Time.deltaTime;

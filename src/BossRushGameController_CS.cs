@@ -95,6 +95,7 @@ public class BossRushGameController_CS : MonoBehaviour {
         }
         _boss.Initialize();
         _boss.gameObject.SetActive(true);
+        _isBossActive = true;
     }
 
     private void Update() {

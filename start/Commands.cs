@@ -103,7 +103,7 @@ public static class Commands
         var text = go.GetComponent<Text>();
         if (text != null && text.enabled && text.text != "" && text.color.a > 0.01f) parts.Append(" \"" + text.text.Replace("\n", " ") + "\"");
         var image = go.GetComponent<Image>();
-        if (image != null && image.enabled && image.activeSprite != null && image.color.a > 0.01f) parts.Append(" [" + image.activeSprite.name + "]");
+        if (image != null && image.enabled && image.activeSprite != null && image.color.a > 0.01f) parts.Append(" [" + image.activeSprite.name + "]" + (image.type == Image.Type.Filled ? " filled " + image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture) : ""));
         var sprite = go.GetComponent<SpriteRenderer>();
         if (sprite != null && sprite.enabled && sprite.sprite != null) parts.Append(" [" + sprite.sprite.name + "] at " + (Vector2)go.transform.position);
         var button = go.GetComponent<Button>();

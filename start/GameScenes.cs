@@ -73,6 +73,7 @@ public static class GameScenes
         B.Set(claim, "_bossRushPanel", panel);
         B.Set(claim, "_claimButton", B.Button("ClaimButton", Popups.Content(claim), claim.OnButtonClick, "CLAIM"));
         B.Set(claim, "_moneyParticles", Assets.ShopParticles);
+        B.Ui("MonyeParticlesContainer", s.Hud);
         B.Set(controller, "_bossRushPanel", panel);
         Finish(s);
     }

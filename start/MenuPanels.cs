@@ -32,7 +32,10 @@ public static class Mana
     {
         var go = B.Ui(name, parent, typeof(Image));
         go.GetComponent<Image>().sprite = Sprite.Blank("ManaEmpty");
-        B.Ui<Image>("Full", go.transform).sprite = Sprite.Blank("ManaFull");
+        go.GetComponent<Image>().type = Image.Type.Filled;
+        var full = B.Ui<Image>("Full", go.transform);
+        full.sprite = Sprite.Blank("ManaFull");
+        full.type = Image.Type.Filled;
         B.Ui<Image>("Lock", go.transform).sprite = Sprite.Blank("Lock");
         return go.AddComponent<ManaIcon_CS>();
     }
@@ -58,16 +61,24 @@ public static class BossRush
         B.Set(claim, "_moneyParticles", Assets.ShopParticles);
     }
 
+    private static Image Filled(string name, Transform parent, string sprite)
+    {
+        var bar = B.Ui<Image>(name, parent);
+        bar.sprite = Sprite.Blank(sprite);
+        bar.type = Image.Type.Filled;
+        return bar;
+    }
+
     /// <summary>The fields a boss rush panel shows, in the menu and in the fight scene.</summary>
     public static void Fill(BossRushPanel_CS boss, Transform content)
     {
         B.Set(boss, "_manaController", Mana.Box(content));
         var energy = B.Ui("EnergyBar", content).AddComponent<BossRushEnergybar_CS>();
-        B.Set(energy, "_bar", B.Ui<Image>("Bar", energy.transform));
+        B.Set(energy, "_bar", Filled("Bar", energy.transform, "EnergyBar"));
         B.Set(boss, "_energyBar", energy);
         var rewards = B.Ui("RewardsBar", content).AddComponent<BossRushRewardsBar_CS>();
-        B.Set(rewards, "_bar", B.Ui<Image>("Bar", rewards.transform));
-        B.Set(rewards, "_glows", Enumerable.Range(0, 6).Select(i => B.Ui<Image>("Glow" + i, rewards.transform)).ToArray());
+        B.Set(rewards, "_bar", Filled("Bar", rewards.transform, "RewardsBar"));
+        B.Set(rewards, "_glows", Enumerable.Range(0, 6).Select(i => { var glow = B.Ui<Image>("Glow" + i, rewards.transform); glow.sprite = Sprite.Blank("Glow"); return glow; }).ToArray());
         B.Set(boss, "_rewardsBar", rewards);
         var rank = B.Ui("Rank", content, typeof(Canvas)).AddComponent<Coccarda_CS>();
         B.Set(rank, "_reward", rewards);

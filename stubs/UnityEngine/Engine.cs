@@ -370,8 +370,10 @@ namespace UnityEngine
 
         private static void CallStarts()
         {
+            // A behaviour destroyed before its first frame, as by a Destroy right after its Instantiate, never starts.
+            var dying = new HashSet<Object>(_destroyQueue.Where(d => d.at <= Time.time).Select(d => d.obj));
             foreach (var mb in behaviours.ToArray())
-                if (!mb.destroyed && mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy)
+                if (!mb.destroyed && mb.awoken && !mb.started && mb.enabled && mb.gameObject.activeInHierarchy && !dying.Contains(mb) && !dying.Contains(mb.gameObject))
                 {
                     mb.started = true;
                     CallMessage(mb, "Start", null, false);
@@ -467,7 +469,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception ex) { Debug.LogException(ex); more = false; co.stack.Clear(); }
+                catch (Exception ex) { Debug.LogException(ex); co.stack.Clear(); break; }
                 if (co.done) return;
                 if (!more)
                 {
