@@ -107,12 +107,11 @@ public class BigEnemy_CS : Enemy_1_CS
     }
 
     /// <summary>
-    /// This indexes ActualLevel directly, unlike the score set in SetBehaviour, which uses
-    /// ActualLevel - 1.
+    /// A quarter of this level's boss score, indexed by ActualLevel - 1 as in SetBehaviour.
     /// </summary>
     public override int GetScore()
     {
-        return GameController_CS.Instance.Data.bosses[InGameLevelController_CS.Instance.ActualLevel].score / 4;
+        return GameController_CS.Instance.Data.bosses[InGameLevelController_CS.Instance.ActualLevel - 1].score / 4;
     }
 
     /// <summary>

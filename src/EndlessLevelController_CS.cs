@@ -165,9 +165,8 @@ public class EndlessLevelController_CS : InGameLevelController_CS
         // Every sixth level ends a world: a cloud transition and a world change event.
         if (actualLevel % 6 == 0)
         {
-            // Completion counts only on the last level of the loop that matches the current
-            // completion count.
-            if(actualLevel == GameController.Data.worlds.Length * 6 * (GameController.EndlessCompletedTimes + 1))
+            // Completion counts on the last level of each loop.
+            if(actualLevel == GameController.Data.worlds.Length * 6)
             {
                 GameController.EndlessCompletedTimes++;
             }

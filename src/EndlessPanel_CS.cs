@@ -78,8 +78,9 @@ public class EndlessPanel_CS : BasePanel_CS, IPanelWithMana
 
     void OnConnection(bool connected)
     {
-        // Losing the connection while the panel is open sends the player back to the map.
-        if (!connected && _panel.IsOpen)
+        // Losing the connection while the panel is open sends the player back to the map. The
+        // in-game panel has no _panel (see OnDestroy).
+        if (!connected && _panel != null && _panel.IsOpen)
         {
             StartMenuManager_CS.Instance.ShowMap();
         }
