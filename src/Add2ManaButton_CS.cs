@@ -65,11 +65,11 @@ public class Add2ManaButton_CS : MonoBehaviour
         if(result == ShowResult.Finished)
         {
             // Mana is granted only for a fully watched video; skipped or failed results still
-            // re-enable the button and unblock the screen.
+            // check the button again and unblock the screen.
             GameController_CS.Instance.SetMana(GameController_CS.Instance.Mana + 2);
         }
 
-        _button.interactable = true;
+        CheckButton(UnityAds_CS.Instance.isReady());
         GUI_Manager_CS.Instance.UnblockScreen();
     }
 

@@ -226,9 +226,11 @@ public static class GameScenes
         go.transform.Find("Companion2").localPosition = new Vector3(0.8f, -0.2f, 0);
         player.magnetEffect = B.Go("MagnetEffect", go.transform);
         player.magnetFieldEffect = B.Go<SpriteRenderer>("MagnetField", player.magnetEffect.transform);
+        player.magnetFieldEffect.sprite = Sprite.Blank("MagnetField");
         player.maghetFieldEffect_2 = B.Go<SpriteRenderer>("MagnetField2", player.magnetEffect.transform);
         player.magnetEffect.SetActive(false);
         var shield = B.Go("Shield", go.transform, typeof(SpriteRenderer), typeof(Animator), typeof(CircleCollider2D));
+        shield.GetComponent<SpriteRenderer>().sprite = Sprite.Blank("Shield");
         shield.layer = LayerMask.NameToLayer("Shield");
         shield.GetComponent<CircleCollider2D>().radius = 0.7f;
         shield.GetComponent<CircleCollider2D>().isTrigger = true;
