@@ -312,14 +312,9 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 			}
 			else if (deleted)
 			{
-				// Each later row moves up one row height and the content shrinks by 50 when it
-				// arrives.
-				frs[i].transform.DOLocalMoveY(50, 0.3f).SetRelative().OnComplete(
-					delegate
-					{
-						_askKeyContent.sizeDelta = new Vector2(_askKeyContent.sizeDelta.x, _askKeyContent.sizeDelta.y - 50);
-					}
-				);
+				// Each later row moves up one row height; CheckIfShowBoxes below sets the content's
+				// height for the rows left.
+				frs[i].transform.DOLocalMoveY(50, 0.3f).SetRelative();
 			}
 		}
 

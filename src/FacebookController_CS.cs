@@ -160,10 +160,12 @@ public class FacebookController_CS : MonoBehaviour
     }
 
     /// <summary>
-    /// Opens a chest with a received key; the chest panel opens in key mode.
+    /// Opens a chest with a received key: back to the map from the requests panel, then the chest
+    /// panel opens in key mode.
     /// </summary>
     public void OpenChestWithKey(FB_Request request)
     {
+        StartMenuManager_CS.Instance.ShowMap();
         ChestSlot_Manager_CS.Instance.UnlockChestWithKey(request.request_id);
     }
 

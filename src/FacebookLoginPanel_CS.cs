@@ -28,6 +28,7 @@ public class FacebookLoginPanel_CS : PopupPanel_CS
 
 	protected override void Awake()
 	{
+		FacebookController_CS.Instance.OnFacebookLogin += OnLogin;
 		if (FacebookController_CS.Instance.LoggedInPast)
 		{
 			_descriptionCoin.gameObject.SetActive(false);

@@ -69,7 +69,20 @@ namespace Facebook.Unity
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
+            LoadSetup();
             Deferred.Call(() => { IsInitialized = true; onInitComplete?.Invoke(); });
+        }
+
+        private sealed class Setup { public Dictionary<string, string> Friends = new Dictionary<string, string>(); public List<StandInRequest> Inbox = new List<StandInRequest>(); }
+
+        /// <summary>The start's setup: friends and received requests from facebook.json in the save folder, read at each start.</summary>
+        private static void LoadSetup()
+        {
+            string path = System.IO.Path.Combine(Application.persistentDataPath, "facebook.json");
+            if (!System.IO.File.Exists(path)) return;
+            var setup = System.Text.Json.JsonSerializer.Deserialize<Setup>(System.IO.File.ReadAllText(path), new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
+            foreach (var friend in setup.Friends) Friends[friend.Key] = friend.Value;
+            Inbox.AddRange(setup.Inbox);
         }
         public static void ActivateApp() { }
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
