@@ -91,6 +91,8 @@ public class PurchasedManager_CS : MonoBehaviour
             if(!_shieldBought) {    SetShieldBought();    }
         }
 
+        if (PlayerPrefs.GetInt(G_CS.BUNDLE03_BOUGHT) == 1)          _bundle03Bought = true;
+        if (PlayerPrefs.GetInt(G_CS.BUNDLE04_BOUGHT) == 1)          _bundle04Bought = true;
 
         // Counts from stored flags; _unlockedExtraMana starts at zero, so Init must run only once.
         for (int i = 0; i < _extraManaBought.Length; i++)

@@ -119,10 +119,10 @@ public class StartMenuManager_CS : MonoBehaviour {
 
     public void ShowPanel(MainPanel_CS panel)
     {
-        // Reopening the panel that is already open does nothing, and an auto-open panel is refused
-        // once an auto-open panel has already been shown.
+        // Reopening the panel that is already open does nothing, and an auto-open panel is refused,
+        // leaving the map current, once an auto-open panel has already been shown.
         if (_lastOpenPanel != null && _lastOpenPanel.Equals(panel)) { return; }
-        if (panel.IsAutoOpen && GUI_Manager_CS.Instance.ShowedAnAutoOpenPanel) { return; }
+        if (panel.IsAutoOpen && GUI_Manager_CS.Instance.ShowedAnAutoOpenPanel) { _currentPanel = G_CS.MAP_PANEL; return; }
 
         _showingMap = false;
         _mapButton.NormalIcon();
@@ -236,10 +236,10 @@ public class StartMenuManager_CS : MonoBehaviour {
         });
 
         // OnShowingMap sets the map flag before ShowDailyReward checks it, so a pending daily
-        // reward panel can open right away on top of the map.
+        // reward panel can open right away on top of the map, and stays the last open panel.
+        _lastOpenPanel = null;
         OnShowingMap();
         GUI_Manager_CS.Instance.ForceUnblock();
-        _lastOpenPanel = null;
     }
 
     void OnShowingMap() {

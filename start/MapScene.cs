@@ -132,6 +132,9 @@ public static class MapScene
         B.Button("AddMinutes", debug.transform, debug.AddMinutes, "+1 MIN");
         B.Button("Add18Minutes", debug.transform, debug.Add18Minutes, "+18 MIN");
         B.Button("Clear", debug.transform, debug.Clear, "CLEAR");
+        var clearAll = B.Button("ClearAll", debug.transform, null, "CLEAR ALL");
+        clearAll.onClick.AddListener(clearAll.gameObject.AddComponent<ClearAll_CS>().Delete);
+        debug.gameObject.AddComponent<ClearPlayerPrefs_CS>();
         B.Go("InterstitialShower", null, typeof(InterstitialShowerNew_CS));
         return menu;
     }
@@ -139,6 +142,7 @@ public static class MapScene
     private static FooterButton_CS FooterButton(string name, Transform footer, UnityEngine.Events.UnityAction onClick)
     {
         var b = B.Button(name, footer, onClick);
+        b.gameObject.AddComponent<MyButton_CS>();
         var f = b.gameObject.AddComponent<FooterButton_CS>();
         B.Set(f, "_enabledColor", Color.white);
         B.Set(f, "_disabledColor", Color.grey);

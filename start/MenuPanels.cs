@@ -49,6 +49,7 @@ public static class BossRush
         var boss = panel.AddComponent<BossRushPanel_CS>();
         Fill(boss, content);
         var fight = B.Button("FightButton", content, null, "FIGHT");
+        fight.gameObject.AddComponent<MyButton_CS>();
         var fb = fight.gameObject.AddComponent<FightButton_CS>();
         fight.onClick.AddListener(fb.OnClick);
         B.Set(fb, "_manaController", B.Get(boss, "_manaController"));

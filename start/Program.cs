@@ -45,8 +45,7 @@ public static class Program
                 Console.WriteLine("> " + line);
                 if (!Commands.Run(line)) break;
             }
-            Engine.Broadcast("OnApplicationQuit", null);
-            PlayerPrefs.Save();
+            Engine.Quit();
         }
         return 0;
     }

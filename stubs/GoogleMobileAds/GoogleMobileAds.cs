@@ -40,6 +40,9 @@ namespace GoogleMobileAds.Api
 
     public class InterstitialAd
     {
+        /// <summary>Interstitials shown since the engine's reset, for a test to read.</summary>
+        public static int ShownCount { get; private set; }
+        static InterstitialAd() { Engine.ResetHooks += () => ShownCount = 0; }
         private bool _loaded;
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -51,6 +54,7 @@ namespace GoogleMobileAds.Api
         {
             if (!_loaded) return;
             _loaded = false;
+            ShownCount++;
             Debug.Log("Interstitial shows");
             Deferred.Call(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }

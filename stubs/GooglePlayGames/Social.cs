@@ -73,8 +73,8 @@ namespace GooglePlayGames
             Debug.Log("Play Games score " + score + " to " + board);
             callback?.Invoke(_authenticated);
         }
-        public void ShowAchievementsUI() { Debug.Log("Play Games achievements screen opens"); }
-        public void ShowLeaderboardUI() { Debug.Log("Play Games leaderboard screen opens"); }
+        public void ShowAchievementsUI() { Reports.Add("achievements screen"); Debug.Log("Play Games achievements screen opens"); }
+        public void ShowLeaderboardUI() { Reports.Add("leaderboard screen"); Debug.Log("Play Games leaderboard screen opens"); }
     }
 }
 

@@ -31,6 +31,8 @@ namespace UnityEngine
         /// <summary>Clears every object, timer and setting, and points persistentDataPath at dataPath.</summary>
         public static void Reset(string dataPath)
         {
+            // The objects of the last run go as at a quit: their OnDestroy lets go of static events.
+            foreach (var g in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyGameObject(g);
             foreach (var g in objects) MarkDestroyed(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); _destroyQueue.Clear();
             _pendingAwake.Clear(); _deferDepth = 0; _assetDepth = 0; _pendingScene = null; activeScene = "";
@@ -42,6 +44,14 @@ namespace UnityEngine
             PlayerPrefs.Load();
             ResetHooks?.Invoke();
         }
+        /// <summary>The app quits: OnApplicationQuit, then every object's OnDestroy, then the PlayerPrefs are saved.</summary>
+        public static void Quit()
+        {
+            Broadcast("OnApplicationQuit", null);
+            foreach (var g in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyGameObject(g);
+            PlayerPrefs.Save();
+        }
+
         /// <summary>Stand-ins of other packages clear their static state here.</summary>
         public static event Action ResetHooks;
 

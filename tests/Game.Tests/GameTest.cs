@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
     /// <summary>Quits the app and starts it again on the same saves.</summary>
     protected void RestartGame()
     {
-        PlayerPrefs.Save();
+        Engine.Quit();
         _servers.Dispose();
         _servers = Startup.Boot(DataPath);
         StartGame();

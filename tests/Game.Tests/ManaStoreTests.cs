@@ -112,6 +112,26 @@ public class ManaStoreTests : GameTest
     }
 
     [Fact]
+    public void APaidBundleGivesItsGoodsAndStaysBoughtAfterARestart()
+    {
+        // Today's reward taken and not the login prompt's turn, so the start's automatic panel is
+        // the bundle's.
+        PlayerPrefs.SetInt("FB_Starts", 1);
+        PlayerPrefs.SetString("LastDailyReward", DateTime.Now.ToString());
+        PlayerPrefs.SetInt("TakenReward" + DateTime.Now.MyDayofWeek(), 1);
+        StandInStore.PayNextPurchase();
+        StartGame(3);
+        int coins = Game.GetCoins();
+        Tap("Bundle03Popup/Content/BuyButton", 2);
+        Assert.Equal(coins + 100000, Game.GetCoins());
+        Assert.Equal(3, Purchases.UnlockedExtraMana);
+
+        RestartGame();
+        Assert.True(Purchases.IsBundle03Bought);
+        Assert.Equal(3, Purchases.UnlockedExtraMana);
+    }
+
+    [Fact]
     public void TheStoreVideoPaysByLevelsBeaten()
     {
         PlayerPrefs.SetInt("LevelBeaten", 3);
