@@ -33,8 +33,8 @@ public class symeFenSDKManager : MonoBehaviour {
     public AdManager adManager { get; private set; }
 
 	/// <summary>
-	/// Keeps the first instance for the whole session; later copies are destroyed, but the rest of
-	/// Awake still runs on them during this frame.
+	/// Keeps the first instance for the whole session; later copies are destroyed before they build
+	/// anything.
 	/// </summary>
 	void Awake( )
 	{
@@ -44,7 +44,10 @@ public class symeFenSDKManager : MonoBehaviour {
 			DontDestroyOnLoad( gameObject );
 		}
 		else
+		{
 			Destroy( gameObject );
+			return;
+		}
 
         nerworkUtils = GetComponent<PELRETIX.NetworkUtils>( );
         utils = GetComponent<PELRETIX.Utils>( );

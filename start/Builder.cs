@@ -13,7 +13,6 @@ using UnityEngine.UI;
 public static class B
 {
     private static readonly Assembly GameAssembly = typeof(GameController_CS).Assembly;
-    public static readonly List<string> Unlinked = new List<string>();
 
     /// <summary>A world object.</summary>
     public static GameObject Go(string name, Transform parent = null, params Type[] types)
@@ -118,7 +117,7 @@ public static class B
         if (type == typeof(Texture) || type == typeof(Texture2D)) return new Texture2D(4, 4) { name = name };
         if (type == typeof(GameObject)) { var g = Child(name, owner); created.Add(g); return g; }
         if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface || type == typeof(Camera)) return null;
-        if (type.Assembly == GameAssembly) { Unlinked.Add(owner.GetType().Name + "." + f.Name + " on " + owner.name); return null; }
+        if (type.Assembly == GameAssembly) return null;
         if (typeof(Transform).IsAssignableFrom(type)) { var g = Child(name, owner); created.Add(g); return g.transform; }
         // A body, collider, animator or audio source the object has is its own; images, texts and
         // the rest are children of their own.

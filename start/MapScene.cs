@@ -50,6 +50,17 @@ public static class MapScene
         B.Go("BGMusic", null, typeof(AudioSource), typeof(BGMusicFatine_CS));
         B.Go("UnityAds", null, typeof(UnityAds_CS));
         B.Go("GoogleAds", null, typeof(GoogleAds_CS), typeof(InterstitialBannerLauncher_CS));
+        // The studio's cross-promotion SDK, its server addresses (Inspector settings) at the
+        // promotion server replacement and its interstitial checks on.
+        var sdk = B.Go("symeFenSDK");
+        sdk.AddComponent<RBAppConstants>().configs = new RBAppConstants.Configs
+        {
+            kAdHocPromotionsUrl = Startup.PromotionServerUrl + "service/1/",
+            kAdHocPopupUrl = Startup.PromotionServerUrl + "popup/checkver.php",
+            kSkipInterstitialChecks = false,
+        };
+        sdk.AddComponent<symeFenSDKManager>();
+        sdk.AddComponent<RBNativePopup>();
     }
 
     private static GUI_Manager_CS GuiManager()

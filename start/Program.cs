@@ -1,14 +1,14 @@
 // The start: does Unity's part for the game and no more. It sets the screen and the save folder
-// (GAME_DATA, else ./playerdata), runs the time server replacement on 127.0.0.1, registers the
-// scene builders and the prefabs, loads the Map scene, then reads typed commands from standard
-// input, one per line, and prints what the game logs.
+// (GAME_DATA, else ./playerdata), runs the time and promotion server replacements on 127.0.0.1,
+// registers the scene builders and the prefabs, loads the Map scene, then reads typed commands from
+// standard input, one per line, and prints what the game logs.
 using System;
 using System.Reflection;
 using UnityEngine;
 
 public static class Startup
 {
-    public static string TimeServerUrl;
+    public static string TimeServerUrl, PromotionServerUrl;
 
     /// <summary>Readies the engine stand-in, the servers and the scenes; the returned handle stops the servers.</summary>
     public static IDisposable Boot(string dataPath)
@@ -21,13 +21,20 @@ public static class Startup
         Application.identifier = bundle.Substring(0, bundle.LastIndexOf('.'));
         var timeServer = Servers.TimeServer.Start();
         TimeServerUrl = timeServer.Url + "time";
+        var promotionServer = Servers.PromotionServer.Start();
+        PromotionServerUrl = promotionServer.Url;
         Assets.Load();
         Engine.RegisterScene("Map", MapScene.Build);
         Engine.RegisterScene("Loading", GameScenes.Loading);
         Engine.RegisterScene("Game", GameScenes.Game);
         Engine.RegisterScene("Endless", GameScenes.Endless);
         Engine.RegisterScene("BossRush", GameScenes.BossRush);
-        return timeServer;
+        return new ServersRunning { timeServer, promotionServer };
+    }
+
+    private sealed class ServersRunning : System.Collections.Generic.List<IDisposable>, IDisposable
+    {
+        public void Dispose() { ForEach(server => server.Dispose()); }
     }
 }
 

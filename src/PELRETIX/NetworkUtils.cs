@@ -34,8 +34,10 @@ namespace PELRETIX {
 
         public void InitFirebase( )
         {
-        	// Both handlers are attached on every call, so calling this twice makes each event
-        	// fire twice.
+        	// Removing the handlers first keeps a second call (at start and from the manager) from
+        	// attaching them twice.
+        	FirebaseMessaging.TokenReceived -= OnTokenReceived;
+        	FirebaseMessaging.MessageReceived -= OnMessageReceived;
         	FirebaseMessaging.TokenReceived += OnTokenReceived;
         	FirebaseMessaging.MessageReceived += OnMessageReceived;
         }

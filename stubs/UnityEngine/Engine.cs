@@ -41,6 +41,7 @@ namespace UnityEngine
             SceneManagement.SceneManager.sceneLoaded = null;
             Time.Reset(); Input.Reset(); Physics2DWorld.Reset(); Camera.main_ = null;
             Application.persistentDataPath = dataPath;
+            Application.OpenedURLs.Clear();
             PlayerPrefs.Load();
             ResetHooks?.Invoke();
         }
