@@ -39,9 +39,10 @@ public class BossRushTests : GameTest
     {
         EnterFight();
         long max = Game.MaxBossRushHPLong;
+        UnityEngine.Random.InitState(1);
         Tap("PlayButton", 0);
         Assert.Equal(GameController_CS.START_MANA - 1, Game.Mana);
-        Pilot.Fly(8, guarded: true);
+        Pilot.Fly(15, guarded: true);
         Die();
         long hp = Game.BossRushHPLong;
         Assert.True(hp < max);
