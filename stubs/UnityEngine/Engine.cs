@@ -32,7 +32,7 @@ namespace UnityEngine
         public static void Reset(string dataPath)
         {
             // The objects of the last run go as at a quit: their OnDestroy lets go of static events.
-            foreach (var g in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyGameObject(g);
+            DestroyRoots();
             foreach (var g in objects) MarkDestroyed(g);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); invokes.Clear(); _destroyQueue.Clear();
             _pendingAwake.Clear(); _deferDepth = 0; _assetDepth = 0; _pendingScene = null; activeScene = "";
@@ -49,8 +49,13 @@ namespace UnityEngine
         public static void Quit()
         {
             Broadcast("OnApplicationQuit", null);
-            foreach (var g in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyGameObject(g);
+            DestroyRoots();
             PlayerPrefs.Save();
+        }
+
+        private static void DestroyRoots()
+        {
+            foreach (var g in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyGameObject(g);
         }
 
         /// <summary>Stand-ins of other packages clear their static state here.</summary>
