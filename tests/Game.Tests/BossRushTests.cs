@@ -5,9 +5,7 @@ using Object = UnityEngine.Object;
 
 public class BossRushTests : GameTest
 {
-    private static GameController_CS Game { get { return GameController_CS.Instance; } }
     private static int Week { get { return DateTime.UtcNow.GetWeekOfYear(); } }
-    private static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
 
     /// <summary>This week's boss, already met, at the given HP.</summary>
     private static void SavedBoss(long hp, int rank = 0)

@@ -8,7 +8,6 @@ using Object = UnityEngine.Object;
 public class DailyRewardTests : GameTest
 {
     private static DailyRewardController_CS Controller { get { return Object.FindObjectOfType<DailyRewardController_CS>(); } }
-    private static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
 
     /// <summary>Moves the server date with the debug offset to the given weekday (Monday 0) of this or next week.</summary>
     private static DateTime ServerDay(int weekday)

@@ -4,9 +4,7 @@ using Object = UnityEngine.Object;
 
 public class EndlessTests : GameTest
 {
-    private static GameController_CS Game { get { return GameController_CS.Instance; } }
     private static EndlessLevelController_CS Level { get { return (EndlessLevelController_CS)InGameLevelController_CS.Instance; } }
-    private static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
 
     /// <summary>From the map's endless panel into the Endless scene, its pre-play panel up.</summary>
     private void EnterEndless()

@@ -8,16 +8,6 @@ using Xunit;
 
 public class FacebookTests : GameTest
 {
-    private static GameController_CS Game { get { return GameController_CS.Instance; } }
-    private static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
-
-    /// <summary>Today's reward already taken, so no panel opens on its own but the login prompt.</summary>
-    private static void RewardTakenToday()
-    {
-        PlayerPrefs.SetString("LastDailyReward", DateTime.Now.ToString());
-        PlayerPrefs.SetInt("TakenReward" + DateTime.Now.MyDayofWeek(), 1);
-        PlayerPrefs.SetInt("UnlockedKeys", 1);
-    }
 
     private static void Received(string id, string from, string type)
     {
@@ -77,8 +67,7 @@ public class FacebookTests : GameTest
     [Fact]
     public void AReceivedManaGiftRefillsTheMana()
     {
-        PlayerPrefs.SetInt("Mana", 1);
-        PlayerPrefs.SetString("NextMana", DateTime.UtcNow.AddMinutes(10).ToString());
+        SavedMana(1);
         Received("901", "201", "SendMana");
         LoggedInWithRequests();
         Tap("FB_ReceivedManaRow(Clone)/Button", 2);
@@ -111,8 +100,7 @@ public class FacebookTests : GameTest
     public void AskingFriendsForManaSendsTheAskAndSignedOutLogsInFirst()
     {
         FB.Friends["200"] = "Ann";
-        PlayerPrefs.SetInt("Mana", 3);
-        PlayerPrefs.SetString("NextMana", DateTime.UtcNow.AddMinutes(10).ToString());
+        SavedMana(3);
         RewardTakenToday();
         StartGame(3);
         Tap("MapButton", 1);

@@ -45,6 +45,25 @@ public abstract class GameTest : IDisposable
         InGameLevelController_CS.Instance.Play();
     }
 
+    protected static GameController_CS Game { get { return GameController_CS.Instance; } }
+
+    /// <summary>Taps the named object, as the start's tap command does, and runs the given seconds.</summary>
+    protected static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
+
+    /// <summary>Today's daily reward already taken, so its panel does not open on its own.</summary>
+    protected static void RewardTakenToday()
+    {
+        PlayerPrefs.SetString("LastDailyReward", DateTime.Now.ToString());
+        PlayerPrefs.SetInt("TakenReward" + DateTime.Now.MyDayofWeek(), 1);
+    }
+
+    /// <summary>Saved mana below full, its next refill ten minutes away.</summary>
+    protected static void SavedMana(int mana)
+    {
+        PlayerPrefs.SetInt("Mana", mana);
+        PlayerPrefs.SetString("NextMana", DateTime.UtcNow.AddMinutes(10).ToString());
+    }
+
     public virtual void Dispose()
     {
         Engine.Reset(DataPath);

@@ -6,9 +6,7 @@ using Xunit;
 
 public class ManaStoreTests : GameTest
 {
-    private static GameController_CS Game { get { return GameController_CS.Instance; } }
     private static PurchasedManager_CS Purchases { get { return InAppManager_CS.Instance.PurchasedManager; } }
-    private static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
     private static string Label(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
 
     /// <summary>The map after the day's reward, with the given panel open from the footer.</summary>
@@ -55,8 +53,7 @@ public class ManaStoreTests : GameTest
     [Fact]
     public void AVideoGivesTwoManaButNotPastTheCap()
     {
-        PlayerPrefs.SetInt("Mana", 2);
-        PlayerPrefs.SetString("NextMana", DateTime.UtcNow.AddMinutes(10).ToString());
+        SavedMana(2);
         OnTheMap("BossRushButton");
         Tap("CloseButton", 1);
         Tap("Add2ManaButton", 2);
@@ -70,8 +67,7 @@ public class ManaStoreTests : GameTest
     [Fact]
     public void AnExtraManaSlotIsUnlockedOnlyByAPaidPurchaseAndFillsTheMana()
     {
-        PlayerPrefs.SetInt("Mana", 2);
-        PlayerPrefs.SetString("NextMana", DateTime.UtcNow.AddMinutes(10).ToString());
+        SavedMana(2);
         OnTheMap("BossRushButton");
         Tap("CloseButton", 1);
         Tap("ManaBox", 1);
@@ -117,8 +113,7 @@ public class ManaStoreTests : GameTest
         // Today's reward taken and not the login prompt's turn, so the start's automatic panel is
         // the bundle's.
         PlayerPrefs.SetInt("FB_Starts", 1);
-        PlayerPrefs.SetString("LastDailyReward", DateTime.Now.ToString());
-        PlayerPrefs.SetInt("TakenReward" + DateTime.Now.MyDayofWeek(), 1);
+        RewardTakenToday();
         StandInStore.PayNextPurchase();
         StartGame(3);
         int coins = Game.GetCoins();

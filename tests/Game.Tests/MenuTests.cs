@@ -7,7 +7,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    private static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
     private static string[] OpenPanels() { return Object.FindObjectsOfType<MainPanel_CS>().Where(p => p.IsOpen).Select(p => p.name).ToArray(); }
 
     /// <summary>A quick finger stroke across the screen, from x0 to x1 at mid height.</summary>
@@ -58,8 +57,7 @@ public class MenuTests : GameTest
     /// <summary>Today's reward taken and the big prize due half a minute after the start, spent in the store.</summary>
     private void BigPrizeDueInTheStore()
     {
-        PlayerPrefs.SetString("LastDailyReward", System.DateTime.Now.ToString());
-        PlayerPrefs.SetInt("TakenReward" + System.DateTime.Now.MyDayofWeek(), 1);
+        RewardTakenToday();
         PlayerPrefs.SetInt("UnlockedKeys", 7);
         PlayerPrefs.SetInt("BigPriceToOpen", System.DateTime.Now.GetWeekOfYear());
         PlayerPrefs.SetString("BigPriceOpenTime", System.DateTime.Now.AddSeconds(30).ToString());
