@@ -11,7 +11,6 @@ namespace UnityEngine.Advertisements
     public class ShowOptions
     {
         public Action<ShowResult> resultCallback { get; set; }
-        public string gamerSid { get; set; }
     }
 
     public static class Advertisement
@@ -28,9 +27,6 @@ namespace UnityEngine.Advertisements
 
         public static void Initialize(string gameId, bool testMode) { isInitialized = true; Debug.Log("Unity Ads initialized"); }
         public static bool IsReady() { return isInitialized && !isShowing; }
-        public static bool IsReady(string placementId) { return IsReady(); }
-        public static void Show() { Show(null, null); }
-        public static void Show(ShowOptions options) { Show(null, options); }
         public static void Show(string placementId, ShowOptions options)
         {
             if (!IsReady()) { options?.resultCallback?.Invoke(ShowResult.Failed); return; }

@@ -11,12 +11,12 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
     public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum LogBehaviour { Default, Verbose, ErrorsOnly }
+    public enum RotateMode { Fast, WorldAxisAdd, LocalAxisAdd }
+    public enum LogBehaviour { ErrorsOnly }
     public enum Ease
     {
-        Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart, InOutQuart,
-        InQuint, OutQuint, InOutQuint, InExpo, OutExpo, InOutExpo, InCirc, OutCirc, InOutCirc, InElastic, OutElastic, InOutElastic, InBack, OutBack, InOutBack
+        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InQuart, OutQuart,
+        InCirc, OutCirc, OutElastic, InBack, OutBack
     }
 
     public interface IDOTweenInit { }
@@ -26,8 +26,6 @@ namespace DG.Tweening
         private sealed class Init_ : IDOTweenInit { }
         public static IDOTweenInit Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null) { return new Init_(); }
         public static Sequence Sequence() { return TweenManager.Add(new Sequence()); }
-        public static int Kill(object targetOrId, bool complete = false) { return TweenManager.Kill(targetOrId, complete); }
-        public static void KillAll(bool complete = false) { foreach (var t in TweenManager.Active.ToArray()) t.Kill(complete); }
     }
 
     public abstract class Tween
@@ -45,9 +43,6 @@ namespace DG.Tweening
         /// <summary>Places the tween at a time measured from its start, past its delay.</summary>
         internal abstract void Goto(float time);
 
-        public bool IsActive() { return !killed; }
-        public bool IsPlaying() { return !killed && playing; }
-        public void Play() { playing = true; }
         public void Pause() { playing = false; }
         public void Restart() { elapsed = 0; playing = true; Goto(0); }
         public void Complete()
@@ -63,7 +58,6 @@ namespace DG.Tweening
             killed = true;
         }
         public YieldInstruction WaitForKill() { return new WaitUntilKilled(this); }
-        public YieldInstruction WaitForCompletion() { return new WaitUntilKilled(this); }
 
         internal void Finish()
         {
@@ -221,10 +215,8 @@ namespace DG.Tweening
         public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetRelative<T>(this T t) where T : Tween { t.relative = true; return t; }
-        public static T SetRelative<T>(this T t, bool isRelative) where T : Tween { t.relative = isRelative; return t; }
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKill) where T : Tween { return t; }
     }
 
     /// <summary>The DO* shortcuts the game calls.</summary>

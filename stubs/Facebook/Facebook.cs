@@ -8,8 +8,8 @@ using UnityEngine;
 
 namespace Facebook.Unity
 {
-    public enum HttpMethod { GET, POST, DELETE }
-    public enum OGActionType { SEND, ASKFOR, TURN }
+    public enum HttpMethod { GET, DELETE }
+    public enum OGActionType { SEND, ASKFOR }
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isUnityShown);
     public delegate void FacebookDelegate<T>(T result) where T : IResult;

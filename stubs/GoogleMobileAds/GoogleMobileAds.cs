@@ -10,17 +10,16 @@ namespace GoogleMobileAds.Api
     {
         public class Builder
         {
-            public Builder AddTestDevice(string deviceId) { return this; }
             public AdRequest Build() { return new AdRequest(); }
         }
     }
-    public class AdFailedToLoadEventArgs : EventArgs { public string Message { get; set; } }
+    public class AdFailedToLoadEventArgs : EventArgs { }
     public class CustomNativeEventArgs : EventArgs { }
     public class AdSize
     {
-        public static readonly AdSize Banner = new AdSize(), SmartBanner = new AdSize();
+        public static readonly AdSize SmartBanner = new AdSize();
     }
-    public enum AdPosition { Top, Bottom }
+    public enum AdPosition { Bottom }
 
     public static class MobileAds
     {
@@ -45,7 +44,6 @@ namespace GoogleMobileAds.Api
         static InterstitialAd() { Engine.ResetHooks += () => ShownCount = 0; }
         private bool _loaded;
         public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdClosed;
         public InterstitialAd(string adUnitId) { }
         public void LoadAd(AdRequest request) { Deferred.Call(() => { _loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }); }

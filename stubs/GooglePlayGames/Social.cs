@@ -78,5 +78,6 @@ namespace GooglePlayGames
     }
 }
 
-namespace GooglePlayGames.BasicApi { public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly } }
-namespace GooglePlayGames.BasicApi.SavedGame { public enum ConflictResolutionStrategy { UseLongestPlaytime } }
+// Social_CS names these namespaces in its usings and nothing from them.
+namespace GooglePlayGames.BasicApi { internal class Namespace { } }
+namespace GooglePlayGames.BasicApi.SavedGame { internal class Namespace { } }

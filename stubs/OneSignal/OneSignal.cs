@@ -6,7 +6,7 @@ public class OSNotificationOpenedResult { }
 
 public class OneSignal
 {
-    public enum OSInFocusDisplayOption { None, InAppAlert, Notification }
+    public enum OSInFocusDisplayOption { InAppAlert, Notification }
     public delegate void NotificationOpened(OSNotificationOpenedResult result);
 
     public static OSInFocusDisplayOption inFocusDisplayType { get; set; } = OSInFocusDisplayOption.InAppAlert;

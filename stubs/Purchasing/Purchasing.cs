@@ -7,25 +7,21 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum AppStore { NotSpecified, GooglePlay, AppleAppStore }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum PurchaseFailureReason { PaymentDeclined }
+    public enum InitializationFailureReason { }
 
     public class ProductDefinition
     {
         public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
         public string id { get; }
-        public string storeSpecificId { get { return id; } }
         public ProductType type { get; }
     }
     public class ProductMetadata
     {
         public string localizedPriceString { get; internal set; }
         public decimal localizedPrice { get; internal set; }
-        public string isoCurrencyCode { get; internal set; } = "USD";
-        public string localizedTitle { get; internal set; } = "";
     }
     public class Product
     {
@@ -34,14 +30,12 @@ namespace UnityEngine.Purchasing
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get { return true; } }
         public bool hasReceipt { get; internal set; }
-        public string receipt { get; internal set; }
         public string transactionID { get; internal set; }
     }
     public class ProductCollection
     {
         internal readonly List<Product> list = new List<Product>();
         public Product WithID(string id) { return list.FirstOrDefault(p => p.definition.id == id); }
-        public Product[] all { get { return list.ToArray(); } }
     }
     public class PurchaseEventArgs
     {
@@ -53,8 +47,6 @@ namespace UnityEngine.Purchasing
     {
         ProductCollection products { get; }
         void InitiatePurchase(Product product);
-        void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
     public interface IStoreExtension { }
     public interface IAppleExtensions : IStoreExtension { void RestoreTransactions(Action<bool> callback); }
@@ -62,7 +54,6 @@ namespace UnityEngine.Purchasing
     public interface IStoreListener
     {
         void OnInitialized(IStoreController controller, IExtensionProvider extensions);
-        void OnInitializeFailed(InitializationFailureReason error);
         PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs e);
         void OnPurchaseFailed(Product i, PurchaseFailureReason p);
     }
@@ -103,7 +94,6 @@ namespace UnityEngine.Purchasing
             private readonly IStoreListener _listener;
             public Controller(IStoreListener listener) { _listener = listener; }
             public ProductCollection products { get; } = new ProductCollection();
-            public void InitiatePurchase(string productId) { InitiatePurchase(products.WithID(productId)); }
             public void InitiatePurchase(Product product)
             {
                 if (product == null) return;
@@ -122,7 +112,6 @@ namespace UnityEngine.Purchasing
                     _listener.ProcessPurchase(new PurchaseEventArgs(product));
                 });
             }
-            public void ConfirmPendingPurchase(Product product) { }
             public T GetExtension<T>() where T : IStoreExtension { return (T)(object)this; }
             public void RestoreTransactions(Action<bool> callback)
             {
@@ -136,7 +125,5 @@ namespace UnityEngine.Purchasing
     }
 }
 
-namespace UnityEngine.Purchasing.Security
-{
-    public class IAPSecurityException : Exception { }
-}
+// InAppRestore_CS names this namespace in its usings and nothing from it.
+namespace UnityEngine.Purchasing.Security { internal class Namespace { } }

@@ -7,7 +7,5 @@ namespace Rewired
     }
 }
 
-namespace Rewired.Integration.UnityUI
-{
-    public class RewiredStandaloneInputModule : UnityEngine.EventSystems.BaseInputModule { }
-}
+// ChestSlot_Manager_CS names this namespace in its usings and nothing from it.
+namespace Rewired.Integration.UnityUI { internal class Namespace { } }

@@ -19,10 +19,8 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get; private set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : Engine.FrameTime * _timeScale; } }
         public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float fixedTime { get; private set; }
         public static int frameCount { get; private set; }
@@ -49,8 +47,7 @@ namespace UnityEngine
     }
 
     public struct Resolution { public int width, height, refreshRate; }
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
-    public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -58,13 +55,10 @@ namespace UnityEngine
         public static int height { get; set; } = 1920;
         public static float dpi { get; set; } = 420;
         public static int sleepTimeout { get; set; }
-        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
-        public static bool fullScreen { get; set; } = true;
         public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Rect safeArea { get { return new Rect(0, 0, width, height); } }
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
     public struct Touch
     {
         public int fingerId { get; set; }
@@ -74,13 +68,7 @@ namespace UnityEngine
         public int tapCount { get; set; }
     }
 
-    public enum KeyCode
-    {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow, RightArrow, LeftArrow, Menu = 319, Mouse0 = 323
-    }
+    public enum KeyCode { A, E, R, S, X, Menu }
 
     /// <summary>Input as the host sets it: one finger (mirrored as the mouse, as on a phone) and keys pressed for a frame.</summary>
     public static class Input
@@ -91,9 +79,6 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> _pressQueue = new HashSet<KeyCode>();
         private static Vector2? _pendingFinger;
         private static bool _pendingRelease;
-
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; } = true;
 
         /// <summary>Host: puts the finger down, or moves it, at a screen pixel from the next frame on.</summary>
         public static void HostTouch(float x, float y) { _pendingFinger = new Vector2(x, y); _pendingRelease = false; }
@@ -125,51 +110,43 @@ namespace UnityEngine
         public static int touchCount { get { return _finger.HasValue ? 1 : 0; } }
         public static Touch GetTouch(int index)
         {
-            if (!_finger.HasValue || index != 0) throw new ArgumentException("Index out of bounds.");
+            if (!_finger.HasValue || index != 0) throw new ArgumentException("GetTouch: no finger " + index);
             var phase = _fingerDown ? TouchPhase.Began : _fingerUp ? TouchPhase.Ended : _lastFinger.HasValue && _lastFinger != _finger ? TouchPhase.Moved : TouchPhase.Stationary;
             return new Touch { fingerId = 0, position = _finger.Value, deltaPosition = _lastFinger.HasValue ? _finger.Value - _lastFinger.Value : Vector2.zero, phase = phase, tapCount = 1 };
         }
-        public static Touch[] touches { get { return touchCount == 0 ? new Touch[0] : new[] { GetTouch(0) }; } }
         public static Vector3 mousePosition { get { return _finger ?? _lastFinger ?? Vector2.zero; } }
         public static bool GetMouseButton(int button) { return button == 0 && _finger.HasValue; }
         public static bool GetMouseButtonDown(int button) { return button == 0 && _fingerDown; }
-        public static bool GetMouseButtonUp(int button) { return button == 0 && _fingerUp; }
         public static bool GetKeyDown(KeyCode key) { return _keysDown.Contains(key); }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum LogType { Error, Assert, Warning, Log, Exception }
-    public enum StackTraceLogType { None, ScriptOnly, Full }
+    public enum RuntimePlatform { IPhonePlayer, Android, LinuxPlayer }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+    public enum LogType { Error, Warning, Log, Exception }
+    public enum StackTraceLogType { None, ScriptOnly }
     public enum SystemLanguage
     {
-        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hugarian,
+        Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian,
         Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish,
-        Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown, Hungarian = Hugarian
+        Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, Unknown
     }
 
     /// <summary>This machine: a Linux player that is neither Android nor iOS.</summary>
     public static class Application
     {
         public static string persistentDataPath { get; set; } = "playerdata";
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return false; } }
         public static string identifier { get; set; } = "com.studio.game";
         public static string version { get; set; } = "1.0";
         public static string productName { get; set; } = "Game";
-        public static string companyName { get; set; } = "Studio";
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
         public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
         public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         /// <summary>Every URL the game opened, in order.</summary>
         public static readonly List<string> OpenedURLs = new List<string>();
         public static void OpenURL(string url) { OpenedURLs.Add(url); Debug.Log("Application.OpenURL: " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); }
         public static void SetStackTraceLogType(LogType logType, StackTraceLogType stackTraceType) { }
         public static event Action<string, string, LogType> logMessageReceived;
         internal static void RaiseLog(string message, LogType type) { logMessageReceived?.Invoke(message, "", type); }
@@ -177,24 +154,10 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static bool isDebugBuild { get { return true; } }
         public static void Log(object message) { Engine.Log("Log", Str(message)); Application.RaiseLog(Str(message), LogType.Log); }
-        public static void Log(object message, Object context) { Log(message); }
-        public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
         public static void LogWarning(object message) { Engine.Log("Warning", Str(message)); Application.RaiseLog(Str(message), LogType.Warning); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
-        public static void LogWarningFormat(string format, params object[] args) { LogWarning(string.Format(format, args)); }
         public static void LogError(object message) { Engine.Log("Error", Str(message)); Application.RaiseLog(Str(message), LogType.Error); }
-        public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
         public static void LogException(Exception ex) { Engine.Log("Exception", ex.GetType().Name + ": " + ex.Message + "\n" + ex.StackTrace); Application.RaiseLog(ex.Message, LogType.Exception); }
-        public static void LogException(Exception ex, Object context) { LogException(ex); }
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-        public static void DrawLine(Vector3 a, Vector3 b, Color c, float d) { }
-        public static void DrawRay(Vector3 a, Vector3 b) { }
-        public static void DrawRay(Vector3 a, Vector3 b, Color c) { }
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
         private static string Str(object message) { return message == null ? "Null" : message.ToString(); }
     }
 
@@ -243,7 +206,6 @@ namespace UnityEngine
         private static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type type)
         {
             if (registry.TryGetValue(path, out var found))
@@ -278,23 +240,16 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 
     public static class QualitySettings
     {
         public static int level { get; private set; } = 3;
         public static void DecreaseLevel() { if (level > 0) level--; }
-        public static void IncreaseLevel() { level++; }
-        public static int vSyncCount { get; set; }
     }
 
     public static class SystemInfo
     {
         public static string deviceUniqueIdentifier { get { return "stand-in-device"; } }
-        public static string deviceModel { get { return "stand-in"; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 4096; } }
     }
 }

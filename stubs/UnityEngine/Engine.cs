@@ -176,8 +176,6 @@ namespace UnityEngine
                     yield return d;
         }
 
-        internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => !g.destroyed); }
-
         internal static GameObject Find(string name)
         {
             string[] path = name.Trim('/').Split('/');
@@ -205,7 +203,7 @@ namespace UnityEngine
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
             if (go == null) return;
-            if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects: " + go.name); return; }
+            if (go.transform.parent != null) { Debug.LogWarning("DontDestroyOnLoad: " + go.name + " has a parent and is not kept"); return; }
             go.dontDestroy = true;
         }
 
@@ -213,7 +211,7 @@ namespace UnityEngine
         internal static void Destroy(Object obj, float delay)
         {
             if (obj == null) return;
-            if (obj is GameObject g && g.isAsset || obj is Component c && c.gameObject.isAsset) { Debug.LogError("Destroying assets is not permitted"); return; }
+            if (obj is GameObject g && g.isAsset || obj is Component c && c.gameObject.isAsset) { Debug.LogError("Destroy: " + obj.name + " is an asset and stays"); return; }
             _destroyQueue.Add((obj, Time.time + delay));
         }
 
@@ -271,7 +269,7 @@ namespace UnityEngine
         // ---- scenes ----
         internal static void RequestScene(string name)
         {
-            if (!_scenes.ContainsKey(name)) { Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings"); return; }
+            if (!_scenes.ContainsKey(name)) { Debug.LogError("LoadScene: no builder for the scene " + name); return; }
             _pendingScene = name;
         }
 
@@ -304,7 +302,7 @@ namespace UnityEngine
         // ---- instantiate ----
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion? rotation)
         {
-            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
+            if (original == null) throw new ArgumentException("Instantiate: the original is null");
             if (original is ScriptableObject so)
             {
                 var copy = (ScriptableObject)Activator.CreateInstance(so.GetType(), true);
@@ -374,7 +372,7 @@ namespace UnityEngine
         private static object ConvertArg(object arg, Type type)
         {
             if (arg == null || type.IsInstanceOfType(arg)) return arg;
-            throw new ArgumentException("Failed to call function " + type.Name + " with an argument of type " + arg.GetType().Name);
+            throw new ArgumentException("Message: an argument of type " + arg.GetType().Name + " does not fit " + type.Name);
         }
 
         private static void CallAll(string message)
@@ -421,7 +419,7 @@ namespace UnityEngine
                 if (inv.repeat > 0) inv.at += inv.repeat;
                 else invokes.Remove(inv);
                 if (FindMethod(inv.owner.GetType(), inv.method) == null)
-                    Debug.LogError("Trying to Invoke method: " + inv.owner.GetType().Name + "." + inv.method + " couldn't be called.");
+                    Debug.LogError("Invoke: " + inv.owner.GetType().Name + " has no method " + inv.method);
                 else CallMessage(inv.owner, inv.method, null, false);
             }
         }
@@ -432,7 +430,7 @@ namespace UnityEngine
             if (routine == null) return null;
             if (!owner.gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + owner.name + " is inactive, so the coroutine does not start");
                 return null;
             }
             var co = new Coroutine { owner = owner, routine = routine, methodName = methodName };

@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -27,16 +26,6 @@ namespace UnityEngine
         {
             using (var doc = JsonDocument.Parse(json, new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip }))
                 Fill(objectToOverwrite, doc.RootElement);
-        }
-        public static string ToJson(object obj) { return ToJson(obj, false); }
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            var sb = new StringBuilder();
-            Write(sb, obj, obj.GetType());
-            if (!prettyPrint) return sb.ToString();
-            using (var doc = JsonDocument.Parse(sb.ToString()))
-                return JsonSerializer.Serialize(doc.RootElement, new JsonSerializerOptions { WriteIndented = true });
         }
 
         internal static IEnumerable<FieldInfo> Fields(Type type)
@@ -94,36 +83,6 @@ namespace UnityEngine
             object obj = existing ?? (t.IsValueType ? Activator.CreateInstance(t) : Activator.CreateInstance(t, true));
             Fill(obj, v);
             return obj;
-        }
-
-        private static void Write(StringBuilder sb, object value, Type t)
-        {
-            if (value == null) { sb.Append(t == typeof(string) ? "\"\"" : t.IsArray || t.IsGenericType ? "[]" : "{}"); return; }
-            switch (value)
-            {
-                case string s: sb.Append(JsonSerializer.Serialize(s)); return;
-                case bool b: sb.Append(b ? "true" : "false"); return;
-                case float f: sb.Append(f.ToString("R", CultureInfo.InvariantCulture)); return;
-                case double d: sb.Append(d.ToString("R", CultureInfo.InvariantCulture)); return;
-                case Enum en: sb.Append(Convert.ToInt64(en).ToString(CultureInfo.InvariantCulture)); return;
-                case IList list:
-                    sb.Append('[');
-                    var elementType = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                    for (int i = 0; i < list.Count; i++) { if (i > 0) sb.Append(','); Write(sb, list[i], elementType); }
-                    sb.Append(']');
-                    return;
-            }
-            if (t.IsPrimitive) { sb.Append(Convert.ToString(value, CultureInfo.InvariantCulture)); return; }
-            sb.Append('{');
-            bool first = true;
-            foreach (var f in Fields(value.GetType()))
-            {
-                if (!first) sb.Append(',');
-                first = false;
-                sb.Append(JsonSerializer.Serialize(f.Name)).Append(':');
-                Write(sb, f.GetValue(value), f.FieldType);
-            }
-            sb.Append('}');
         }
     }
 }

@@ -9,11 +9,8 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className, params object[] args) { }
         public T Call<T>(string methodName, params object[] args) { throw new NotSupportedException("Not an Android device"); }
-        public void Call(string methodName, params object[] args) { throw new NotSupportedException("Not an Android device"); }
         public T GetStatic<T>(string fieldName) { throw new NotSupportedException("Not an Android device"); }
         public T CallStatic<T>(string methodName, params object[] args) { throw new NotSupportedException("Not an Android device"); }
-        public void CallStatic(string methodName, params object[] args) { throw new NotSupportedException("Not an Android device"); }
-        public T Get<T>(string fieldName) { throw new NotSupportedException("Not an Android device"); }
         public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }

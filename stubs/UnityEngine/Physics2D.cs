@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
     public enum RigidbodyType2D { Dynamic, Kinematic, Static }
 
     public sealed class Rigidbody2D : Component
@@ -23,19 +23,10 @@ namespace UnityEngine
         public RigidbodyType2D bodyType { get; set; }
         public bool simulated { get; set; } = true;
         public bool freezeRotation { get; set; }
-        public Vector2 position { get { return transform.position; } set { transform.position = new Vector3(value.x, value.y, transform.position.z); } }
-        public float rotation { get { return transform.eulerAngles.z; } set { transform.rotation = Quaternion.Euler(0, 0, value); } }
 
-        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
         public void AddForce(Vector2 force, ForceMode2D mode) { velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.fixedDeltaTime; }
-        public void AddRelativeForce(Vector2 force) { AddRelativeForce(force, ForceMode2D.Force); }
         public void AddRelativeForce(Vector2 force, ForceMode2D mode) { AddForce(transform.TransformDirection(force), mode); }
-        public void AddTorque(float torque) { AddTorque(torque, ForceMode2D.Force); }
         public void AddTorque(float torque, ForceMode2D mode) { angularVelocity += (mode == ForceMode2D.Impulse ? torque : torque * Time.fixedDeltaTime) / mass * Mathf.Rad2Deg; }
-        public void MovePosition(Vector2 p) { position = p; }
-        public void MoveRotation(float angle) { rotation = angle; }
-        public void Sleep() { }
-        public void WakeUp() { }
 
         internal void Integrate(float dt)
         {
@@ -57,7 +48,6 @@ namespace UnityEngine
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
         public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
-        public Bounds bounds { get { var e = Extents(); return new Bounds(Center(), new Vector3(e.x * 2, e.y * 2, 0)); } }
         internal Vector2 Center() { return transform.TransformPoint(new Vector3(offset.x, offset.y, 0)); }
         internal virtual Vector2 Extents() { return Vector2.zero; }
         internal virtual bool Overlaps(Collider2D other)
@@ -65,8 +55,6 @@ namespace UnityEngine
             Vector2 a = Center(), b = other.Center(), ea = Extents(), eb = other.Extents();
             return Mathf.Abs(a.x - b.x) <= ea.x + eb.x && Mathf.Abs(a.y - b.y) <= ea.y + eb.y;
         }
-        public bool IsTouching(Collider2D other) { return Overlaps(other); }
-        public bool OverlapPoint(Vector2 point) { var c = Center(); var e = Extents(); return Mathf.Abs(point.x - c.x) <= e.x && Mathf.Abs(point.y - c.y) <= e.y; }
     }
 
     public sealed class BoxCollider2D : Collider2D
@@ -91,15 +79,12 @@ namespace UnityEngine
     public sealed class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics2D
     {
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         private static readonly bool[,] _ignored = new bool[32, 32];
-        public static void IgnoreLayerCollision(int a, int b, bool ignore = true) { _ignored[a, b] = _ignored[b, a] = ignore; }
         public static bool GetIgnoreLayerCollision(int a, int b) { return _ignored[a, b]; }
         internal static void Reset() { Array.Clear(_ignored, 0, _ignored.Length); gravity = new Vector2(0, -9.81f); }
     }
@@ -107,7 +92,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; set; }
-        public Transform transform { get; set; }
     }
 
     /// <summary>3D physics: the game has no 3D colliders, so a ray hits nothing.</summary>

@@ -5,14 +5,11 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return true; } }
-        public bool IsValid() { return name != null; }
     }
 
     public static class SceneManager
@@ -20,8 +17,6 @@ namespace UnityEngine.SceneManagement
         public static UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static Scene GetActiveScene() { return new Scene { name = Engine.activeScene }; }
         public static void LoadScene(string sceneName) { Engine.RequestScene(sceneName); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Engine.RequestScene(sceneName); }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { Engine.RequestScene(sceneName); return new AsyncOperation(); }
         internal static void RaiseLoaded()
         {
             try { sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single); }

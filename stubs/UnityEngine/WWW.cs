@@ -26,19 +26,16 @@ namespace UnityEngine
         public string error { get { return isDone ? _task.Result.error : null; } }
         public byte[] bytes { get { return isDone ? _task.Result.body ?? new byte[0] : new byte[0]; } }
         public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public float progress { get { return isDone ? 1f : 0f; } }
         public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 
         private static async Task<(byte[], string)> Fetch(string url)
         {
             if (!Uri.TryCreate(url, UriKind.Absolute, out var uri) || !(uri.Scheme == "http" || uri.Scheme == "https"))
-                return (null, "Malformed URL");
+                return (null, "Not an http address");
             if (!(uri.IsLoopback || uri.Host == "localhost"))
-                return (null, "Cannot resolve destination host");
+                return (null, "No connection to " + uri.Host);
             try
             {
                 using (var response = await Client.GetAsync(uri).ConfigureAwait(false))
