@@ -72,12 +72,15 @@ public class EndlessTests : GameTest
     [Fact]
     public void TheMiniBossOfTheLastLevelTakesItsScore()
     {
+        PlayerPrefs.SetInt("EndlessCompletedTimes", 1);
         EnterEndless();
         B.Set(Level, "actualLevel", Assets.Config.worlds.Length * 6);
         Level.Play();
         Level.ShootBigEnemy();
         Engine.Run(1);
-        Assert.NotNull(Object.FindObjectOfType<BigEnemy_CS>());
+        // A quarter of the last boss's score, and once more with 50 for the loop already done.
+        int quarter = Game.Data.bosses[Game.Data.bosses.Length - 1].score / 4;
+        Assert.Equal(quarter + quarter + 50, Object.FindObjectOfType<BigEnemy_CS>().score);
         Assert.Empty(Engine.Errors);
     }
 

@@ -126,6 +126,7 @@ public class LevelTests : GameTest
         PlayLevel(1);
         for (int kill = 0; kill < GriffonManager_CS.Instance.MaxLevel; kill++) GriffonManager_CS.Instance.IncreaseLevel(1);
         Engine.RunFrames(1);
+        Assert.Equal(GriffonManager_CS.Instance.MaxLevel, GriffonManager_CS.Instance.Level);
         Assert.Null(GameObject.Find("GriffonInvokeButton"));
     }
 }

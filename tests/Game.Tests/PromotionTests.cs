@@ -57,11 +57,23 @@ public class PromotionTests : GameTest
     [Fact]
     public void TheUpdatePopupIsShownOncePerText()
     {
-        StartGame(3);
-        Assert.Equal("update-1", PlayerPrefs.GetString("POPUP_DATA"));
-        PlayerPrefs.SetString("POPUP_DATA", "update-0");
-        Engine.Broadcast("OnApplicationFocus", true);
-        Assert.Equal("update-1", PlayerPrefs.GetString("POPUP_DATA"));
+        var skipped = new List<string>();
+        Action<string, string, LogType> keep = (message, stack, type) => { if (message.EndsWith("RBNativePopup already shown once")) skipped.Add(message); };
+        Application.logMessageReceived += keep;
+        try
+        {
+            StartGame(3);
+            Assert.Equal("update-1", PlayerPrefs.GetString("POPUP_DATA"));
+            Assert.Empty(skipped);
+            Engine.Broadcast("OnApplicationFocus", true);
+            Assert.Single(skipped);
+
+            PlayerPrefs.SetString("POPUP_DATA", "update-0");
+            Engine.Broadcast("OnApplicationFocus", true);
+            Assert.Equal("update-1", PlayerPrefs.GetString("POPUP_DATA"));
+            Assert.Single(skipped);
+        }
+        finally { Application.logMessageReceived -= keep; }
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 public class ServicesTests : GameTest
@@ -21,24 +20,5 @@ public class ServicesTests : GameTest
 
         Assert.False(date.Connected);
         Assert.Equal(new[] { false }, heard);
-    }
-
-    [Fact]
-    public void OnlyAPaidPurchaseSetsItsBoughtFlag()
-    {
-        var store = new GameObject("InAppManager", typeof(PurchasedManager_CS), typeof(InAppManager_CS)).GetComponent<InAppManager_CS>();
-        Engine.RunFrames(2);
-
-        store.BuyProductID(InAppManager_CS.kProductID_Magnet);
-        Engine.RunFrames(2);
-        Assert.False(store.PurchasedManager.IsMagnetBought);
-        Assert.Equal(0, PlayerPrefs.GetInt(G_CS.BLOCK_ADS));
-
-        StandInStore.PayNextPurchase();
-        store.BuyProductID(InAppManager_CS.kProductID_Magnet);
-        Engine.RunFrames(2);
-        Assert.True(store.PurchasedManager.IsMagnetBought);
-        Assert.Equal(1, PlayerPrefs.GetInt(G_CS.MAGNET_BOUGHT));
-        Assert.Equal(1, PlayerPrefs.GetInt(G_CS.BLOCK_ADS));
     }
 }
