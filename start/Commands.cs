@@ -1,9 +1,8 @@
-// The start's typed commands, one per line: tap OBJECT[/CHILD] [METHOD [ARG]], touch X Y,
+// The start's typed commands, one per line: tap OBJECT[/CHILD], type OBJECT TEXT, touch X Y,
 // release, key NAME, wait S, screen, pause, resume, quit.
 using System;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using System.Text;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -19,7 +18,8 @@ public static class Commands
         if (words.Length == 0 || words[0].StartsWith("#")) return true;
         switch (words[0])
         {
-            case "tap": Tap(words[1], words.Length > 2 ? words[2] : null, words.Length > 3 ? string.Join(" ", words.Skip(3)) : null); Engine.RunFrames(1); break;
+            case "tap": Tap(words[1]); Engine.RunFrames(1); break;
+            case "type": Type(words[1], string.Join(" ", words.Skip(2))); Engine.RunFrames(1); break;
             case "touch": Input.HostTouch(Float(words[1]), Float(words[2])); Engine.RunFrames(1); break;
             case "release": Input.HostRelease(); Engine.RunFrames(1); break;
             case "key": Input.HostPressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true)); Engine.RunFrames(1); break;
@@ -35,33 +35,35 @@ public static class Commands
 
     private static float Float(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
-    /// <summary>Taps the active object: its button's click, or the method as the button wired to it would call it.</summary>
-    public static void Tap(string objectName, string method, string arg)
+    /// <summary>Taps the active object: its button's click, as a finger on it would.</summary>
+    public static void Tap(string objectName)
     {
-        // A person taps what is shown: of the active objects with that name, a visible one first.
+        var go = Shown(objectName);
+        if (go == null) return;
+        foreach (var handler in go.GetComponents<IPointerClickHandler>())
+        {
+            try { handler.OnPointerClick(new PointerEventData { position = go.transform.position }); }
+            catch (Exception ex) { Debug.LogException(ex); }
+        }
+    }
+
+    /// <summary>Types the text into the active object's input field, as the phone's keyboard would.</summary>
+    public static void Type(string objectName, string text)
+    {
+        var go = Shown(objectName);
+        if (go == null) return;
+        var field = go.GetComponent<InputField>();
+        if (field == null) Console.WriteLine("No input field on " + objectName);
+        else field.text = text;
+    }
+
+    /// <summary>Of the active objects with that name, a visible one first, as a person picks what is shown.</summary>
+    private static GameObject Shown(string objectName)
+    {
         var named = Object.FindObjectsOfType<Transform>().Where(t => Named(t, objectName)).Select(t => t.gameObject).ToList();
         var go = named.FirstOrDefault(Visible) ?? named.FirstOrDefault();
-        if (go == null) { Console.WriteLine("No active object named " + objectName); return; }
-        if (method == null)
-        {
-            foreach (var handler in go.GetComponents<IPointerClickHandler>())
-            {
-                try { handler.OnPointerClick(new PointerEventData { position = go.transform.position }); }
-                catch (Exception ex) { Debug.LogException(ex); }
-            }
-            return;
-        }
-        foreach (var c in go.GetComponents<MonoBehaviour>())
-        {
-            var m = c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
-            if (m == null) continue;
-            var args = arg == null ? null : new[] { Convert(arg, m.GetParameters()[0].ParameterType) };
-            try { m.Invoke(c, args); }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
-            return;
-        }
-        Console.WriteLine("No method " + method + " on " + objectName);
+        if (go == null) Console.WriteLine("No active object named " + objectName);
+        return go;
     }
 
     /// <summary>The object's name, or the end of its path with its parents' names, as "Level2/ChestMap(Clone)".</summary>
@@ -78,12 +80,6 @@ public static class Commands
     private static bool Visible(GameObject go)
     {
         return go.GetComponentsInParent<CanvasGroup>().All(g => g.alpha > 0.01f);
-    }
-
-    private static object Convert(string arg, Type type)
-    {
-        if (type.IsEnum) return Enum.Parse(type, arg, true);
-        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
     }
 
     /// <summary>What a person would see: each visible object with its text, its sprite and whether it is a button.</summary>

@@ -149,6 +149,8 @@ public static class GameScenes
         B.Set(powerups, "_shieldIcon", B.Ui<PowerupIcon_CS>("ShieldIcon", powerups.transform));
 
         s.Pause = Popups.Popup<PausePanel_CS>("PausePanel", s.Hud, "PAUSE");
+        // The countdown's text stands on the HUD, so it shows once the panel has closed.
+        B.Set(s.Pause, "_timer", B.Text("PauseTimer", s.Hud));
         B.Button("ReturnButton", Popups.Content(s.Pause), s.Pause.OnReturnClick, "RESUME");
         B.Button("MapButton", Popups.Content(s.Pause), s.Pause.ToMap, "MAP");
         var pauseHolder = B.Ui("PauseHolder", s.Hud);

@@ -48,7 +48,7 @@ public abstract class GameTest : IDisposable
     protected static GameController_CS Game { get { return GameController_CS.Instance; } }
 
     /// <summary>Taps the named object, as the start's tap command does, and runs the given seconds.</summary>
-    protected static void Tap(string name, float seconds) { Commands.Tap(name, null, null); Engine.Run(seconds); }
+    protected static void Tap(string name, float seconds) { Commands.Tap(name); Engine.Run(seconds); }
 
     /// <summary>Today's daily reward already taken, so its panel does not open on its own.</summary>
     protected static void RewardTakenToday()

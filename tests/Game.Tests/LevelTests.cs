@@ -81,6 +81,17 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void ALevelTypedIntoTheDebugFieldIsTheOneEnteredNext()
+    {
+        EnterLevel(1);
+        Commands.Run("type LevelField 3");
+        Tap("SetLevelButton", 0);
+        Tap("MapButton", 2);
+        Tap("LevelButton1", 2);
+        Assert.Equal(3, InGameLevelController_CS.Instance.ActualLevel);
+    }
+
+    [Fact]
     public void PauseStopsTimeAndTheCountdownResumesIt()
     {
         PlayLevel(1);
@@ -91,7 +102,9 @@ public class LevelTests : GameTest
         Assert.Equal(0, Time.timeScale);
 
         Object.FindObjectOfType<PausePanel_CS>().OnReturnClick();
-        Engine.Run(2);
+        Engine.Run(1.5f);
+        Assert.Equal("2", GameObject.Find("PauseTimer").GetComponent<Text>().text);
+        Engine.Run(0.5f);
         Assert.True(GameController_CS.Instance.IsPaused);
         Engine.Run(3);
         Assert.False(GameController_CS.Instance.IsPaused);

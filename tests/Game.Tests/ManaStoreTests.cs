@@ -58,7 +58,7 @@ public class ManaStoreTests : GameTest
         Tap("CloseButton", 1);
         Tap("Add2ManaButton", 2);
         Assert.Equal(4, Game.Mana);
-        Commands.Tap("Add2ManaButton", null, null);
+        Commands.Tap("Add2ManaButton");
         Engine.RunFrames(2);
         Assert.Equal(5, Game.Mana);
         Assert.False(GameObject.Find("Add2ManaButton").GetComponent<Button>().interactable);

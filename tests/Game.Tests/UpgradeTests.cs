@@ -6,7 +6,7 @@ public class UpgradeTests : GameTest
 {
     private static HeroesManager_CS Heroes { get { return GameController_CS.Instance.heroManager; } }
     private static CompanionsManager_CS Companions { get { return GameController_CS.Instance.companionsManager; } }
-    private static void Tap(string name) { Commands.Tap(name, null, null); Engine.Run(0.6f); }
+    private static void Tap(string name) { Commands.Tap(name); Engine.Run(0.6f); }
 
     [Fact]
     public void AHeroUnlockedUpgradedAndChosenWithCoinsIsKeptAfterARestart()
