@@ -57,6 +57,7 @@ public static class GameScenes
         B.Set(timer, "_timer", B.Text("Timer", timer.transform));
         B.Set(timer, "_timeElapsed", B.Text("TimeElapsed", timer.transform, "TIME ELAPSED"));
         B.Set(controller, "_timer", timer);
+        B.Set(s.Hud.GetComponent<InGameResizeTo_18_9_CS>(), "_timerBossRush", timer.transform);
         B.Set(controller, "_bossDamage", B.Text("BossDamage", s.Hud, "0"));
         var panel = B.Ui("BossRushPanel", s.Hud, typeof(CanvasGroup)).AddComponent<BossRushPanel_InGame_CS>();
         var content = B.Ui("Content", panel.transform).transform;
@@ -68,7 +69,11 @@ public static class GameScenes
         B.Set(fb, "_manaController", B.Get(panel, "_manaController"));
         B.Set(fb, "_rewardBar", B.Get(panel, "_rewardsBar"));
         B.Set(fb, "_coccarda", B.Get(panel, "_rank"));
-        B.Set(panel, "_closeButton", B.Button("MapButton", content, panel.ToMap, "MAP"));
+        var close = B.Button("MapButton", content, panel.ToMap, "MAP");
+        B.Set(panel, "_closeButton", close);
+        var closeLock = close.gameObject.AddComponent<DailyReward.BossRush_PanelCLoseButton_CS>();
+        B.Set(closeLock, "_rewardBar", B.Get(panel, "_rewardsBar"));
+        B.Set(closeLock, "_coccarda", B.Get(panel, "_rank"));
         var claim = Popups.Popup<ClaimPanel_CS>("ClaimPanel", content, "REWARD");
         B.Set(claim, "_bossRushPanel", panel);
         B.Set(claim, "_claimButton", B.Button("ClaimButton", Popups.Content(claim), claim.OnButtonClick, "CLAIM"));
@@ -175,6 +180,13 @@ public static class GameScenes
         end.retryButtonText = B.Button("RestartButton", end.content.transform, end.Restart, "RETRY").GetComponentInChildren<Text>();
 
         s.PanelStart = PanelStart(s);
+        // The tall-screen layout of the HUD.
+        var resize = s.Hud.gameObject.AddComponent<InGameResizeTo_18_9_CS>();
+        B.Set(resize, "_panelStart", s.PanelStart.transform);
+        B.Set(resize, "_panelEnd", end.transform);
+        B.Set(resize, "_activePowerUps", powerups.transform);
+        B.Set(resize, "_griffinIndicator", s.Hud.Find("GriffonMeter"));
+        B.Set(resize, "_pause_coins", pauseHolder.transform);
         var waves = B.Ui("WaveSelector", s.Hud).AddComponent<WaveSelector>();
         B.Ui<InputField>("LevelField", waves.transform);
         B.Button("CoinsButton", waves.transform, waves.Coins, "+COINS");

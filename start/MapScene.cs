@@ -135,6 +135,12 @@ public static class MapScene
         B.Set(menu, "_leaderbordButton", lb);
 
         Popups.Store(popups);
+        // The start popup: once a session it stops time over the map until its close button.
+        var startPopup = B.Ui("PumpItUpPopup", popups, typeof(CanvasGroup)).AddComponent<PumpItUpPopup_CS>();
+        startPopup.content = B.Ui("Content", startPopup.transform).transform;
+        B.Set(startPopup, "_content", startPopup.content);
+        B.Button("StoreLinkButton", startPopup.content, startPopup.OnButtonClick, "GET IT");
+        B.Set(startPopup, "_button", B.Button("CloseButton", startPopup.content, startPopup.Close, "CLOSE"));
         B.Set(facebook, "_loginPanel", Popups.FacebookLogin(popups));
         B.Set(facebook, "_justInvitedPanel", Popups.Popup<PopupPanel_CS>("JustInvitedPanel", popups, "YOU ALREADY ASKED YOUR FRIENDS FOR THIS CHEST"));
         var debug = B.Ui("DebugTimePanel", canvas, typeof(CanvasGroup)).AddComponent<DebugTimePanel>();
@@ -146,6 +152,17 @@ public static class MapScene
         var clearAll = B.Button("ClearAll", debug.transform, null, "CLEAR ALL");
         clearAll.onClick.AddListener(clearAll.gameObject.AddComponent<ClearAll_CS>().Delete);
         debug.gameObject.AddComponent<ClearPlayerPrefs_CS>();
+        // The tall-screen layout of the menu's sections; the titles are art the scene would hold.
+        var resize = menu.gameObject.AddComponent<StartMenuResizeTo_18_9_CS>();
+        B.Set(resize, "_topBar", topBar.transform);
+        B.Set(resize, "_levels", map.transform.Find("Scroll/Levels"));
+        B.Set(resize, "_dailyRewardsContent", canvas.Find("DailyRewardPanel/Panel/Content"));
+        B.Set(resize, "_chestRoomContent", canvas.Find("ChestPanel/Panel/Content"));
+        B.Set(resize, "_facebookContent", canvas.Find("FBRequestsPanel/Panel/Content"));
+        B.Set(resize, "_bossRushContent", canvas.Find("BossRushPanel/Content"));
+        B.Set(resize, "_endlessContent", canvas.Find("EndlessPanel/Content"));
+        B.Set(resize, "_storeContent", canvas.Find("StorePanel/Content"));
+        B.Set(resize, "_homeContent", canvas.Find("HomePanel/Content"));
         B.Go("InterstitialShower", null, typeof(InterstitialShowerNew_CS));
         return menu;
     }

@@ -1,7 +1,7 @@
-// The start: does Unity's part for the game and no more. It sets the screen and the save folder
-// (GAME_DATA, else ./playerdata), runs the time and promotion server replacements on 127.0.0.1,
-// registers the scene builders and the prefabs, loads the Map scene, then reads typed commands from
-// standard input, one per line, and prints what the game logs.
+// The start: does Unity's part for the game and no more. It sets the screen (GAME_SCREEN, else
+// 1080x1920) and the save folder (GAME_DATA, else ./playerdata), runs the time and promotion server
+// replacements on 127.0.0.1, registers the scene builders and the prefabs, loads the Map scene,
+// then reads typed commands from standard input, one per line, and prints what the game logs.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -44,6 +44,13 @@ public static class Program
     {
         using (Startup.Boot(Environment.GetEnvironmentVariable("GAME_DATA") ?? "playerdata"))
         {
+            // The device's screen, WIDTHxHEIGHT, else Boot's 1080x1920.
+            string[] screen = (Environment.GetEnvironmentVariable("GAME_SCREEN") ?? "").Split('x');
+            if (screen.Length == 2)
+            {
+                Screen.width = int.Parse(screen[0]);
+                Screen.height = int.Parse(screen[1]);
+            }
             Engine.LoadFirstScene("Map");
             Engine.RunFrames(1);
             string line;

@@ -11,6 +11,7 @@ public static class Upgrades
         var go = B.Ui(name, parent, typeof(CanvasGroup));
         var panel = go.AddComponent<UpgradesPanel_CS>();
         B.Set(panel, "_adaptableContent", B.Ui("AdaptableContent", go.transform, typeof(VerticalLayoutGroup)).transform);
+        B.Set(go.AddComponent<Upgrade_Resize_18_9_CS>(), "_adaptableContent", B.Get(panel, "_adaptableContent"));
         go.transform.localPosition = new Vector3(0, -700, 0);
         B.Button("CloseButton", go.transform, () => gui.CloseUpgradePanels(false), "CLOSE");
         return go;

@@ -117,7 +117,12 @@ public class BossRushTests : GameTest
         Assert.True(Game.BossDefeated);
         Assert.Equal(1, Game.DefeatedBossesInWeek);
 
+        // The panel's MAP stays off while the rewards bar fills and until the rank badge has shown.
+        var map = GameObject.Find("BossRushPanel/Content/MapButton").GetComponent<UnityEngine.UI.Button>();
         Engine.Run(5);
+        Assert.False(map.interactable);
+        Engine.Run(7);
+        Assert.True(map.interactable);
         Tap("MapButton", 3);
         Assert.Equal(1, Game.BossRushRank);
         Assert.False(Game.BossDefeated);

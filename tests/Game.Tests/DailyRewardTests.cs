@@ -92,10 +92,8 @@ public class DailyRewardTests : GameTest
         PlayerPrefs.SetInt("DebugHours", 12);
         PlayerPrefs.SetInt("DebugMinutes", 5);
         RestartGame();
-        // The Facebook prompt took this start's one automatic panel: the player closes it and opens
-        // the rewards.
-        Tap("CloseButton", 1);
-        Tap("DailyRewardButton", 4);
+        // Once the start popup is closed, the rewards are this start's automatic panel, the big
+        // prize's popup over them.
         int coins = GameController_CS.Instance.GetCoins();
         Tap("ClaimButton", 0.5f);
         var prize = JsonUtility.FromJson<DR_Data>(Assets.DailyRewardsJson.text).dailyRewards

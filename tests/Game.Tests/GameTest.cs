@@ -13,11 +13,15 @@ public abstract class GameTest : IDisposable
         _servers = Startup.Boot(DataPath);
     }
 
-    /// <summary>Starts the game on its first scene, as the app does, and runs the given seconds.</summary>
+    /// <summary>
+    /// Starts the game on its first scene, as the app does, closes the start popup once its close
+    /// button shows (it stops time until then), and runs the given seconds.
+    /// </summary>
     protected void StartGame(float seconds = 1)
     {
         Engine.LoadFirstScene("Map");
-        Engine.Run(seconds);
+        Engine.Run(3.6f);
+        Tap("PumpItUpPopup/Content/CloseButton", seconds);
     }
 
     /// <summary>Quits the app and starts it again on the same saves.</summary>
