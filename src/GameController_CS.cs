@@ -178,13 +178,15 @@ public class GameController_CS : MonoBehaviour {
 		// Catch-up loop: one mana for every refill interval that passed while the app was away,
 		// stopping at the cap. Each step moves the timestamp forward by one interval, so partial
 		// progress toward the next point is kept.
-		while (_nextManaTImestamp != DateTime.MinValue && serverDate.TodayUTC > _nextManaTImestamp && _mana < START_MANA + UnlockedExtraMana)
+		int mana = _mana;
+		while (_nextManaTImestamp != DateTime.MinValue && serverDate.TodayUTC > _nextManaTImestamp && mana < START_MANA + UnlockedExtraMana)
 		{
 			_nextManaTImestamp = _nextManaTImestamp.AddMinutes (MinutesToNextMana);
-			_mana++;
+			mana++;
 		}
-		// Called even when nothing changed, so the value is saved and OnManaUpdate fires.
-		SetMana(_mana);
+		// Called even when nothing changed, so the value is saved and OnManaUpdate fires with the
+		// refills given.
+		SetMana(mana);
 		if (_mana == START_MANA + UnlockedExtraMana)
 			SetNextManaTimestamp (DateTime.MinValue);
 		else 

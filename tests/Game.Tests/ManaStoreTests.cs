@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
@@ -48,6 +49,23 @@ public class ManaStoreTests : GameTest
         RestartGame();
         Assert.Equal(6, Game.Mana);
         Assert.Equal("NEXT\n--:--", Label("NextMana"));
+    }
+
+    [Fact]
+    public void RefillsThatCameWhileAwayFillTheOpenPanelsIcons()
+    {
+        SavedMana(2);
+        OnTheMap("EndlessButton");
+        // 36 minutes on: the refills due at 10 and 30 minutes come at the next connection.
+        Commands.Run("key Menu");
+        Tap("Add18Minutes", 0);
+        Tap("Add18Minutes", 0);
+        Commands.Run("pause");
+        Commands.Run("resume");
+        Engine.Run(3);
+        Assert.Equal(4, Game.Mana);
+        var icons = GameObject.Find("EndlessPanel/Content/ManaBox/RegularMana").GetComponentsInChildren<ManaIcon_CS>();
+        Assert.Equal(4, icons.Count(icon => icon.transform.Find("Full").GetComponent<Image>().fillAmount == 1));
     }
 
     [Fact]
