@@ -56,12 +56,18 @@ namespace Servers
         }
     }
 
-    /// <summary>Replacement for the time server: answers any GET with the current UTC time in ISO 8601.</summary>
+    /// <summary>
+    /// Replacement for the time server: answers any GET, in ISO 8601, with the world's clock of the
+    /// run, the UTC time when it started plus the seconds the engine has run since.
+    /// </summary>
     public static class TimeServer
     {
         public static LoopbackServer Start()
         {
-            return new LoopbackServer(request => (200, "text/plain", System.Text.Encoding.UTF8.GetBytes(DateTime.UtcNow.ToString("o"))));
+            DateTime began = DateTime.UtcNow;
+            float engineAtStart = UnityEngine.Time.realtimeSinceStartup;
+            return new LoopbackServer(request => (200, "text/plain", System.Text.Encoding.UTF8.GetBytes(
+                began.AddSeconds(UnityEngine.Time.realtimeSinceStartup - engineAtStart).ToString("o"))));
         }
     }
 }

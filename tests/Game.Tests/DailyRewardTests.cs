@@ -88,7 +88,8 @@ public class DailyRewardTests : GameTest
         var now = GameController_CS.Instance.serverDate.TodayUTC.ToLocalTime();
         Assert.InRange((openTime - now).TotalMinutes, 12 * 60 - 1 - 0.1, 12 * 60 - 1 + 0.1);
 
-        // Half a day later (and the minutes that the test ran faster than the server's clock).
+        // Half a day later (and the minutes this run ran ahead of the wall clock, where the
+        // restarted run's clock begins).
         PlayerPrefs.SetInt("DebugHours", 12);
         PlayerPrefs.SetInt("DebugMinutes", 5);
         RestartGame();
