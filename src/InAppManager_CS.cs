@@ -121,11 +121,6 @@ public class InAppManager_CS : MonoBehaviour, IStoreListener
             OnStoreInitialized();
     }
 
-    public void OnInitializeFailed(InitializationFailureReason error)
-    {
-        Debug.Log("In-app purchases failed to initialize: " + error);
-    }
-
     public PurchaseProcessingResult ProcessPurchase(PurchaseEventArgs args)
     {
         string id = args.purchasedProduct.definition.id;
