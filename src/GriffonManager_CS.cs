@@ -26,7 +26,6 @@ public class GriffonManager_CS : MonoBehaviour
     public static GriffonManager_CS Instance { get { return _instance; } }
 
     public float MaxLevel { get { return _maxLevel; } }
-    public float Level { get { return _level; } }
 
     void Awake()
     {

@@ -9,7 +9,6 @@ public class ChestTests : GameTest
 {
     private static ChestManager_CS Chests { get { return GameController_CS.Instance.chestManager; } }
     private static ChestSlot_Manager_CS Slots { get { return ChestSlot_Manager_CS.Instance; } }
-    private static string Label(string name) { return GameObject.Find(name).GetComponentInChildren<Text>().text; }
 
     /// <summary>Level 1's chest completed, back on the map, and tapped into the first bronze slot.</summary>
     private void ChestInASlot()

@@ -129,7 +129,7 @@ public class LevelTests : GameTest
         Engine.RunFrames(10);
         var sweep = GameObject.Find("Griffon(Clone)");
         Assert.Equal(LayerMask.NameToLayer("Griffon"), sweep.layer);
-        Assert.Equal(0, griffin.Level);
+        Assert.Equal(0, GameObject.Find("GriffonMeter").GetComponent<Image>().fillAmount);
         Assert.False(button.activeSelf);
     }
 
@@ -139,7 +139,7 @@ public class LevelTests : GameTest
         PlayLevel(1);
         for (int kill = 0; kill < GriffonManager_CS.Instance.MaxLevel; kill++) GriffonManager_CS.Instance.IncreaseLevel(1);
         Engine.RunFrames(1);
-        Assert.Equal(GriffonManager_CS.Instance.MaxLevel, GriffonManager_CS.Instance.Level);
+        Assert.Equal(1, GameObject.Find("GriffonMeter").GetComponent<Image>().fillAmount);
         Assert.Null(GameObject.Find("GriffonInvokeButton"));
     }
 }
