@@ -325,10 +325,12 @@ public class BigEnemy_CS : Enemy_1_CS
 
     /// <summary>
     /// Stops all motion and flies off the top of the screen. Disabling the component stops Update,
-    /// so no more pivot following or dives.
+    /// and stopping the waiting dive leaves no more pivot following or dives.
     /// </summary>
     void ExitFromScene()
     {
+        StopCoroutine("Attack");
+        body.velocity = Vector2.zero;
         _smokeParticles.Stop();
         _followPivot = false;
         _pivot.DOKill();

@@ -59,18 +59,17 @@ public class BossAttack1_CS : BossAttack_CS
 
             bullet.gameObject.SetActive(true);
             bullet.transform.localPosition = Vector3.zero;
-            // 360/14 is integer division, giving 25 degrees, so 14 bullets cover 325 degrees
-            // rather than a full circle.
-            var direction = Quaternion.Euler(0, 0, 360 / _bullets.Length * i) * Vector3.left * (i % 2 == 0 ? 1 : 0.6f);
+            // 360f/14 spaces the 14 bullets evenly around a full circle.
+            var direction = Quaternion.Euler(0, 0, 360f / _bullets.Length * i) * Vector3.left * (i % 2 == 0 ? 1 : 0.6f);
 
             if (i % 2 == 0)
             {
-                bullet.transform.localRotation = Quaternion.Euler(0, 0, 360 / _bullets.Length * i - 90);
+                bullet.transform.localRotation = Quaternion.Euler(0, 0, 360f / _bullets.Length * i - 90);
                 bullet.transform.DOLocalRotate(new Vector3(0, 0, 90), 1).SetRelative().SetDelay(i * 0.15f);
             }
             else
             {
-                bullet.transform.localRotation = Quaternion.Euler(0, 0, 360 / _bullets.Length * i - 90);
+                bullet.transform.localRotation = Quaternion.Euler(0, 0, 360f / _bullets.Length * i - 90);
                 bullet.transform.DOLocalRotate(new Vector3(0, 0, -90), 1).SetRelative().SetDelay(i * 0.15f);
 
             }
@@ -172,6 +171,8 @@ public class BossAttack1_CS : BossAttack_CS
             }
         }
 
+        // Spread tweens of destroyed bullets never complete, so their partial count is dropped.
+        phase1 = 0;
         _attackRunning = false;
     }
 }

@@ -350,10 +350,10 @@ public class BossController_CS : MonoBehaviour
 
     private void RestartShooting()
     {
-        // Resumes only after StopShooting, one second after the continue.
+        // Resumes only after StopShooting, one second after the continue, shooting again.
         if (!_shooting)
         {
-            Invoke("Shoot", 1);
+            Invoke("StartShooting", 1);
         }
     }
 

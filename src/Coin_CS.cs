@@ -48,7 +48,7 @@ public class Coin_CS : MonoBehaviour {
     void Update () {
 
         // The magnet pulls a coin only within 2.5 units; farther coins keep falling normally.
-        if (Player_CS.Instance.IsMagnetActive && Player_CS.Instance != null && player.IsPlayerAlive)
+        if (Player_CS.Instance != null && Player_CS.Instance.IsMagnetActive && player != null && player.IsPlayerAlive)
         {
             if (player != null)
             {

@@ -50,6 +50,12 @@ using DG.Tweening;
 
         private Vector3 spriteOriginalScale;
 
+        /// <summary>
+        /// Set on the first death, so a second lethal trigger in the same frame, before Destroy
+        /// takes effect, does not die again.
+        /// </summary>
+        private bool death;
+
         private Coin_CS[] Coins
         {
             get
@@ -147,8 +153,11 @@ using DG.Tweening;
         /// </summary>
         protected void CheckDeath()
         {
+            if (death)
+                return;
             if (hits >= _life)
             {
+                death = true;
                 GameObject explode = Instantiate(GameController_CS.Instance.Data.enemyExplosion, this.transform.position, Quaternion.identity) as GameObject;
                 explode.GetComponentInChildren<Renderer>().material.mainTexture = sprite.sprite.texture;
                 explode.SetActive(true);

@@ -29,4 +29,11 @@ public class MeteorWarning_CS : MonoBehaviour
         _glowMaterial.color = new Color(1, 1, 1, 0);
         _glowMaterial.DOFade(1, 2);
     }
+
+    private void OnDestroy()
+    {
+        // The per-renderer copies belong to this warning and go with it.
+        Destroy(_laserMaterial);
+        Destroy(_glowMaterial);
+    }
 }

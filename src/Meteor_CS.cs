@@ -35,8 +35,9 @@ public class Meteor_CS : MonoBehaviour
 
     void StartMove()
     {
-        // DOComplete stops the pulse before the scale is set to the fixed falling size.
-        sprite.DOComplete();
+        // The pulse runs on the sprite's transform; killing it there stops it before the scale is
+        // set to the fixed falling size.
+        sprite.transform.DOKill();
         sprite.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
         body.velocity = new Vector2(0, speed);
     }

@@ -40,8 +40,7 @@ public class MoneyParticles_CS : MonoBehaviour {
             {
                 ItemParticle_CS item = Instantiate(items[t], transform);
                 item.transform.localPosition = new Vector3(0, 0, 0);
-                // An all-zero quaternion is assigned here as given.
-                item.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                item.transform.localRotation = Quaternion.identity;
 
                 item.gameObject.SetActive(true);
 

@@ -839,7 +839,8 @@ public class Player_CS : MonoBehaviour
 
     public int GetBulletWaveDamageMultipled()
     {
-        var wave = BulletWaves[bulletType].GetComponent<PlayerBullets_CS>();
+        // Clamped as in Shoot, since pickups can push bulletType past the array.
+        var wave = BulletWaves[Mathf.Min(bulletType, BulletWaves.Length - 1)].GetComponent<PlayerBullets_CS>();
         // Sum of all six bullets in the wave, scaled by the global power multiplier and rounded
         // up.
         var bulletDamageFinal = wave.bullet_1_damage + wave.bullet_2_damage + wave.bullet_3_damage + wave.bullet_4_damage + wave.bullet_5_damage + wave.bullet_6_damage;

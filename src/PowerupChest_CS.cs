@@ -31,8 +31,8 @@ public class PowerupChest_CS : MonoBehaviour
 
         AnimateWings();
 
-        // random position out of screen
-        transform.position = _camera.ViewportToWorldPoint(Random.onUnitSphere * 1.2f);
+        // random position out of screen, 1.2 viewports from its centre
+        transform.position = _camera.ViewportToWorldPoint((Vector3)(Random.insideUnitCircle.normalized * 1.2f) + new Vector3(0.5f, 0.5f, 0));
         Vector3 pos = transform.position;
         // Mirrored to a positive y so the chest never starts below the bottom edge.
         pos.y = Mathf.Abs(pos.y);
@@ -53,6 +53,12 @@ public class PowerupChest_CS : MonoBehaviour
         // Lerp by deltaTime closes a fraction of the remaining gap each frame, so the chest trails
         // the pivot and eases in.
         transform.position = Vector3.Lerp(transform.position, _pivot.transform.position, Time.deltaTime);
+    }
+
+    private void OnDestroy()
+    {
+        // The pivot is a scene object of its own, so it goes with the chest.
+        Destroy(_pivot);
     }
 
     private void OnTriggerEnter2D(Collider2D other)
@@ -92,12 +98,13 @@ public class PowerupChest_CS : MonoBehaviour
     /// </summary>
     private void MoveOnScreen(Vector3 position, int count)
     {
-        // Counts 0 to 4 give five on-screen targets; the sixth move sends the pivot along a
-        // normalized direction times 1.3, beyond the viewport edge, and clears IsFlying.
+        // Counts 0 to 4 give five on-screen targets; the sixth move sends the pivot from the
+        // viewport's centre along a normalized direction times 1.3, beyond its edge, and clears
+        // IsFlying.
         if (count > 4)
         {
             Vector2 randomPos = Random.insideUnitCircle.normalized;
-            Vector3 pos = _camera.ViewportToWorldPoint(new Vector3(randomPos.x, randomPos.y, 0) * 1.3f);
+            Vector3 pos = _camera.ViewportToWorldPoint(new Vector3(randomPos.x, randomPos.y, 0) * 1.3f + new Vector3(0.5f, 0.5f, 0));
             pos.z = 0;
             _pivot.transform.DOMove(pos, 2).OnComplete(() => _isFlying = false);
         } else

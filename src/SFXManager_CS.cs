@@ -259,7 +259,7 @@ public class SFXManager_CS : MonoBehaviour
         }
     }
     /// <summary>
-    /// Takes 1 to 5. Values 4 and 5 both play speech2, and any other value plays nothing.
+    /// Takes 1 to 5. Values 3 to 5 play speech1 to speech3, and any other value plays nothing.
     /// </summary>
     public void GabenTalk(int i) {
         if (i == 1){
@@ -280,7 +280,7 @@ public class SFXManager_CS : MonoBehaviour
         	}
         }else if (i == 5){
             if (PlayerPrefs.GetInt("SFX") == 0){
-            	source.PlayOneShot(speech2);
+            	source.PlayOneShot(speech3);
         	}
         }
     }
@@ -390,11 +390,11 @@ public class SFXManager_CS : MonoBehaviour
         }
     }
     /// <summary>
-    /// This plays the hit clip, the same one SHit uses, not zHit.
+    /// This plays the Zelda hit clip, zHit.
     /// </summary>
     public void ZHit() {
         if (PlayerPrefs.GetInt("SFX") == 0){
-            source.PlayOneShot(hit, 0.6f);
+            source.PlayOneShot(zHit, 0.6f);
         }
     }
     public void ZSword() {

@@ -16,11 +16,11 @@ public class SetSortingLayer_CS : MonoBehaviour
 	// Update is called once per frame
 	void Update () {
 
-		// One-shot inspector toggle: tick it to push sortOrder to the renderer. sortingLayerName
-		// is never applied.
+		// One-shot inspector toggle: tick it to push sortOrder and sortingLayerName to the renderer.
 		if (refresh)
 		{
 			refresh = false;
+			GetComponent<Renderer>().sortingLayerName = sortingLayerName;
 			GetComponent<Renderer>().sortingOrder = sortOrder;
 		}
 	}

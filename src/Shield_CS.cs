@@ -63,7 +63,8 @@ public class Shield_CS : MonoBehaviour {
     transform.localScale = _shieldStartSize;
     transform.DOScale(_shieldStartSize * 1.2f, .1f).SetLoops(4, LoopType.Yoyo);
 
-    // Infinite loop; it is never killed here and lives until the object is disabled or destroyed.
+    // Infinite loop; the one from an earlier activation is killed first, so only one runs.
+    GetComponent<SpriteRenderer>().DOKill();
     GetComponent<SpriteRenderer>().DOColor(shieldColorVariation, 1)
       .SetLoops(-1, LoopType.Yoyo);
   }

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -141,5 +142,65 @@ public class LevelTests : GameTest
         Engine.RunFrames(1);
         Assert.Equal(1, GameObject.Find("GriffonMeter").GetComponent<Image>().fillAmount);
         Assert.Null(GameObject.Find("GriffonInvokeButton"));
+    }
+
+    [Fact]
+    public void AFallingMeteorStopsPulsingAtItsFallingSize()
+    {
+        EnterLevel(1);
+        var meteor = Object.Instantiate(Game.Data.meteors[0], new Vector3(2, 4, 0), Quaternion.identity);
+        Engine.Run(Meteor_CS.TIME_TO_START + 0.3f);
+        Assert.True(meteor.body.velocity.y < 0);
+        Assert.Equal(Vector3.one * 0.7f, meteor.sprite.transform.localScale);
+    }
+
+    [Fact]
+    public void TwoBlastsInOneFrameKillAnEnemyOnceAndFadeAsTheyGrow()
+    {
+        EnterLevel(1);
+        var enemy = Object.Instantiate(Game.Data.enemies[0], new Vector3(2, 2, 0), Quaternion.identity);
+        Engine.RunFrames(2);
+        var blasts = Enumerable.Range(0, 2).Select(i => Object.Instantiate(Game.Data.bombs[0].explosion, enemy.transform.position, Quaternion.identity)).ToList();
+        blasts.ForEach(b => b.SetActive(true));
+        Engine.Run(0.25f);
+        Assert.All(blasts, b => Assert.InRange(b.GetComponent<SpriteRenderer>().color.a, 0.1f, 0.9f));
+        Engine.Run(0.5f);
+        Assert.Equal("score " + enemy.score, GameObject.Find("scoreText").GetComponent<Text>().text);
+        Assert.DoesNotContain(blasts, b => b != null);
+    }
+
+    [Fact]
+    public void TheRingAttackStoppedMidSpreadSpreadsItsWholeRingWhenStartedAgain()
+    {
+        EnterLevel(1);
+        var attack = Object.Instantiate(Game.Data.bossAttaks[1]);
+        attack.Initialize(Game.Data.bosses[0].enemyBullets[0], new GameObject("Bullets").transform);
+        bool done = false;
+        attack.Shoot(() => done = true);
+        Engine.Run(1.2f);
+        attack.StopShooting();
+        // Its end comes about 6.4 s on, once every bullet of the new ring has spread, not after
+        // the count left from the stopped one.
+        attack.Shoot(() => done = true);
+        Engine.Run(6.25f);
+        Assert.False(done);
+        Engine.Run(0.5f);
+        Assert.True(done);
+    }
+
+    [Fact]
+    public void RewardChestsAreOffTheScreenOnceTheyStopFlying()
+    {
+        EnterLevel(1);
+        Random.InitState(3);
+        var chests = Enumerable.Range(0, 40).Select(i => Object.Instantiate(InGameLevelController_CS.Instance.chest)).ToList();
+        Engine.Run(12.5f);
+        Assert.DoesNotContain(chests, c => c != null && c.IsFlying);
+        Engine.Run(6);
+        foreach (var chest in chests.Where(c => c != null))
+        {
+            var view = Camera.main.WorldToViewportPoint(chest.transform.position);
+            Assert.True(view.x < 0 || view.x > 1 || view.y < 0 || view.y > 1, "a chest stays at " + view);
+        }
     }
 }
