@@ -43,7 +43,7 @@ public class BestScore_CS : MonoBehaviour
         }
     }
 
-    private void OnDestroy()
+    private void OnDisable()
     {
         GameController_CS.Instance.OnScoreUpdate -= UpdateBestScore;
 

@@ -159,6 +159,7 @@ public class BossRushRewardsBar_CS : FillBar_CS {
         {
             PlayerPrefs.SetFloat("RewardBarFill", 0);
             _bar.fillAmount = 0;
+            _currentStep = 1;
             foreach (Image glow in _glows)
             {
                 glow.enabled = false;

@@ -51,6 +51,8 @@ public class Coccarda_CS : MonoBehaviour {
         _startSize = transform.localScale;
         if (_needShow)
         {
+            // Shown once per defeat.
+            _needShow = false;
             // Overrides sorting so the badge and its particles draw above the rest of the UI while
             // reparented.
             _canvas.overrideSorting = true;

@@ -21,16 +21,18 @@ public class ContinuePanel_CS : PopupPanel_CS, IUnityAds_CS {
     /// Any result other than Finished, skipped or failed, counts as death.
     /// </summary>
     public void OnPlayVideoCallback(ShowResult result) {
+        // Cleared before the close calls, which close the panel either way, and the ad-readiness
+        // subscription added in ShowPanel goes with it.
+        _lookingVideo = false;
+        UnityAds_CS.Instance.OnVideoCheck -= CheckVideoButton;
         if (result == ShowResult.Finished) {
             ClosePanel(InGameLevelController_CS.Instance.ContinueGame);
             GUI_Manager_CS.Instance.UnblockScreen();
         } else {
-            ClosePanel();
+            ClosePanel(null);
             InGameLevelController_CS.Instance.Death();
             GUI_Manager_CS.Instance.UnblockScreen();
         }
-        // Cleared after the close calls, so the ClosePanel guard does not turn them into no-ops.
-        _lookingVideo = false;
     }
 
     public override void ShowPanel() {

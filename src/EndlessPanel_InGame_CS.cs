@@ -37,7 +37,8 @@ public class EndlessPanel_InGame_CS : EndlessPanel_CS
         _canvasGroup.ActivateCanvas();
         transform.localScale = Vector3.zero;
         // _isOpen becomes true only when the scale-in finishes, so Show can run again during those
-        // 0.2 s.
+        // 0.2 s; a running scale-in or scale-out is killed first, so only this one finishes.
+        transform.DOKill();
         transform.DOScale(Vector3.one, 0.2f).OnComplete(Set);
         if (OnShow != null) OnShow();
     }
@@ -55,6 +56,7 @@ public class EndlessPanel_InGame_CS : EndlessPanel_CS
         if (!_isOpen) return;
         // _isOpen is cleared at once, but the canvas stays active until the 0.2 s scale-out ends.
         _isOpen = false;
+        transform.DOKill();
         transform.DOScale(Vector3.zero, 0.2f).OnComplete(() =>
         {
             _canvasGroup.DeactivateCanvas();

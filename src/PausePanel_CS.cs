@@ -17,6 +17,7 @@ public class PausePanel_CS : PopupPanel_CS
 
     public delegate void OnEndCountdown();
     private OnEndCountdown _func;
+    private Sequence _pulse;
 
     protected override void Awake()
     {
@@ -48,8 +49,10 @@ public class PausePanel_CS : PopupPanel_CS
         _timer.enabled = true;
         GUI_Manager_CS.Instance.BlockScreen();
         var sequence = DOTween.Sequence();
+        _pulse = sequence;
 
-        // Endless pulse, 1.15 s per loop, using unscaled time because the game is paused.
+        // Endless pulse, 1.15 s per loop, using unscaled time because the game is paused; it is
+        // killed when the countdown ends.
         sequence.Append(_timer.transform.DOScale(Vector3.one * 1.3f, .15f)).Append(
         _timer.transform.DOScale(Vector3.one, .15f)).Append(
         _timer.transform.DOScale(Vector3.one, .7f)).SetUpdate(true).SetLoops(-1);
@@ -89,6 +92,7 @@ public class PausePanel_CS : PopupPanel_CS
             _countDown = false;
             // Resets to 3 seconds so the next pause starts a full countdown.
             _resumeTime = 3;
+            _pulse.Kill();
             _timer.enabled = false;
             GameController_CS.Instance.SetPause(false);
             GUI_Manager_CS.Instance.UnblockScreen();

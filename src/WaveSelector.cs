@@ -53,7 +53,9 @@ public class WaveSelector : MonoBehaviour {
 
   public void SetLevel()
   {
-      // int.Parse throws on empty or non-numeric input.
-      GameController_CS.Instance.testLevel = int.Parse(levelField.text);
+      // Empty or non-numeric input leaves the test level as it was.
+      int level;
+      if (int.TryParse(levelField.text, out level))
+          GameController_CS.Instance.testLevel = level;
   }
 }

@@ -37,9 +37,8 @@ namespace DailyReward
             if (GameController_CS.Instance.BossDefeated) //Se il Boss è stato sconfitto.
             {
                 SetNotInteractable(); //Rendo il button non cliccabile.
-                // Ogni chiamata con Boss sconfitto aggiunge un'altra iscrizione a OnCoccardaShowed
-                // e nessuna viene mai rimossa, quindi SetInteractable può essere chiamato più
-                // volte.
+                // L'iscrizione precedente viene tolta, così a OnCoccardaShowed ne resta una sola.
+                _coccarda.OnCoccardaShowed -= SetInteractable;
                 _coccarda.OnCoccardaShowed += SetInteractable; //Iscrizione all'evento OnCoccardaShowed.
             }
             else
@@ -70,6 +69,7 @@ namespace DailyReward
             _rewardBar.OnFill -= SetNotInteractable; //Disiscrizione all'evento OnFill della barra delle ricompense.
             _rewardBar.OnFillComplete -= CheckButton; //Disiscrizione all'evento OnFillComplete della barra delle ricompense.
             GameController_CS.Instance.OnPlay -= SetNotInteractable; //Disiscrizione all'evento Play.
+            _coccarda.OnCoccardaShowed -= SetInteractable; //Disiscrizione all'evento OnCoccardaShowed.
         }
 
         #endregion

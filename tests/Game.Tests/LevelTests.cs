@@ -58,8 +58,8 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void ADeathBeforeTheBossContinuesAfterAVideoWithAShield()
+    /// <summary>Level 1 played to its boss, the hero dies and the continue panel opens.</summary>
+    private ContinuePanel_CS DeadAtTheBoss()
     {
         PlayLevel(1);
         Pilot.Fly(60, guarded: true, until: () => InGameLevelController_CS.Instance.IsBossActive);
@@ -68,9 +68,15 @@ public class LevelTests : GameTest
         Player_CS.Instance.ActivateShield(false);
         Player_CS.Instance.SendMessage("Death");
         Engine.Run(3);
-
         var panel = Object.FindObjectOfType<ContinuePanel_CS>();
         Assert.True(panel.IsOpen);
+        return panel;
+    }
+
+    [Fact]
+    public void ADeathBeforeTheBossContinuesAfterAVideoWithAShield()
+    {
+        var panel = DeadAtTheBoss();
         panel.OnVideoButtonClick();
         Engine.Run(5);
 
@@ -78,6 +84,22 @@ public class LevelTests : GameTest
         Assert.True(Player_CS.Instance.IsPlayerAlive);
         Assert.True(Player_CS.Instance.IsShieldActive);
         Assert.False(GameController_CS.Instance.IsPaused);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void ASkippedContinueVideoClosesThePanelAndEndsTheLevelOnce()
+    {
+        PlayerPrefs.SetFloat("DifficultyIncrease", 0.5f);
+        var panel = DeadAtTheBoss();
+        UnityEngine.Advertisements.Advertisement.NextResult = UnityEngine.Advertisements.ShowResult.Skipped;
+        panel.OnVideoButtonClick();
+        Engine.Run(3);
+
+        Assert.False(panel.IsOpen);
+        Assert.Equal(1, GameObject.Find("PanelEnd").GetComponent<CanvasGroup>().alpha);
+        // One death lowers the difficulty by a thirtieth, once.
+        Assert.Equal(0.5f * 29 / 30, PlayerPrefs.GetFloat("DifficultyIncrease"), 4);
         Assert.Empty(Engine.Errors);
     }
 
