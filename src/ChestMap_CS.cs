@@ -194,7 +194,8 @@ public class ChestMap_CS : MonoBehaviour
     {
         if (_remainingTime > TimeSpan.Zero)
         {
-            _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1f));
+            // Counted from the open time, so seconds lost to a pause or a stopped clock count too.
+            _remainingTime = (_level.openTimeOldSystem - System.DateTime.Now);
             UpdateTimer();
         }
         else

@@ -51,7 +51,7 @@ public class ChestPanelButton_CS : MonoBehaviour {
         // relative bob of -8 units is measured from there.
         _rt.DOAnchorPosY(_startYPosition, 0.3f).OnComplete(() => {
             // Incremental loops keep adding 60 degrees every 2 s, so the glow turns without end.
-            _glow.transform.DORotate(new Vector3(0, 0, 60f), 2f, RotateMode.Fast).SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
+            _glow.transform.DORotate(new Vector3(0, 0, 60f), 2f, RotateMode.Fast).SetRelative().SetEase(Ease.Linear).SetLoops(-1, LoopType.Incremental);
             _glow.transform.DOScale(Vector3.one * 0.85f, .5f).SetLoops(-1, LoopType.Yoyo);
             transform.DOScale(Vector3.one * 1.2f, .3f).SetLoops(-1, LoopType.Yoyo);
             _rt.DOAnchorPosY(-8f, .8f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.InQuad).SetRelative();

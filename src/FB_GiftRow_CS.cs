@@ -33,9 +33,10 @@ public abstract class FB_GiftRow_CS : MonoBehaviour {
 			_profileImage.overrideSprite = Sprite.Create(t, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
 		}
 
-		// The fresh picture always replaces the cached one and overwrites the file, keeping the
-		// cache current.
+		// The fresh picture replaces the cached one and overwrites the file, keeping the cache
+		// current; a failed request, or a row already destroyed by a rebuild, keeps what it has.
 		FB.API("https://graph.facebook.com/" + request.user_id + "/picture?type=square", HttpMethod.GET, delegate(IGraphResult r) {
+			if (r.Texture == null || _profileImage == null) return;
 			_profileImage.overrideSprite = Sprite.Create(r.Texture, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
 			SaveTexure(r.Texture, request.user_id);
 		});

@@ -245,7 +245,10 @@ public class TreasureVideoController_CS : PopupPanel_CS
         else if (chestMap.RemainingTime > TimeSpan.Zero)
             _message.text = "WATCH A VIDEO\n TO OPEN";
         else
+        {
             ClosePanel();
+            return;
+        }
 
         UpdateTimer(chestMap.RemainingTime);
 

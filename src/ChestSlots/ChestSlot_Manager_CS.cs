@@ -280,7 +280,8 @@ namespace ChestSlots
             _unlockChestWithKeyMode = true;
             _keyRequestId = requestID;
             // OnChestPanelClose turns key mode off if the panel closes without a chest being
-            // opened.
+            // opened; it is added once, however many keys are used.
+            _chestSLotUiController.GetComponent<ChestPanel_CS>().OnClose -= OnChestPanelClose;
             _chestSLotUiController.GetComponent<ChestPanel_CS>().OnClose += OnChestPanelClose;
             _chestSLotUiController.SetSlots(_chestSlots);
 
@@ -402,6 +403,9 @@ namespace ChestSlots
 
         void OnDestroy()
         {
+            // A duplicate destroyed in Awake never ran Init, so it has no slots to save.
+            if (_instance != this)
+                return;
             InAppManager_CS.Instance.PurchasedManager.OnChestSlotBought -= OnSlotBought;
             if (_chestSLotUiController != null)
             {

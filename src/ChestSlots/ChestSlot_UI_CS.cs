@@ -199,10 +199,11 @@ namespace ChestSlots {
             if (connected) {
 
                 if (_chestSlot != null && _chestSlot.state == ChestSlotState.Full) {
-                    EnableTap();
                     // Time is recomputed from the server on reconnect instead of resuming the
-                    // local count, which drifts while offline.
+                    // local count, which drifts while offline, before the tap label is chosen
+                    // from it.
                     _remainingTime = _chestSlot.openTime - ServerDate.TodayUTC;
+                    EnableTap();
                     InvokeRepeating("CountDown", 0.0f, 1.0f);
                 } else {                    
                     DisableTap();

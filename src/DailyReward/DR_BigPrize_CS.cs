@@ -66,7 +66,8 @@ namespace DailyReward {
 
             GetComponent<Image>().sprite = _fullCard;
 
-            _timeRemaining = new TimeSpan(_drController.BigPrizeOpenTime.Ticks - _drController.Today.Ticks);
+            // Counted from the server's time now, as the open time is.
+            _timeRemaining = new TimeSpan(_drController.BigPrizeOpenTime.Ticks - GameController_CS.Instance.serverDate.TodayUTC.ToLocalTime().Ticks);
             _timer.text = GetTimeRemainingString();
 
             // A time already past shows "--:--" and starts no timer.

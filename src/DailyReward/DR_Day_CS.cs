@@ -67,9 +67,9 @@ namespace DailyReward
         public void OnRecoverDRCallback()
         {
             _videoButton.gameObject.SetActive(false);
-            // The recovered day's date is rebuilt from today's year plus the item's month and day,
-            // so a week that spans a new year gets the current year.
-            _drController.GetReward(new System.DateTime(_drController.Today.Year, _item.month, _item.day));
+            // The recovered day's date is rebuilt from the item's month and day, in today's year, or
+            // in the year before for a December day of a week that spans the new year.
+            _drController.GetReward(new System.DateTime(_drController.Today.Year - (_item.month > _drController.Today.Month ? 1 : 0), _item.month, _item.day));
         }
 
         public delegate void OnKeyPositioned();
@@ -102,6 +102,7 @@ namespace DailyReward
             flyingKey.transform.DOScale(Vector3.one*1.5f, ANIM_DURATION).OnComplete(()=>
             {
                 Destroy(flyingKey.gameObject);
+                Destroy(dummy);
                 SFXManagerFatine_CS.Instance.KeyOn();
                 _typeImage.color = Color.grey;
                 _cardImage.color = Color.grey;

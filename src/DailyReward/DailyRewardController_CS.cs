@@ -91,6 +91,11 @@ namespace DailyReward
                     _today = GameController_CS.Instance.serverDate.TodayUTC.ToLocalTime(); ///sull'istanza del gamemanager c'è l'orario UTC, come sicurezza lo prendo direttamente qui dal launcher forzando l'orario corretto
                     SetDailyRewards(Today);
                 }
+                // A reconnection brings back the button that the disconnection hid.
+                else if (StartMenuManager_CS.Instance.ShowingMap)
+                {
+                    _drGuiController.ShowButton();
+                }
             }
             else
             {
@@ -435,8 +440,8 @@ namespace DailyReward
             {
                 int week = ExtensionMethods_CS.GetWeekOfYear(Today);
                 _bigPriceToOpen = week;
-                // The big prize opens 24 hours after the seventh key.
-                _bigPriceOpenTime = Today.AddDays(1);
+                // The big prize opens 24 hours after the seventh key, from the server's time now.
+                _bigPriceOpenTime = ServerDate.TodayUTC.ToLocalTime().AddDays(1);
 
                 PlayerPrefs.SetInt("BigPriceToOpen", week);
                 PlayerPrefs.SetString("BigPriceOpenTime", _bigPriceOpenTime.ToString());

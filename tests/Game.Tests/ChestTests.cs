@@ -90,6 +90,18 @@ public class ChestTests : GameTest
     }
 
     [Fact]
+    public void ASecondSlotManagerGoesAndLeavesTheSavedSlotsAsTheyAre()
+    {
+        ChestInASlot();
+        string saved = PlayerPrefs.GetString("ChestSlots.data");
+        Object.Instantiate(Slots.gameObject);
+        Engine.Run(1);
+        Assert.Single(Object.FindObjectsOfType<ChestSlot_Manager_CS>());
+        Assert.Equal(saved, PlayerPrefs.GetString("ChestSlots.data"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void AVideoHalvesTheTimeLeftAndUnderAMinuteClearsIt()
     {
         ChestInASlot();

@@ -68,6 +68,22 @@ public class DailyRewardTests : GameTest
     }
 
     [Fact]
+    public void ADecemberDayMissedInTheWeekOfNewYearIsRecoveredAsThatDay()
+    {
+        // The next 1 January that is not a Monday, so its week began in December.
+        var newYear = new DateTime(DateTime.Now.Year + 1, 1, 1);
+        while (newYear.MyDayofWeek() == 0) newYear = newYear.AddYears(1);
+        PlayerPrefs.SetInt("DebugDay", (int)(newYear - DateTime.Now.Date).TotalDays);
+        StartGame(6);
+        Assert.Equal((int)DailyRewardTaken.Video, PlayerPrefs.GetInt("TakenReward0"));
+
+        Tap("Day0/VideoButton", 6);
+        Assert.Equal(1, PlayerPrefs.GetInt("TakenReward0"));
+        Assert.Equal(newYear, DateTime.Parse(PlayerPrefs.GetString("LastDailyReward")).Date);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void TheSeventhKeyStartsTheBigPrizeThatAVideoHalvesAndThatOpensWhenDue()
     {
         // Saturday, so that half a day later is still the same week.
