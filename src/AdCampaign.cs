@@ -156,7 +156,9 @@ public class AdCampaign {
 
 		RawImage img = symeFenSDKManager.Instance.interstitialPanel.GetComponent<RawImage>();
 
-		// assign the imasge
+		// assign the imasge; the texture of an earlier showing was made here too and goes
+		if (img.texture != null)
+			UnityEngine.Object.Destroy(img.texture);
 		img.texture = tex;
  
 		// Screens of 6 inches or less use about 92% of the fitted side and larger ones about 69%;

@@ -10,8 +10,9 @@ public class BundlesManager_CS : MonoBehaviour {
 
     void Awake()
     {
-        // Until bundle 03 has opened once, only bundle 03 is kept. Afterwards one popup survives.
-        if (PlayerPrefs.GetInt("MainBundleSeen") == 1)
+        // Until bundle 03 has opened once, or is owned, only bundle 03 is kept. Afterwards one popup
+        // survives.
+        if (PlayerPrefs.GetInt("MainBundleSeen") == 1 || InAppManager_CS.Instance.PurchasedManager.IsBundle03Bought)
         {
             // Each side of the coin flip prefers one bundle and falls back to the other only if
             // the preferred one is already bought.

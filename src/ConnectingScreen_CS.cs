@@ -46,14 +46,18 @@ public class ConnectingScreen_CS : MonoBehaviour {
         _connectingText.color = Color.white;
         _connectingText.DOFade(0.2f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
 
+        // A fade-out still running from Hide is killed, so it cannot hide this show.
+        _canvasGroup.DOKill();
         _canvasGroup.blocksRaycasts = true;
         _canvasGroup.alpha = 1.0f;        
+        _isOpen = true;
     }
 
     public void Hide() {
         // Raycasts are released at once rather than after the fade, so input is not held for the
         // 0.2 seconds of fading.
         _canvasGroup.blocksRaycasts = false;
+        _isOpen = false;
 
         _arrows.transform.DOKill();
         _connectingText.DOKill();

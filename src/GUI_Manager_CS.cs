@@ -93,6 +93,8 @@ public class GUI_Manager_CS : MonoBehaviour
 
     // Calls de ocultar/mostrar user input
     private int _disableTouchCalls;
+    // Si el juego ha desactivado el touch input
+    private bool _leanTouchDisabled;
     // Si ya se ha mostrado un panel del inicio
     private bool _showedAnAutoOpenPanel;
     // Cola de paneles a mostrar
@@ -163,7 +165,7 @@ public class GUI_Manager_CS : MonoBehaviour
             _disableTouchCalls = 0;
 
             // Called every frame while no block is pending; the counter goes to -1 and is clamped
-            // back to 0, which keeps the input components enabled.
+            // back to 0, which keeps the input components enabled, touch input as the game set it.
             UnblockScreen();
 
             return;
@@ -251,6 +253,11 @@ public class GUI_Manager_CS : MonoBehaviour
             // Espera a que todos los paneles se cierren para indicar que ya no hay menus mostrados
             StopCoroutine("WaitAllPanelClosed");
             StartCoroutine("WaitAllPanelClosed");
+        }
+        else
+        {
+            // A panel opening now keeps a pending close notice from firing.
+            StopCoroutine("WaitAllPanelClosed");
         }
     }
 
@@ -349,7 +356,7 @@ public class GUI_Manager_CS : MonoBehaviour
             _disableTouchCalls = 0;
 
             _eventSystem.enabled = true;
-            _leanTouch.enabled = true;
+            _leanTouch.enabled = !_leanTouchDisabled;
         }
     }
 
@@ -371,6 +378,8 @@ public class GUI_Manager_CS : MonoBehaviour
     // Para mostrar u ocultar el touch input
     public void EnableLeanTouch(bool activate)
     {
+        // Kept, so unblocking the screen does not turn touch input back on.
+        _leanTouchDisabled = !activate;
         if (activate)
         {
             _leanTouch.enabled = true;
@@ -398,7 +407,7 @@ public class GUI_Manager_CS : MonoBehaviour
 
         _upgradesOpened = false;
 
-        _leanTouch.enabled = true;
+        EnableLeanTouch(true);
 
         ForceUnblock();
     }

@@ -318,6 +318,9 @@ public class GameController_CS : MonoBehaviour {
 		if (_mana < START_MANA + UnlockedExtraMana) 
 		{
 			SetMana (_mana + 1);
+			// A refill that fills the mana leaves the timer cleared, as SetMana left it.
+			if (_mana == START_MANA + UnlockedExtraMana)
+				return;
 			_nextManaTImestamp = serverDate.TodayUTC;
 			_nextManaTImestamp = _nextManaTImestamp.AddMinutes(MinutesToNextMana);
 			SetNextManaTimestamp(_nextManaTImestamp);

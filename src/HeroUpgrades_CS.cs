@@ -120,6 +120,8 @@ public class HeroUpgrades_CS : MonoBehaviour
        
         SetPriceAndButtons();
 
+        // A selector still moving to an earlier choice stops, so only one button ends highlighted.
+        StopAllCoroutines();
         StartCoroutine(MoveSelector(oldHeroID, id));
 
         if (OnChangeHero != null)

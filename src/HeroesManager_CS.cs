@@ -259,7 +259,7 @@ public class HeroesManager_CS : MonoBehaviour
         // multiplier formula.
         if (GameController_CS.Instance.GetCoins() >= GetHeroUpgradePrice(id) && heroesSortByID[id].upgradeLevel < UpgradeLevels)
         {
-            GameController_CS.Instance.SetCoins(-GetHeroUpgradePrice(heroesSortByID[id].id));
+            GameController_CS.Instance.SetCoins(-GetHeroUpgradePrice(id));
             heroesSortByID[id].upgradeLevel++;
             SFXManagerFatine_CS.Instance.PowerUp();
 

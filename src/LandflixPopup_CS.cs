@@ -83,11 +83,11 @@ public class LandflixPopup_CS : MonoBehaviour
 
     void Show()
     {
-        _playNox.transform.DOScale(Vector3.one * 1.2f, 0.3f).SetLoops(-1, LoopType.Yoyo);
+        _playNox.transform.DOScale(Vector3.one * 1.2f, 0.3f).SetLoops(-1, LoopType.Yoyo).SetUpdate(true);
         _content.localScale = Vector3.zero;
         _canvasGroup.ActivateCanvas();
         _content.DOKill();
-        // SetUpdate(true) lets the scale tween run while timeScale is 0.
+        // SetUpdate(true) lets the scale tweens run while timeScale is 0.
         _content.DOScale(Vector3.one, 0.6f).SetUpdate(true);
     }
 

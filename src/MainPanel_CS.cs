@@ -129,6 +129,7 @@ public class MainPanel_CS : MonoBehaviour, IPanel_CS
         {
             _canvasGroup.DeactivateCanvas();
             _isOpen = false;
+            _isMoving = false;
             // Closing clears the auto-open mark, so a later manual open is not blocked by the
             // once-per-scene limit.
             _isAutoOpen = false;

@@ -59,7 +59,9 @@ public class ManaIcon_CS : MonoBehaviour
         _emptyIconImage.DOKill();
         _fullIconImage.DOKill();
 
-        // Four yoyo loops of 0.3 s give a 1.2 s pulse that ends at the enlarged scale.
+        // Four yoyo loops of 0.3 s give a 1.2 s pulse that ends back at the icon's scale; a pulse
+        // still running is completed first, so this one starts from that scale too.
+        _emptyIconImage.transform.DOKill(true);
         _emptyIconImage.transform.DOScale(Vector3.one * 2.3f, 0.3f).SetLoops(4, LoopType.Yoyo);
 
         _fullIconImage.DOFillAmount(0f, DURATION).OnComplete(() =>

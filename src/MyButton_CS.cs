@@ -32,6 +32,10 @@ public class MyButton_CS : MonoBehaviour, IPointerClickHandler
         }
 
         _button.onClick.AddListener(PlaySound);
+
+        // A button that starts off is dimmed at once, as Update only reacts to changes.
+        if (_text != null && !_interactable)
+            SetText();
     }
 
     private void PlaySound()

@@ -85,10 +85,8 @@ public class PopupPanel_CS : MonoBehaviour, IPanel_CS
 		// zero.
 		if (IsOpen && !_isMoving) return;
 
-		_isMoving = true;
-
 		// Auto-open panels give up when another one was already shown or the map is not showing,
-		// and _isMoving then stays true.
+		// before they are marked as moving.
 		if (IsAutoOpen)
 		{
 			if (GUI_Manager_CS.Instance.ShowedAnAutoOpenPanel) return;
@@ -97,6 +95,8 @@ public class PopupPanel_CS : MonoBehaviour, IPanel_CS
 
 			GUI_Manager_CS.Instance.SetShowingPanel();
 		}
+
+		_isMoving = true;
 
 		GUI_Manager_CS.Instance.AddToOpenedPopups(this);
 		// Prendemos el canvas del panel.

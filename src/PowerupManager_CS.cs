@@ -43,11 +43,11 @@ public class PowerupManager_CS : MonoBehaviour
 
     /// <summary>
     /// Negative once the stored expiry is in the past; with the default MinValue it is far
-    /// negative, so the power-up reads as off.
+    /// negative, kept within int, so the power-up reads as off.
     /// </summary>
-    public int MagnetRemainingTime { get { return (int)(_magnetDateTime - ServerDate.TodayUTC).TotalSeconds; } }
-    public int GriffinRemainingTime { get { return (int)(_griffinDateTime - ServerDate.TodayUTC).TotalSeconds; } }
-    public int ShieldRemainingTime { get { return (int)(_shieldDateTime - ServerDate.TodayUTC).TotalSeconds; } }
+    public int MagnetRemainingTime { get { return (int)Math.Max((_magnetDateTime - ServerDate.TodayUTC).TotalSeconds, int.MinValue); } }
+    public int GriffinRemainingTime { get { return (int)Math.Max((_griffinDateTime - ServerDate.TodayUTC).TotalSeconds, int.MinValue); } }
+    public int ShieldRemainingTime { get { return (int)Math.Max((_shieldDateTime - ServerDate.TodayUTC).TotalSeconds, int.MinValue); } }
 
     private int PowerUpDuration
     {
@@ -222,11 +222,21 @@ public class PowerupManager_CS : MonoBehaviour
 
     void OnConnection(bool connected)
     {
-	    // Flag is cleared before granting so a reconnect cannot grant it twice.
+	    // Each flag is cleared before granting so a reconnect cannot grant it twice.
 	    if (connected && PlayerPrefs.GetInt(GRIFFIN_TO_SET) == 1)
         {
             PlayerPrefs.SetInt(GRIFFIN_TO_SET, 0);
             SetVideoGriffinTime(5);
+        }
+	    if (connected && PlayerPrefs.GetInt(MAGNET_TO_SET) == 1)
+        {
+            PlayerPrefs.SetInt(MAGNET_TO_SET, 0);
+            SetVideoMagnetTime(5);
+        }
+	    if (connected && PlayerPrefs.GetInt(SHIELD_TO_SET) == 1)
+        {
+            PlayerPrefs.SetInt(SHIELD_TO_SET, 0);
+            SetVideoShieldTime(5);
         }
     }
 

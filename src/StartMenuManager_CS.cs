@@ -268,7 +268,7 @@ public class StartMenuManager_CS : MonoBehaviour {
             {
                 SwipeMenuHorizontally(false);
             }
-            else if (finger.SwipeScaledDelta.x < 20f)
+            else if (finger.SwipeScaledDelta.x < -20f)
             {
                 SwipeMenuHorizontally(true);
             }

@@ -221,9 +221,12 @@ public class StoreManager_CS : MonoBehaviour
     // Blocks double taps until videoCallBack clears the flag.
     if(!videoPlaying){
       videoPlaying = true;
-      // The screen is blocked only if playback started; if it did not, videoPlaying stays true.
+      // The screen is blocked only if playback started; if it did not, no callback comes, so the
+      // flag is cleared for another try.
       if(UnityAds_CS.Instance.PlayVideoCoinsShop(this)){
         GUI_Manager_CS.Instance.BlockScreen();
+      }else{
+        videoPlaying = false;
       }
     }
   }

@@ -163,7 +163,7 @@ namespace PELRETIX {
 			.Append("&aid=").Append(Application.identifier)
 			.Append("&cd=Home")
 			.Append("&qt=2500")
-			.Append("&ul=").Append(Application.systemLanguage);
+			.Append("&ul=").Append(symeFenSDKManager.Instance.utils.GetISO3Country());
 			
 			_analyticsHitUrl = urlBuilder.ToString();
 			

@@ -273,9 +273,9 @@ public class Utils : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The OK button opens url, and the cancel button is added only when its text is non-empty. The
-	/// dialog cannot be cancelled with back or an outside tap. Editor and other platforms do
-	/// nothing.
+	/// The OK button opens url, and the cancel button, which dismisses, is added only when its text
+	/// is non-empty. The dialog cannot be cancelled with back or an outside tap. Editor and other
+	/// platforms do nothing.
 	/// </summary>
 	public void OpenNativePopup(string url, string title, string message, string okButton = "OK", string cancelButton = "") {
         if (Application.platform == RuntimePlatform.Android && !Application.isEditor) {
@@ -289,7 +289,7 @@ public class Utils : MonoBehaviour {
 				dialogBuilder.Call<AndroidJavaObject>("setCancelable", false);
 				dialogBuilder.Call<AndroidJavaObject>("setPositiveButton", okButton, new JniOnClickListener(url));
 				if(!String.IsNullOrEmpty(cancelButton))
-					dialogBuilder.Call<AndroidJavaObject>("setNegativeButton", cancelButton);
+					dialogBuilder.Call<AndroidJavaObject>("setNegativeButton", cancelButton, new JniOnClickListener(url));
 				dialogBuilder.Call<AndroidJavaObject>("show");
 			}
 		} else if (Application.platform == RuntimePlatform.IPhonePlayer && !Application.isEditor) {

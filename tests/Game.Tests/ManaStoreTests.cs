@@ -152,6 +152,24 @@ public class ManaStoreTests : GameTest
         int coins = Game.GetCoins();
         Tap("StorePanel/Content/VideoButton", 1);
         Assert.Equal(coins + 200 + 300 * 3, Game.GetCoins());
+
+        // A tap while another video still shows starts none; the next tap does.
+        UnityEngine.Advertisements.Advertisement.Show(null, null);
+        Tap("StorePanel/Content/VideoButton", 1);
+        Tap("StorePanel/Content/VideoButton", 1);
+        Assert.Equal(coins + 2 * (200 + 300 * 3), Game.GetCoins());
+    }
+
+    [Fact]
+    public void OwningTheFirstBundleBeforeItsPopupEverShowedOffersTheSecond()
+    {
+        // A restored purchase: the bundle is owned and the start's automatic panel is a bundle's.
+        PlayerPrefs.SetInt("FB_Starts", 1);
+        RewardTakenToday();
+        PlayerPrefs.SetInt(G_CS.BUNDLE03_BOUGHT, 1);
+        StartGame(3);
+        Assert.Null(UnityEngine.Object.FindObjectOfType<Bundle03Popup_CS>());
+        Assert.True(UnityEngine.Object.FindObjectOfType<Bundle04Popup_CS>().IsOpen);
     }
 
     [Fact]

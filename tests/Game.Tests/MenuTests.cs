@@ -33,6 +33,8 @@ public class MenuTests : GameTest
         }
         Tap("MapButton", 1);
         Assert.Empty(OpenPanels());
+        // The closed panels have come to rest.
+        Assert.DoesNotContain(Object.FindObjectsOfType<MainPanel_CS>(), p => p.IsMoving);
 
         // Right to left moves toward the store, left to right toward home.
         Swipe(800, 300);
