@@ -107,13 +107,13 @@ public class ActivePowerupsController_CS : MonoBehaviour
 		_magnetIcon.transform.position = GetPlayerPosition();
 		_magnetIcon.MoveToPosition(_lastIndex * verticalOffset);
 		_lastIndex++;
-		_activePowerups.AddLast((PowerupIcon_CS) _magnetIcon);
+		_activePowerups.AddLast(_magnetIcon);
 	}
 
 	public void DeactivateMagnet()
 	{
 		_magnetIcon.gameObject.SetActive(false);
-		_activePowerups.Remove((PowerupIcon_CS) _magnetIcon);
+		_activePowerups.Remove(_magnetIcon);
 		ReorderIcons();
 	}
 
@@ -127,13 +127,13 @@ public class ActivePowerupsController_CS : MonoBehaviour
 		_doubleBullets.transform.position = GetPlayerPosition();
 		_doubleBullets.MoveToPosition(_lastIndex * verticalOffset);
 		_lastIndex++;
-		_activePowerups.AddLast((PowerupIcon_CS) _doubleBullets);
+		_activePowerups.AddLast(_doubleBullets);
 	}
 
 	public void DeactivateDoubleBullets()
 	{
 		_doubleBullets.gameObject.SetActive(false);
-		_activePowerups.Remove((PowerupIcon_CS) _doubleBullets);
+		_activePowerups.Remove(_doubleBullets);
 		ReorderIcons();
 	}
 
@@ -149,9 +149,9 @@ public class ActivePowerupsController_CS : MonoBehaviour
 		// Every remaining icon is moved back into consecutive slots, so removing one closes its
 		// gap.
 		_lastIndex = 0;
-		foreach (PowerupIcon_CS ricon in _activePowerups)
+		foreach (PowerupIcon_CS icon in _activePowerups)
 		{
-			ricon.MoveToPosition(_lastIndex * verticalOffset);
+			icon.MoveToPosition(_lastIndex * verticalOffset);
 			_lastIndex++;
 		}
 	}

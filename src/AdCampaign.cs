@@ -16,13 +16,13 @@ public class AdCampaign {
 	public AdCampaign(JSONNode json) {
 		// Missing keys produce empty strings and zero ints; repeat 0 means the campaign can never
 		// pass the repeat check.
-		this.campaignId = (json[AdCampaign.CAMPAIGN_ID]).Value;
-		this.protocol = (json[AdCampaign.PROTOCOL]).Value;
+		this.campaignId = json[AdCampaign.CAMPAIGN_ID].Value;
+		this.protocol = json[AdCampaign.PROTOCOL].Value;
 		this.status = json[AdCampaign.STATUS].AsInt;
 		this.iconUrl = json[AdCampaign.ICON_URL].Value;
 		this.storeUrl = json[AdCampaign.STORE_URL].Value;
-		this.imageUrlPortrait = (json[AdCampaign.IMAGE_URL_PORTRAIT]).Value;
-		this.imageUrlLandscape = (json[AdCampaign.IMAGE_URL_LANDSCAPE]).Value;
+		this.imageUrlPortrait = json[AdCampaign.IMAGE_URL_PORTRAIT].Value;
+		this.imageUrlLandscape = json[AdCampaign.IMAGE_URL_LANDSCAPE].Value;
 		this.repeatValue = json[AdCampaign.REPEAT].AsInt;
 
 		CacheIfNeeded();
@@ -172,7 +172,7 @@ public class AdCampaign {
 			desiredImageScale = 0.915625f;
 		}
 		// the proper most of the screen will obtain the desired image surface area
-		float imageScaleRatio = (float)img.texture.height / (float)img.texture.width;
+		float imageScaleRatio = (float)img.texture.height / img.texture.width;
 		// On a 1080-wide portrait screen with a 1080x960 image, the width is 988 and the height
 		// 988*0.889, about 878.
 		int scaledImageWidthIfPortrait = (int)(Screen.width * desiredImageScale);

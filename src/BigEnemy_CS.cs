@@ -82,9 +82,9 @@ public class BigEnemy_CS : Enemy_1_CS
 
         // Viewport (0.9, 0.1) gives the right-hand horizontal limit and the lowest point a dive
         // may reach.
-        Vector2 cam = _camera.ViewportToWorldPoint(new Vector2(0.9f, 0.1f));
-        minPosY = cam.y;
-        maxPosX = cam.x;
+        Vector2 limits = _camera.ViewportToWorldPoint(new Vector2(0.9f, 0.1f));
+        minPosY = limits.y;
+        maxPosX = limits.x;
         deltaY = maxPosX / 4;
         yMove = deltaY;
 
@@ -224,9 +224,8 @@ public class BigEnemy_CS : Enemy_1_CS
         {
             SFXManagerFatine_CS.Instance.EnemyHit();
             var bullet = other.gameObject.GetComponent<PlayerBullet_CS>();
-            var h = Mathf.CeilToInt(bullet.GetDamage() * GameController_CS.Instance.PowerMultiplier);
             _hitParticlesPooling.ActivateBossHitParticle(transform.position);
-            hits += h;
+            hits += Mathf.CeilToInt(bullet.GetDamage() * GameController_CS.Instance.PowerMultiplier);
         }
         else if (other.gameObject.layer == LayerMask.NameToLayer("BombExplosion"))
         {
@@ -240,8 +239,7 @@ public class BigEnemy_CS : Enemy_1_CS
         {
             // Hitting the floor breaks the combo and removes the enemy together with its parent
             // container.
-            var ilc = GetComponentInParent<InGameLevelController_CS>();
-            ilc.StopCombo();
+            GetComponentInParent<InGameLevelController_CS>().StopCombo();
             Destroy(transform.parent.gameObject);
             Destroy(gameObject);
         }
@@ -270,52 +268,52 @@ public class BigEnemy_CS : Enemy_1_CS
     {
         if (!powerupShooted)
         {
-            var p = Player_CS.Instance;
-            if (p == null)
+            var player = Player_CS.Instance;
+            if (player == null)
                 return;
             powerupShooted = true;
 
             if (!GameController_CS.instance.IsBulletsMax())
             {
-                var bulletUP = Instantiate(_bulletUp, transform.position, Quaternion.identity);
-                bulletUP.gameObject.SetActive(true);
+                var bulletUp = Instantiate(_bulletUp, transform.position, Quaternion.identity);
+                bulletUp.gameObject.SetActive(true);
             }
 
-            foreach (var p1 in _powerups)
+            foreach (var prefab in _powerups)
             {
-                if (p1.type == PowerupTypes.Magnet)
+                if (prefab.type == PowerupTypes.Magnet)
                 {
                     if (InAppManager_CS.Instance.PurchasedManager.IsMagnetBought)
                     {
                         continue;
                     }
-                    var powerup = Instantiate(p1, transform.position, Quaternion.identity);
+                    var powerup = Instantiate(prefab, transform.position, Quaternion.identity);
                     powerup.gameObject.SetActive(true);
                     break;
                 }
-                else if (p1.type == PowerupTypes.BulletUp)
+                else if (prefab.type == PowerupTypes.BulletUp)
                 {
                     if (GameController_CS.Instance.IsBulletsMax())
                     {
                         continue;
                     }
-                    var powerup = Instantiate(p1, transform.position, Quaternion.identity);
+                    var powerup = Instantiate(prefab, transform.position, Quaternion.identity);
                     powerup.gameObject.SetActive(true);
                     break;
                 }
-                else if (p1.type == PowerupTypes.BulletDouble)
+                else if (prefab.type == PowerupTypes.BulletDouble)
                 {
-                    var powerup = Instantiate(p1, transform.position, Quaternion.identity);
+                    var powerup = Instantiate(prefab, transform.position, Quaternion.identity);
                     powerup.gameObject.SetActive(true);
                     break;
                 }
-                else if (p1.type == PowerupTypes.Shield)
+                else if (prefab.type == PowerupTypes.Shield)
                 {
-                    if (p.IsShieldActive)
+                    if (player.IsShieldActive)
                     {
                         continue;
                     }
-                    var powerup = Instantiate(p1, transform.position, Quaternion.identity);
+                    var powerup = Instantiate(prefab, transform.position, Quaternion.identity);
                     powerup.gameObject.SetActive(true);
                     break;
                 }

@@ -71,7 +71,7 @@ public class Bomb_CS : MonoBehaviour {
 
     public void Explode() {
         if (explosion != null) {
-            GameObject cloneExplosion = (GameObject)Instantiate(explosion, transform.position, explosion.transform.rotation);
+            GameObject cloneExplosion = Instantiate(explosion, transform.position, explosion.transform.rotation);
             if (_isSafe) {
                 cloneExplosion.GetComponent<BombExplosion_CS>().MakeSafe();
             }

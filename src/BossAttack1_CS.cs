@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class BossAttack1_CS : BossAttack_CS
 {
-    int phase1;
+    int spreadCompleted;
     
     Transform container1;
     Transform container2;
@@ -76,19 +76,19 @@ public class BossAttack1_CS : BossAttack_CS
 
             bullet.transform.DOLocalMove(direction, 0.8f).SetDelay(i * 0.1f).OnComplete(() =>
             {
-                phase1 += 1;
+                spreadCompleted += 1;
             });
         }
 
-        // Waits until every spread tween has finished. phase1 counts completed tweens.
-        yield return new WaitUntil(() => phase1 == _bullets.Length);
+        // Waits until every spread tween has finished. spreadCompleted counts completed tweens.
+        yield return new WaitUntil(() => spreadCompleted == _bullets.Length);
 
         for (int i = 0; i < _bullets.Length; i++)
         {
             _bullets[i].transform.DOLocalMove(_bullets[i].transform.localPosition * Random.Range(0.7f, 0.9f), 0.5f).SetDelay(Random.value).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
         }
 
-        phase1 = 0;
+        spreadCompleted = 0;
         container1.DOKill();
         container1.DORotate(Vector3.zero, 1f).SetEase(Ease.Linear);
         for (int i = 0; i < _bullets.Length; i++)
@@ -105,7 +105,7 @@ public class BossAttack1_CS : BossAttack_CS
         }
 
         yield return new WaitForSeconds(1.2f);
-        phase1 = 0;
+        spreadCompleted = 0;
         container2.DOKill();
         container2.DORotate(Vector3.zero, 1f).SetEase(Ease.Linear);
         for (int i = 0; i < _bullets.Length; i++)
@@ -172,7 +172,7 @@ public class BossAttack1_CS : BossAttack_CS
         }
 
         // Spread tweens of destroyed bullets never complete, so their partial count is dropped.
-        phase1 = 0;
+        spreadCompleted = 0;
         _attackRunning = false;
     }
 }

@@ -66,7 +66,7 @@ public class BossAttack2_CS : BossAttack_CS
                 bullet.gameObject.SetActive(false);
                 bullet.transform.localPosition = new Vector3(0.2f * (j - 1), 0, 0);
                 bullet.transform.localRotation = Quaternion.Euler(0, 0, 17 * (j - 1));
-                StartCoroutine(Shoot(bullet, i * 1));
+                StartCoroutine(Shoot(bullet, i));
             }
         }
     }

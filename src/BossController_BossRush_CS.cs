@@ -43,8 +43,8 @@ public class BossController_BossRush_CS : BossController_CS {
             if ((powerupSample.type == PowerupTypes.Shield && !Player_CS.Instance.IsShieldActive) ||
                 (powerupSample.type == PowerupTypes.BulletUp && !Player_CS.Instance.IsBulletsMax()) ||
                 powerupSample.type == PowerupTypes.BulletDouble) {
-                Powerup_CS cloneB = Instantiate(powerupSample, transform.position, Quaternion.identity);
-                cloneB.gameObject.SetActive(true);
+                Powerup_CS powerup = Instantiate(powerupSample, transform.position, Quaternion.identity);
+                powerup.gameObject.SetActive(true);
             }
         }
     }
@@ -54,7 +54,7 @@ public class BossController_BossRush_CS : BossController_CS {
             if (_hits >= _life) {
                 death = true;
                 if (explosion != null) {
-                    GameObject cloneExplosion = (GameObject)Instantiate(explosion, transform.position, explosion.transform.rotation);
+                    GameObject cloneExplosion = Instantiate(explosion, transform.position, explosion.transform.rotation);
                     cloneExplosion.SetActive(true);
                 }
                 if (Player_CS.Instance != null) {

@@ -34,7 +34,7 @@ public class BossController_CS : MonoBehaviour
     private float velcity = -6;
     private bool _shooting = true;
 
-    protected GameObject aBossAir;
+    protected GameObject bossAir;
     protected Transform bossBulletsContainer;
     protected bool death;
     private int bulletsWaveNum = 1;
@@ -141,9 +141,9 @@ public class BossController_CS : MonoBehaviour
         sprite.transform.DOScale(sprite.transform.localScale.x * 0.95f, UnityEngine.Random.Range(0.6f, 0.8f)).SetLoops(-1, LoopType.Yoyo);
         transform.DOLocalMoveY(2.8f, 2, false).SetDelay(3.5f);
         sprite.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = sprite.sprite;
-        aBossAir = GameObject.Find("BossAir");
-        aBossAir.transform.localPosition = new Vector3(0, 3.67f, 0);
-        aBossAir.GetComponent<BossAir_CS>().StartAir();
+        bossAir = GameObject.Find("BossAir");
+        bossAir.transform.localPosition = new Vector3(0, 3.67f, 0);
+        bossAir.GetComponent<BossAir_CS>().StartAir();
 
         // Seeded with the level number, so a given level always gets the same pair of attacks.
         System.Random rnd = new System.Random(randomSeed);
@@ -176,10 +176,10 @@ public class BossController_CS : MonoBehaviour
     /// <summary>
     /// Assegna un controller al boss
     /// </summary>
-    /// <param name="enemiesControllerRec">le informazioni del controller</param>
-    public void SetController(InGameLevelController_CS enemiesControllerRec)
+    /// <param name="controller">le informazioni del controller</param>
+    public void SetController(InGameLevelController_CS controller)
     {
-        inGameLevelController = enemiesControllerRec;
+        inGameLevelController = controller;
     }
 
     /// <summary>
@@ -276,7 +276,7 @@ public class BossController_CS : MonoBehaviour
                 death = true;
                 if (explosion != null)
                 {
-                    GameObject explode = Instantiate(explosion, transform.position, explosion.transform.rotation) as GameObject;
+                    GameObject explode = Instantiate(explosion, transform.position, explosion.transform.rotation);
                     explode.SetActive(true);
                 }
                 if (!coinsShooted)
@@ -344,8 +344,7 @@ public class BossController_CS : MonoBehaviour
     /// <returns></returns>
     public float BossLife()
     {
-        float perc = 1f - (1 / (float)_life) * _hits;
-        return perc;
+        return 1f - (1 / (float)_life) * _hits;
     }
 
     private void RestartShooting()
@@ -364,9 +363,9 @@ public class BossController_CS : MonoBehaviour
             InGameLevelController_CS.Instance.OnPlayerDeath -= StopShooting;
             InGameLevelController_CS.Instance.OnContinue -= RestartShooting;
         }
-        if (aBossAir != null)
+        if (bossAir != null)
         {
-            aBossAir.GetComponent<BossAir_CS>().StopAir();
+            bossAir.GetComponent<BossAir_CS>().StopAir();
         }
     }
 }

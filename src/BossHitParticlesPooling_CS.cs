@@ -19,15 +19,13 @@ public class BossHitParticlesPooling_CS : MonoBehaviour
 
     public void ActivateBossHitParticle(Vector3 position)
     {
-        int i = 0;
-        foreach(BossHitParticle_CS p in _hitParticles)
+        foreach(BossHitParticle_CS particle in _hitParticles)
         {
-            i++;
             // An inactive particle counts as free.
-            if (!p.isActiveAndEnabled)
+            if (!particle.isActiveAndEnabled)
             {
-                p.transform.position = position;
-                p.gameObject.SetActive(true);
+                particle.transform.position = position;
+                particle.gameObject.SetActive(true);
                 return;
             }
         }

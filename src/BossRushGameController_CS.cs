@@ -122,10 +122,10 @@ public class BossRushGameController_CS : MonoBehaviour {
         if (UnityEngine.Random.Range(0, 100f) < probability) {
             // Each world owns two consecutive meteor entries, index world*2 or world*2+1; the
             // integer upper bound is exclusive.
-            Meteor_CS cloneM = (Meteor_CS)Instantiate(GameController.Data.meteors[UnityEngine.Random.Range(_world * 2, _world * 2 + 2)], transform);
-            cloneM.transform.position = new Vector3(Player.transform.position.x, _camera.transform.position.y + _camera.orthographicSize - 0.1f,
-                cloneM.transform.position.z);
-            cloneM.gameObject.SetActive(true);
+            Meteor_CS meteor = Instantiate(GameController.Data.meteors[UnityEngine.Random.Range(_world * 2, _world * 2 + 2)], transform);
+            meteor.transform.position = new Vector3(Player.transform.position.x, _camera.transform.position.y + _camera.orthographicSize - 0.1f,
+                meteor.transform.position.z);
+            meteor.gameObject.SetActive(true);
         }
     }
 

@@ -113,7 +113,7 @@ public class BossRushPanel_CS : BasePanel_CS, IPanelWithMana
         _bossHP.text = GameController.BossRushHPLong + "/" + GameController.MaxBossRushHPLong;
         // Example: 1234 of 5000 HP gives 24.68; truncation rather than rounding keeps 99.999 shown
         // as 99.99, never 100.00.
-        float percentage = (float)GameController.BossRushHPLong / (float)GameController.MaxBossRushHPLong * 100.0f;
+        float percentage = (float)GameController.BossRushHPLong / GameController.MaxBossRushHPLong * 100.0f;
         percentage = (float)Math.Truncate(percentage * 100.0) / 100;
         _bossHPPercentage.text = "HP: " + percentage.ToString("0.00") + "%";
         //Rank

@@ -47,10 +47,10 @@ public class BossRushRewardsBar_CS : FillBar_CS {
 
         GameController_CS.Instance.OnBossRushActivation += ResetBar;
 
-        SetGLows();
+        SetGlows();
     }
 
-    void SetGLows()
+    void SetGlows()
     {
         for (int i = 0; i < 6; i++)
         {
@@ -79,10 +79,8 @@ public class BossRushRewardsBar_CS : FillBar_CS {
     {
         _fillComplete = false;
         enabled = true;
-        float valueToFill = GetFillAmount(value);
-        
         StopCoroutine("FillBar");
-        StartCoroutine("FillBar",valueToFill);
+        StartCoroutine("FillBar", GetFillAmount(value));
     }
 
     public override void SetFillFast(int value)
@@ -100,10 +98,10 @@ public class BossRushRewardsBar_CS : FillBar_CS {
         // A defeated boss always fills the bar completely, whatever the damage.
         if (GameController_CS.Instance.BossDefeated)
         {
-            return fillValue = 1.0f;
+            return 1.0f;
         }
 
-        percentage = (float)value / (float)MaxValue;
+        percentage = (float)value / MaxValue;
 
         // Damage past steps[6] matches no branch and returns 0.
         if (percentage <= _steps[1])
@@ -122,14 +120,12 @@ public class BossRushRewardsBar_CS : FillBar_CS {
         return fillValue;
     }
 
-    float GetFillValue(int s)
+    float GetFillValue(int step)
     {
-        float v = 0;
-        v = _stepRange * s;
-        percentage -= _steps[s];
+        percentage -= _steps[step];
         // Example: with steps 0.1 and 0.3, damage ratio 0.2 in segment 1 gives 1/6 + 0.5 * 1/6 =
         // 0.25.
-        return v + (percentage / (_steps[s + 1] - _steps[s])) * _stepRange;
+        return _stepRange * step + (percentage / (_steps[step + 1] - _steps[step])) * _stepRange;
     }
 
     private void Update()

@@ -64,8 +64,8 @@ public class BulletsDescription_CS : MonoBehaviour {
 /// </summary>
 static class BulletsExtensionMethods
 {
-    public static int GetPower(this GameObject w)
+    public static int GetPower(this GameObject wave)
     {
-        return w.GetComponent<PlayerBullets_CS>().GetBulletPower();
+        return wave.GetComponent<PlayerBullets_CS>().GetBulletPower();
     }
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 /// Component with no behaviour.
 /// </summary>
 public class BulletsScaler_CS : MonoBehaviour {
-    public BulletsScaler_CS() {
-    }
-
     void Start() {
     }
 
