@@ -72,9 +72,7 @@ public class ChestManager_CS : MonoBehaviour
                         }
                         else if (bronze >= 4)
                         {
-                            string str = PlayerPrefs.GetString("treasureBronzeTimeString" + i);
-                            long temp = Convert.ToInt64(str);
-                            _levels[i].openTimeOldSystem = DateTime.FromBinary(temp);
+                            _levels[i].openTimeOldSystem = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("treasureBronzeTimeString" + i)));
                         }
                     }
                     else if (silver < 5)
@@ -89,9 +87,7 @@ public class ChestManager_CS : MonoBehaviour
                         }
                         else if (silver >= 4)
                         {
-                            string str = PlayerPrefs.GetString("treasureSilverTimeString" + i);
-                            long temp = Convert.ToInt64(str);
-                            _levels[i].openTimeOldSystem = DateTime.FromBinary(temp);
+                            _levels[i].openTimeOldSystem = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("treasureSilverTimeString" + i)));
                         }
                     }
                     else
@@ -106,9 +102,7 @@ public class ChestManager_CS : MonoBehaviour
                         }
                         else if (gold >= 4)
                         {
-                            string str = PlayerPrefs.GetString("treasureGoldTimeString" + i);
-                            long temp = Convert.ToInt64(str);
-                            _levels[i].openTimeOldSystem = DateTime.FromBinary(temp);
+                            _levels[i].openTimeOldSystem = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("treasureGoldTimeString" + i)));
                         }
                     }
                 }
@@ -173,15 +167,15 @@ public class ChestManager_CS : MonoBehaviour
         // hold more levels than _levels.
         for (int i = 0; i < item.LevelsLength; i++)
         {
-            var iLevel = item.GetLevels(i);
-            _levels[i].level = iLevel.Level;
-            _levels[i].restarts = iLevel.Restarts;
-            _levels[i].parts = iLevel.Parts;
-            _levels[i].chest.amount = iLevel.Chest.Amount;
-            _levels[i].chest.type = iLevel.Chest.Type;
-            _levels[i].oldSystem = iLevel.OldSystem;
+            var savedLevel = item.GetLevels(i);
+            _levels[i].level = savedLevel.Level;
+            _levels[i].restarts = savedLevel.Restarts;
+            _levels[i].parts = savedLevel.Parts;
+            _levels[i].chest.amount = savedLevel.Chest.Amount;
+            _levels[i].chest.type = savedLevel.Chest.Type;
+            _levels[i].oldSystem = savedLevel.OldSystem;
             // The Ticks written in SaveData are restored here as a DateTime.
-            _levels[i].openTimeOldSystem = new DateTime(iLevel.OpenTimeOldSystem);
+            _levels[i].openTimeOldSystem = new DateTime(savedLevel.OpenTimeOldSystem);
         }
     }
 
@@ -219,37 +213,37 @@ public class ChestManager_CS : MonoBehaviour
 
     public void TakeChest(int level)
     {
-        Level temp = _levels[level];
-        if (temp.parts < 4)
+        Level levelData = _levels[level];
+        if (levelData.parts < 4)
         {
             // This adds 2^(2 - type value): 4 parts for value 0, 2 for 1 and 1 for 2, up to the 4
             // parts of a complete chest, also for a chest migrated with parts in between.
-            temp.parts = Mathf.Min(4, temp.parts + (int)Mathf.Pow(2, 2 - (int)temp.chest.type));
-            temp.chest.amount = GetAmount(level);
+            levelData.parts = Mathf.Min(4, levelData.parts + (int)Mathf.Pow(2, 2 - (int)levelData.chest.type));
+            levelData.chest.amount = GetAmount(level);
         }
         SaveData();
     }
 
     public bool AssignLevelChest(int levelIndex)
     {
-        Level temp = _levels[levelIndex];
+        Level levelData = _levels[levelIndex];
         // Only a complete chest outside the old timed system advances. Otherwise nothing changes
         // and false is returned.
-        if (temp.parts == 4 && !temp.oldSystem)
+        if (levelData.parts == 4 && !levelData.oldSystem)
         {
-            if (temp.chest.type == ChestType.Gold)
+            if (levelData.chest.type == ChestType.Gold)
             {
                 // Completing the last tier raises the restart count, which multiplies every later
                 // amount.
-                temp.restarts++;
+                levelData.restarts++;
             }
             // A new Chest object is built instead of changing the old one, so a reference already
             // handed out keeps its type and amount.
-            temp.chest = new Chest { type = temp.chest.type };
+            levelData.chest = new Chest { type = levelData.chest.type };
             // The type advances to the next value and wraps back to the first after the last one.
-            temp.chest.type = (ChestType)(((int)temp.chest.type + 1) % Enum.GetNames(typeof(ChestType)).Length);
-            temp.parts = 0;
-            temp.chest.amount = GetAmount(levelIndex);
+            levelData.chest.type = (ChestType)(((int)levelData.chest.type + 1) % Enum.GetNames(typeof(ChestType)).Length);
+            levelData.parts = 0;
+            levelData.chest.amount = GetAmount(levelIndex);
             SaveData();
             return true;
         }

@@ -54,10 +54,10 @@ public class ChestMap_CS : MonoBehaviour
         get { return GameController_CS.Instance.chestManager; }
     }
 
-    public void Init(LevelsController_CS lc, Level level)
+    public void Init(LevelsController_CS levelsController, Level level)
     {
         _level = level;
-        _levelsController = lc;
+        _levelsController = levelsController;
 
         _moneyAmount.text = "REWARD " + _level.chest.amount;
 

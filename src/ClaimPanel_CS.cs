@@ -33,12 +33,12 @@ public class ClaimPanel_CS : PopupPanel_CS {
     /// Pauses the game with timeScale 0 until the panel closes; Invoke in OnButtonClick still runs
     /// because the time scale is already back to 1.
     /// </summary>
-    public void ShowClaim(int claimRewardIX)
+    public void ShowClaim(int claimRewardIndex)
     {
         _rewardClaimed = false;
         Time.timeScale = 0;
-        _claimRewardIndex = claimRewardIX;
-        _price.text = GameController_CS.Instance.GetBossRushRewardPrice(claimRewardIX) + " COINS";
+        _claimRewardIndex = claimRewardIndex;
+        _price.text = GameController_CS.Instance.GetBossRushRewardPrice(claimRewardIndex) + " COINS";
         base.ShowPanel(null);
     }
 

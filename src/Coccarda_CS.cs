@@ -90,9 +90,9 @@ public class Coccarda_CS : MonoBehaviour {
         });
     }
 
-    public void SetRank(int r)
+    public void SetRank(int rank)
     {
-        _rank.text = r.ToString();
+        _rank.text = rank.ToString();
     }
 
     private void OnDestroy()

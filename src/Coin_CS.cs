@@ -55,7 +55,7 @@ public class Coin_CS : MonoBehaviour {
                 // Killing the transform tweens keeps any running DOTween move from fighting the
                 // velocity set here.
                 transform.DOKill();
-                Vector2 distance = (Vector2)(transform.position - player.transform.position);
+                Vector2 distance = transform.position - player.transform.position;
                 if (distance.magnitude <= 2.5f)
                 {
                     // The offset points from the player to the coin, so the factor -1 sends the

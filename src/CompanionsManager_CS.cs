@@ -71,8 +71,7 @@ public class CompanionsManager_CS : MonoBehaviour
 
     void LoadData()
     {
-        var encryptedBytes = Convert.FromBase64String(PlayerPrefs.GetString(FILE_NAME));
-        ByteBuffer save = new ByteBuffer(encryptedBytes);
+        ByteBuffer save = new ByteBuffer(Convert.FromBase64String(PlayerPrefs.GetString(FILE_NAME)));
 
         CompanionsData_FB data = CompanionsData_FB.GetRootAsCompanionsData_FB(save);
 
@@ -117,9 +116,9 @@ public class CompanionsManager_CS : MonoBehaviour
         CompanionsData_FB.AddCompanions(builder, companionsOffset);
         CompanionsData_FB.AddLeftCompanion(builder, _leftCompanionID);
         CompanionsData_FB.AddRightCompanion(builder, _rightCompanionID);
-        var end = HeroesData_FB.EndHeroesData_FB(builder);
+        var end = CompanionsData_FB.EndCompanionsData_FB(builder);
 
-        HeroesData_FB.FinishHeroesData_FBBuffer(builder, end);
+        CompanionsData_FB.FinishCompanionsData_FBBuffer(builder, end);
 
         // The builder fills its buffer from the end, so the data runs from Position for Offset
         // bytes.

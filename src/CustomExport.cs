@@ -9,9 +9,9 @@ using SimpleJSON;
 /// </summary>
 public static class CustomExport
 {
-    public static void InitXbproj(string xbprojPath, string str_xbproj)
+    public static void InitPbxproj(string pbxprojPath, string str_pbxproj)
     {
-        File.WriteAllText(xbprojPath, str_xbproj);
+        File.WriteAllText(pbxprojPath, str_pbxproj);
     }
 
     public static void InitInfoPlist(string plistPath, string str_plist)

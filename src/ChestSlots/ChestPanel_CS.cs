@@ -76,7 +76,7 @@ namespace ChestSlots
             _isOpen = true;
             _isMoving = false;
 
-            _chestButton.GetComponent<ChestPanelButton_CS>().StopPulsing();
+            _chestButton.StopPulsing();
         }
 
         private void SetClosed()
@@ -101,7 +101,7 @@ namespace ChestSlots
 
         public void PulseButton()
         {
-            _chestButton.GetComponent<ChestPanelButton_CS>().Pulse();
+            _chestButton.Pulse();
         }
 
         public void HideButton()
@@ -116,9 +116,9 @@ namespace ChestSlots
 
         public override void SetNoBanner(float height)
         {
-            RectTransform child_panel = (RectTransform)_panel.transform.GetChild(0);
+            RectTransform childPanel = (RectTransform)_panel.transform.GetChild(0);
             // Raises the bottom edge of the first child by the given height.
-            child_panel.offsetMin = new Vector2(child_panel.offsetMin.x, height);
+            childPanel.offsetMin = new Vector2(childPanel.offsetMin.x, height);
         }
     }
 

@@ -69,9 +69,9 @@ namespace ChestSlots {
 
             // Its own canvas on the "BlockRaycast" layer draws the copy above the rest of the UI
             // during the flight.
-            Canvas c = chestToAnim.gameObject.AddComponent<Canvas>();
-            c.overrideSorting = true;
-            c.sortingLayerName = "BlockRaycast";
+            Canvas canvas = chestToAnim.gameObject.AddComponent<Canvas>();
+            canvas.overrideSorting = true;
+            canvas.sortingLayerName = "BlockRaycast";
 
             StartCoroutine(Animation(slotIx, chestToAnim, func));
         }

@@ -154,8 +154,8 @@ namespace ChestSlots {
                     _remainingTime = _remainingTime.Subtract(TimeSpan.FromSeconds(1));
                     // One minute is added so the display rounds up: 59 seconds left shows "H00
                     // M01" rather than "H00 M00".
-                    TimeSpan minutes = _remainingTime.Add(TimeSpan.FromMinutes(1));
-                    _timeRemainingText.text = "H" + ((Int32)minutes.TotalHours).ToString("00") + " M" + minutes.Minutes.ToString("00");
+                    TimeSpan roundedUp = _remainingTime.Add(TimeSpan.FromMinutes(1));
+                    _timeRemainingText.text = "H" + ((Int32)roundedUp.TotalHours).ToString("00") + " M" + roundedUp.Minutes.ToString("00");
                 } else {
                     // Reached on the first tick at or below zero, after which the invoke stops, so
                     // the alert fires once per countdown.
@@ -186,7 +186,7 @@ namespace ChestSlots {
             if (_chestSlot != null && _chestSlot.chest != null) {
                 SFXManagerFatine_CS.Instance.PurchaseSound();
                 ChestSlot_Manager_CS.Instance.OpenChest(_chestSlot.id);
-                ParticleSystem particles = Instantiate(G_CS.ResoucesData.moneyParticles, transform);
+                Instantiate(G_CS.ResoucesData.moneyParticles, transform);
             }
         }
 
