@@ -7,7 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class DebugTimePanel : MonoBehaviour
 {
-    private CanvasGroup _canvas;
+    private CanvasGroup _canvasGroup;
     [SerializeField]
     Text todayText;
 
@@ -15,9 +15,9 @@ public class DebugTimePanel : MonoBehaviour
 
     void Awake()
     {
-        _canvas = GetComponent<CanvasGroup>();
+        _canvasGroup = GetComponent<CanvasGroup>();
         // Starts hidden; the Menu key in Update or ShowDebug reveals it.
-        _canvas.DeactivateCanvas();
+        _canvasGroup.DeactivateCanvas();
     }
 
     void Start()
@@ -27,12 +27,12 @@ public class DebugTimePanel : MonoBehaviour
 
     public void ShowDebug()
     {
-        _canvas.ActivateCanvas();
+        _canvasGroup.ActivateCanvas();
     }
 
     public void HideDebug()
     {
-        _canvas.DeactivateCanvas();
+        _canvasGroup.DeactivateCanvas();
     }
 
     public void AddDay()
@@ -83,7 +83,7 @@ public class DebugTimePanel : MonoBehaviour
     void Update()
     {
         if (Input.GetKeyDown(KeyCode.Menu))
-            _canvas.ActivateCanvas();
+            _canvasGroup.ActivateCanvas();
 
         UpdateDate();
     }

@@ -29,12 +29,12 @@ public class EndLevelCoins_CS : MonoBehaviour
 
         for (int i = 0; i < coinsNumber; i++)
         {
-            GameObject aCoin = Instantiate(coins[Random.Range(0, coins.Length)]) as GameObject;
-            aCoin.transform.SetParent(transform);
-            aCoin.SetActive(false);
-            aCoin.GetComponent<Coin_CS>().SetDontDestroy(true);                
+            GameObject coin = Instantiate(coins[Random.Range(0, coins.Length)]);
+            coin.transform.SetParent(transform);
+            coin.SetActive(false);
+            coin.GetComponent<Coin_CS>().SetDontDestroy(true);                
 
-            endLevelCoins.Push(aCoin);
+            endLevelCoins.Push(coin);
 
             // Waits once after 21 coins so the creation is spread over frames.
             if (i == 20)//suponiendo que 20 puede ser suficiente como para aparecer sin despegarse
@@ -61,7 +61,7 @@ public class EndLevelCoins_CS : MonoBehaviour
         WaitForSeconds delay = new WaitForSeconds(0.4f);
         // Batches of about 15 coins. Example: 40 coins give 2 batches of 20; the loop releases one
         // batch and the foreach releases the remainder.
-        int subdivisions = Mathf.FloorToInt((float)endLevelCoins.Count / 15f);
+        int subdivisions = Mathf.FloorToInt(endLevelCoins.Count / 15f);
         int coinsToEnableAtTime = 0;
 
         if(subdivisions > 0)
@@ -73,24 +73,24 @@ public class EndLevelCoins_CS : MonoBehaviour
         {
             for (int a = 0; a < coinsToEnableAtTime; a++)
             {
-                GameObject aCoin = endLevelCoins.Pop();
+                GameObject coin = endLevelCoins.Pop();
                 // A coin may have been destroyed while it waited in the stack.
-                if (aCoin != null)
+                if (coin != null)
                 {
-                    aCoin.transform.position = position;
-                    aCoin.SetActive(true);
+                    coin.transform.position = position;
+                    coin.SetActive(true);
                 }
             }
 
             yield return delay;
         }
 
-        foreach (GameObject aCoin in endLevelCoins)
+        foreach (GameObject coin in endLevelCoins)
         {
-            if (aCoin != null)
+            if (coin != null)
             {
-                aCoin.transform.position = position;
-                aCoin.SetActive(true);
+                coin.transform.position = position;
+                coin.SetActive(true);
             }
         }
 

@@ -212,17 +212,17 @@ public class EndlessLevelController_CS : InGameLevelController_CS
         _isLevelEnd = false;
     }
 
-    protected override void SetEnemyLifeAndScore(Enemy_1_CS e)
+    protected override void SetEnemyLifeAndScore(Enemy_1_CS enemy)
     {
         // Each completed loop adds the life and score of the last enemy, plus 50, to every enemy.
-        e.SetLife(e.GetLife() + ((Enemies[Enemies.Length - 1].GetLife() + 50) * CompletedTimes));
-        e.SetScore(e.GetScore() + ((Enemies[Enemies.Length - 1].GetScore() + 50) * CompletedTimes));
+        enemy.SetLife(enemy.GetLife() + ((Enemies[Enemies.Length - 1].GetLife() + 50) * CompletedTimes));
+        enemy.SetScore(enemy.GetScore() + ((Enemies[Enemies.Length - 1].GetScore() + 50) * CompletedTimes));
     }
 
-    protected override void SetMiniBossScore(BigEnemy_CS e)
+    protected override void SetMiniBossScore(BigEnemy_CS miniBoss)
     {
         // Mini boss bonus per completed loop is a quarter of the last boss score plus 50.
-        e.SetScore(e.GetScore() + (((GameController.Data.bosses[GameController.Data.bosses.Length - 1].score / 4) + 50) * CompletedTimes));
+        miniBoss.SetScore(miniBoss.GetScore() + (((GameController.Data.bosses[GameController.Data.bosses.Length - 1].score / 4) + 50) * CompletedTimes));
     }
 
     protected override void SetBossScore(BossController_CS boss)

@@ -113,8 +113,7 @@ using DG.Tweening;
             {
                 SFXManagerFatine_CS.Instance.EnemyHit();
                 PlayerBullet_CS bullet = other.gameObject.GetComponent<PlayerBullet_CS>();
-                int dmgDone = Mathf.CeilToInt(bullet.GetDamage() * GameController_CS.Instance.PowerMultiplier);
-                hits += dmgDone;
+                hits += Mathf.CeilToInt(bullet.GetDamage() * GameController_CS.Instance.PowerMultiplier);
             }
             else if (other.gameObject.layer == LayerMask.NameToLayer("BombExplosion"))
             {
@@ -131,7 +130,7 @@ using DG.Tweening;
             }
             else if (other.gameObject.layer == LayerMask.NameToLayer("Player"))
             {
-                GameObject explode = Instantiate(GameController_CS.Instance.Data.enemyExplosion, this.transform.position, Quaternion.identity) as GameObject;
+                GameObject explode = Instantiate(GameController_CS.Instance.Data.enemyExplosion, this.transform.position, Quaternion.identity);
                 explode.SetActive(true);
                 Destroy(gameObject);
             }
@@ -158,13 +157,13 @@ using DG.Tweening;
             if (hits >= _life)
             {
                 death = true;
-                GameObject explode = Instantiate(GameController_CS.Instance.Data.enemyExplosion, this.transform.position, Quaternion.identity) as GameObject;
+                GameObject explode = Instantiate(GameController_CS.Instance.Data.enemyExplosion, this.transform.position, Quaternion.identity);
                 explode.GetComponentInChildren<Renderer>().material.mainTexture = sprite.sprite.texture;
                 explode.SetActive(true);
-                Player_CS instance = Player_CS.Instance;
-                if (instance != null)
+                Player_CS player = Player_CS.Instance;
+                if (player != null)
                 {
-                    instance.AddScore(score);
+                    player.AddScore(score);
                 }
                 SpawnPowerUp();
                 // Every kill adds a full griffon level, against 1% per boss hit.
@@ -205,8 +204,8 @@ using DG.Tweening;
                         {
                             return;
                         }
-                        Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
-                        power.gameObject.SetActive(true);
+                        Powerup_CS powerup = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity);
+                        powerup.gameObject.SetActive(true);
                     }
                     else if (randomPowerup == (int)PowerupTypes.BulletUp)
                     {
@@ -214,13 +213,13 @@ using DG.Tweening;
                         {
                             return;
                         }
-                        Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
-                        power.gameObject.SetActive(true);
+                        Powerup_CS powerup = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity);
+                        powerup.gameObject.SetActive(true);
                     }
                     else if (randomPowerup == (int)PowerupTypes.BulletDouble)
                     {
-                        Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
-                        power.gameObject.SetActive(true);
+                        Powerup_CS powerup = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity);
+                        powerup.gameObject.SetActive(true);
                     }
                     else if (randomPowerup == (int)PowerupTypes.Shield)
                     {
@@ -228,8 +227,8 @@ using DG.Tweening;
                         {
                             return;
                         }
-                        Powerup_CS power = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity) as Powerup_CS;
-                        power.gameObject.SetActive(true);
+                        Powerup_CS powerup = Instantiate(PowerUpManager.GetPowerupPrefabOfType((PowerupTypes)randomPowerup), transform.position, Quaternion.identity);
+                        powerup.gameObject.SetActive(true);
                     }
                 }
                 else
@@ -252,7 +251,7 @@ using DG.Tweening;
                 for (int i = 0; i < drop.number; i++)
                 {
                     // The CoinDrop type is used as an index into the shared coin prefab array.
-                    Coin_CS coin = Instantiate(Coins[(int)drop.coinType], transform.position, Quaternion.identity) as Coin_CS;
+                    Coin_CS coin = Instantiate(Coins[(int)drop.coinType], transform.position, Quaternion.identity);
                     coin.transform.localScale *= 1.1f;
                     coin.gameObject.SetActive(true);
                 }

@@ -119,21 +119,21 @@ public static class ExtensionMethods_CS
     /// Metodo di estensione di un GameObject che aggiunge un EventTrigger al gameobject.
     /// </summary>
     /// <param name="obj">gameObject oggetto</param>
-    /// <param name="fun1"> metodo da eseguire quando l'oggetto viene selezionato</param>
-    /// <param name="fun2"> metodo da eseguire quando l'oggetto viene deselezionato</param>
-    public static void AddEventTrigger(this GameObject obj, UnityEngine.Events.UnityAction<GameObject> fun1, UnityEngine.Events.UnityAction<GameObject> fun2)
+    /// <param name="onSelect"> metodo da eseguire quando l'oggetto viene selezionato</param>
+    /// <param name="onDeselect"> metodo da eseguire quando l'oggetto viene deselezionato</param>
+    public static void AddEventTrigger(this GameObject obj, UnityEngine.Events.UnityAction<GameObject> onSelect, UnityEngine.Events.UnityAction<GameObject> onDeselect)
     {
-        EventTrigger Ret = obj.AddComponent<EventTrigger>();
+        EventTrigger trigger = obj.AddComponent<EventTrigger>();
 
         EventTrigger.Entry entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.Select;
         // Both handlers get the target object, not the event data.
-        entry.callback.AddListener((data) => { fun1.Invoke(obj); });
-        Ret.triggers.Add(entry);
+        entry.callback.AddListener((data) => { onSelect.Invoke(obj); });
+        trigger.triggers.Add(entry);
 
         entry = new EventTrigger.Entry();
         entry.eventID = EventTriggerType.Deselect;
-        entry.callback.AddListener((data) => { fun2.Invoke(obj); });
-        Ret.triggers.Add(entry);
+        entry.callback.AddListener((data) => { onDeselect.Invoke(obj); });
+        trigger.triggers.Add(entry);
     }
 }

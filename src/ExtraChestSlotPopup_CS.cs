@@ -57,7 +57,7 @@ public class ExtraChestSlotPopup_CS : PopupPanel_CS {
         else if (n == 3)
             ending = "RD";
 
-        _description.text = "GET THE " + ((id % 4) + 1) + ending + "\n" + type.ToString().ToUpper() + " CHEST SLOT\nAND POWERUP\nYOURSELF FASTER!";
+        _description.text = "GET THE " + n + ending + "\n" + type.ToString().ToUpper() + " CHEST SLOT\nAND POWERUP\nYOURSELF FASTER!";
         if(noSlot) {
             _description.text = "NO SLOTS AVAILABLE!\n" + _description.text;
         }

@@ -27,18 +27,18 @@ public abstract class FB_GiftRow_CS : MonoBehaviour {
 
 		// A cached picture is shown at once so the row is not blank while the Graph request is
 		// pending.
-		Texture2D t = GetProfileImage(request.user_id);
-		if (t != null) {
+		Texture2D cached = GetProfileImage(request.user_id);
+		if (cached != null) {
 			// The sprite rect is fixed at 50x50, so the texture must be at least that size.
-			_profileImage.overrideSprite = Sprite.Create(t, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
+			_profileImage.overrideSprite = Sprite.Create(cached, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
 		}
 
 		// The fresh picture replaces the cached one and overwrites the file, keeping the cache
 		// current; a failed request, or a row already destroyed by a rebuild, keeps what it has.
-		FB.API("https://graph.facebook.com/" + request.user_id + "/picture?type=square", HttpMethod.GET, delegate(IGraphResult r) {
-			if (r.Texture == null || _profileImage == null) return;
-			_profileImage.overrideSprite = Sprite.Create(r.Texture, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
-			SaveTexure(r.Texture, request.user_id);
+		FB.API("https://graph.facebook.com/" + request.user_id + "/picture?type=square", HttpMethod.GET, delegate(IGraphResult result) {
+			if (result.Texture == null || _profileImage == null) return;
+			_profileImage.overrideSprite = Sprite.Create(result.Texture, new Rect(0, 0, 50, 50), new Vector2(0.5f, 0.5f), 100);
+			SaveTexure(result.Texture, request.user_id);
 		});
 		
 		_name.text = request.name;
@@ -48,10 +48,9 @@ public abstract class FB_GiftRow_CS : MonoBehaviour {
 		// Cache files are keyed only by user id, one file per friend under persistent storage.
 		string path = Application.persistentDataPath + "/" + userID + ".dat";
 		if (File.Exists(path)) {
-			byte[] b = File.ReadAllBytes(path);
-			Texture2D t = new Texture2D(50, 50);
-			t.LoadImage(b);
-			return t;
+			Texture2D texture = new Texture2D(50, 50);
+			texture.LoadImage(File.ReadAllBytes(path));
+			return texture;
 		} else {
 			return null;
 		}

@@ -19,20 +19,20 @@ public class FB_PanelButton_CS : MonoBehaviour {
 	/// <summary>
 	/// Counts above 99 show as 99 so the badge stays two digits.
 	/// </summary>
-	public void SetIndicator(int c) {
-		if (c > 0) {
-			if (c > 99) {
-				c = 99;
+	public void SetIndicator(int count) {
+		if (count > 0) {
+			if (count > 99) {
+				count = 99;
 			}
 
 			_indicator.SetActive(true);
-			_indicatorText.text = c.ToString();
+			_indicatorText.text = count.ToString();
 		} else {
 			_indicator.SetActive(false);
 		}
 	}
 
-	private void OnListUpdate(string s) {
+	private void OnListUpdate(string requestID) {
 		OnListUpdate();
 	}
 

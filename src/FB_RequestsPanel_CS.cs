@@ -197,8 +197,8 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 
 	public override void SetNoBanner(float height)
 	{
-		RectTransform r = (RectTransform)_panel.GetChild(0);
-		r.offsetMin = new Vector2(r.offsetMin.x, height);
+		RectTransform content = (RectTransform)_panel.GetChild(0);
+		content.offsetMin = new Vector2(content.offsetMin.x, height);
 	}
 
 	public void CreateRequests()
@@ -207,16 +207,16 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 		_askedGiftRows.Clear();
 
 		// CLEAR CONTENTS
-		FB_GiftRow_CS[] frs1 = _receivedKeyContent.GetComponentsInChildren<FB_GiftRow_CS>();
-		for (int i = 0; i < frs1.Length; i++)
+		FB_GiftRow_CS[] receivedRows = _receivedKeyContent.GetComponentsInChildren<FB_GiftRow_CS>();
+		for (int i = 0; i < receivedRows.Length; i++)
 		{
-			Destroy(frs1[i].gameObject);
+			Destroy(receivedRows[i].gameObject);
 		}
 
-		FB_GiftRow_CS[] frs2 = _askKeyContent.GetComponentsInChildren<FB_GiftRow_CS>();
-		for (int i = 0; i < frs2.Length; i++)
+		FB_GiftRow_CS[] askedRows = _askKeyContent.GetComponentsInChildren<FB_GiftRow_CS>();
+		for (int i = 0; i < askedRows.Length; i++)
 		{
-			Destroy(frs2[i].gameObject);
+			Destroy(askedRows[i].gameObject);
 		}
 
 		if (FB.IsLoggedIn)
@@ -229,11 +229,11 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 				row = null;
 				if (request.type == FB_RequestType.SendKey)
 				{
-					row = Instantiate(_receivedKeyRowPrefab, _receivedKeyContent) as FB_GiftRow_CS;
+					row = Instantiate(_receivedKeyRowPrefab, _receivedKeyContent);
 				}
 				else if (request.type == FB_RequestType.SendMana)
 				{
-					row = Instantiate(_receivedManaRowPrefab, _receivedKeyContent) as FB_GiftRow_CS;
+					row = Instantiate(_receivedManaRowPrefab, _receivedKeyContent);
 				}
 
 				_receivedGiftRows.Add(row);
@@ -249,11 +249,11 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 				row = null;
 				if (request.type == FB_RequestType.AskKey)
 				{
-					row = Instantiate(_askedKeyRowPrefab, _askKeyContent) as FB_GiftRow_CS;
+					row = Instantiate(_askedKeyRowPrefab, _askKeyContent);
 				}
 				else if (request.type == FB_RequestType.AskMana)
 				{
-					row = Instantiate(_askedManaRowPrefab, _askKeyContent) as FB_GiftRow_CS;
+					row = Instantiate(_askedManaRowPrefab, _askKeyContent);
 				}
 
 				_askedGiftRows.Add(row);
@@ -297,24 +297,24 @@ public class FB_RequestsPanel_CS : MainPanel_CS {
 	
 	public void DeleteAskKeyRequestRow(string requestID)
 	{
-		FB_GiftRow_CS[] frs = _askKeyContent.GetComponentsInChildren<FB_GiftRow_CS>();
+		FB_GiftRow_CS[] rows = _askKeyContent.GetComponentsInChildren<FB_GiftRow_CS>();
 
 		bool deleted = false;
 		// Relies on GetComponentsInChildren returning rows in hierarchy order, so only rows after
 		// the deleted one slide up.
-		for (int i = 0; i < frs.Length; i++)
+		for (int i = 0; i < rows.Length; i++)
 		{
-			if (frs[i].RequestID == requestID)
+			if (rows[i].RequestID == requestID)
 			{
-				_askedGiftRows.Remove(frs[i]);
-				Destroy(frs[i].gameObject);
+				_askedGiftRows.Remove(rows[i]);
+				Destroy(rows[i].gameObject);
 				deleted = true;
 			}
 			else if (deleted)
 			{
 				// Each later row moves up one row height; CheckIfShowBoxes below sets the content's
 				// height for the rows left.
-				frs[i].transform.DOLocalMoveY(50, 0.3f).SetRelative();
+				rows[i].transform.DOLocalMoveY(50, 0.3f).SetRelative();
 			}
 		}
 

@@ -104,7 +104,7 @@ public class FacebookLoginPanel_CS : PopupPanel_CS
 
 	public void ResetCamera()
 	{
-		(GetComponent<ClosePanelIfOut_CS>() as ClosePanelIfOut_CS).ResetCamera();
+		GetComponent<ClosePanelIfOut_CS>().ResetCamera();
 	}
 
 	private void OnLogin()

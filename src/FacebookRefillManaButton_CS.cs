@@ -22,7 +22,7 @@ public class FacebookRefillManaButton_CS : MonoBehaviour
         CheckButton(0);
     }
 
-    void CheckButton(bool b)
+    void CheckButton(bool connected)
     {
         CheckButton(0);
     }

@@ -17,10 +17,10 @@ namespace DailyReward {
         private DailyRewardController_CS _controller;
 
         private void Start() {
-            Canvas c = GetComponent<Canvas>();
-            c.sortingLayerName = "BlockRaycast";
+            Canvas canvas = GetComponent<Canvas>();
+            canvas.sortingLayerName = "BlockRaycast";
             // A high order on the blocking layer keeps the popup above the other overlays.
-            c.sortingOrder = 10000;
+            canvas.sortingOrder = 10000;
         }
 
         public void Set(DR_Item item, DR_GUIController_CS guiController, DailyRewardController_CS controller) {

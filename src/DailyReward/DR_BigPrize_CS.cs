@@ -27,14 +27,14 @@ namespace DailyReward {
         private Button _button;
         private TimeSpan _timeRemaining;
         private DailyRewardController_CS _drController;
-        private DR_GUIController_CS _guiCOntroller;
+        private DR_GUIController_CS _guiController;
 
         public TimeSpan TimeRemaining { get { return _timeRemaining; } }
 
         public void Init(DailyRewardController_CS controller, DR_GUIController_CS guiController) {
             _button = GetComponent<Button>();
             _drController = controller;
-            _guiCOntroller = guiController;
+            _guiController = guiController;
 
             _timer.gameObject.SetActive(false);
             _tapToUnlock.SetActive(false);
@@ -84,7 +84,7 @@ namespace DailyReward {
 
             // The text updates only while the window is open, but the count keeps running while it
             // is closed.
-            if (_guiCOntroller.IsOpen) {
+            if (_guiController.IsOpen) {
                 _timer.text = GetTimeRemainingString();
             }
 
@@ -110,8 +110,8 @@ namespace DailyReward {
 
         public string GetTimeRemainingString() {
             // Rounds up to the next minute: 1h 30m 20s becomes "1H 31M".
-            TimeSpan minutes = _timeRemaining.Add(TimeSpan.FromMinutes(1));
-            return Mathf.FloorToInt((float)minutes.TotalHours).ToString() + "H " + minutes.Minutes.ToString("00") + "M";
+            TimeSpan roundedUp = _timeRemaining.Add(TimeSpan.FromMinutes(1));
+            return Mathf.FloorToInt((float)roundedUp.TotalHours).ToString() + "H " + roundedUp.Minutes.ToString("00") + "M";
         }
 
         public void PlayParticles() {

@@ -86,14 +86,14 @@ namespace DailyReward
             SFXManagerFatine_CS.Instance.KeyFly();
             // Arc direction alternates in pairs: indices 0 and 1 swing right, 2 and 3 swing left,
             // then the pattern repeats.
-            int rot = _ix % 4 < 2 ? 1 : -1;
-            flyingKey.transform.DOLocalMoveX(rot*100, 0.5f).SetLoops(2, LoopType.Yoyo).SetRelative();
+            int side = _ix % 4 < 2 ? 1 : -1;
+            flyingKey.transform.DOLocalMoveX(side*100, 0.5f).SetLoops(2, LoopType.Yoyo).SetRelative();
             // The override canvas draws the flying key above the rest of the panel while it
             // crosses other cards.
-            Canvas c = flyingKey.gameObject.AddComponent<Canvas>();
-            c.overrideSorting = true;
-            c.sortingLayerName = "DailyReward";
-            c.sortingOrder = 1000;
+            Canvas canvas = flyingKey.gameObject.AddComponent<Canvas>();
+            canvas.overrideSorting = true;
+            canvas.sortingLayerName = "DailyReward";
+            canvas.sortingOrder = 1000;
             _key.sprite = _negativeKey;
             dummy.transform.DOLocalMove(Vector3.zero, ANIM_DURATION).SetEase(Ease.Linear);
             // The endless spin never ends on its own; it stops only because the key object is

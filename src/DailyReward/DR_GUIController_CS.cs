@@ -205,16 +205,16 @@ namespace DailyReward
 
         void ScaleCard(GameObject card)
         {
-            Canvas c = card.AddComponent<Canvas>();
-            c.overrideSorting = true;
-            c.sortingLayerName = "DailyReward";
-            c.sortingOrder = 1000;
+            Canvas canvas = card.AddComponent<Canvas>();
+            canvas.overrideSorting = true;
+            canvas.sortingLayerName = "DailyReward";
+            canvas.sortingOrder = 1000;
             // Six yoyo loops of 0.3 s grow and shrink the card three times in 1.8 s, then the
             // temporary canvas is removed.
             card.transform.DOScale(Vector3.one*1.15f, 0.3f).SetLoops(6, LoopType.Yoyo).OnComplete(() =>
             {
-                c.overrideSorting = false;
-                Destroy(c);
+                canvas.overrideSorting = false;
+                Destroy(canvas);
             });
         }
 
@@ -231,8 +231,8 @@ namespace DailyReward
 
         public void PlayParticles(DR_Reward_Type type, Vector3 pos)
         {
-            ParticleSystem part = Instantiate(_typeParticles[(int)type], transform);
-            part.transform.position = pos;
+            ParticleSystem particles = Instantiate(_typeParticles[(int)type], transform);
+            particles.transform.position = pos;
         }
 
         public void PlayHit()

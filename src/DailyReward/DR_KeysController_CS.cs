@@ -71,7 +71,7 @@ namespace DailyReward
                 _keys[_activatedKeys].transform.DOScale(1.2f, DURATION).SetLoops(8, LoopType.Yoyo);
                 // Nine fade loops end on the yoyo's far side, so the key finishes fully visible;
                 // the counter was already raised, so the key just lit sits at _activatedKeys - 1.
-                _keys[_activatedKeys].DOFade(1f, DURATION).SetLoops(9, LoopType.Yoyo).OnComplete(()=>
+                _keys[_activatedKeys].DOFade(1f, DURATION).SetLoops(LOOPS, LoopType.Yoyo).OnComplete(()=>
                 {
                     _keys[_activatedKeys - 1].Pulse();
                     if (func != null) func();
@@ -81,7 +81,7 @@ namespace DailyReward
             {
                 _unlockedChest.enabled = true;
                 _unlockedChest.color = new Color(1, 1, 1, 0);
-                _unlockedChest.DOFade(1f, DURATION).SetLoops(9, LoopType.Yoyo).OnComplete(() =>
+                _unlockedChest.DOFade(1f, DURATION).SetLoops(LOOPS, LoopType.Yoyo).OnComplete(() =>
                 {
                     _unlockedChest.Pulse();
                     if (func != null) func();

@@ -32,7 +32,7 @@ namespace DailyReward
         /// Indexed directly by month number 1 to 12, so the array needs 13 slots; slot 0 stays
         /// empty.
         /// </summary>
-        private Dictionary<int, DR_Item>[] _mountsItems = new Dictionary<int, DR_Item>[13]; //dictionary dove la chiave è il giorno e il valore è tutto il DR_Item, dove mi trovo le info del premio, qui ci salvo tutti i dailyreward presi dal json ordinati per mese e giorno
+        private Dictionary<int, DR_Item>[] _monthsItems = new Dictionary<int, DR_Item>[13]; //dictionary dove la chiave è il giorno e il valore è tutto il DR_Item, dove mi trovo le info del premio, qui ci salvo tutti i dailyreward presi dal json ordinati per mese e giorno
 
         [NonSerialized]
         public DailyRewardTaken[] daysState = new DailyRewardTaken[8];  //struct che contiene le info su quando e se il premio è stato preso
@@ -68,7 +68,7 @@ namespace DailyReward
             _data = JsonUtility.FromJson<DR_Data>(_dailyRewardJson.text);   //prendo e inizializzo i dati di daily reward dal json dove vengono impostati per l'effettiva release del gioco
             for (int i = 0; i < 13; ++i) 
             {
-                _mountsItems[i] = new Dictionary<int, DR_Item>();   //riempo l'array di dictionary vuoti senza dati
+                _monthsItems[i] = new Dictionary<int, DR_Item>();   //riempo l'array di dictionary vuoti senza dati
             }
 
             _drGuiController.Init();
@@ -99,7 +99,7 @@ namespace DailyReward
             }
             else
             {
-                DactivateDealiyRewards();
+                DeactivateDailyRewards();
             }
         }
 
@@ -120,8 +120,7 @@ namespace DailyReward
             if (PlayerPrefs.HasKey("BigPriceToOpen") && PlayerPrefs.HasKey("BigPriceOpenTime"))
             {
                 _bigPriceToOpen = PlayerPrefs.GetInt("BigPriceToOpen");
-                string aux = PlayerPrefs.GetString("BigPriceOpenTime");
-                if(!DateTime.TryParse(aux,out _bigPriceOpenTime))
+                if(!DateTime.TryParse(PlayerPrefs.GetString("BigPriceOpenTime"),out _bigPriceOpenTime))
                 {
                     _bigPriceOpenTime = DateTime.MinValue;
                 }
@@ -139,9 +138,9 @@ namespace DailyReward
                 {
                     // If a date appears twice, the first entry in the JSON wins; the same goes for
                     // a week with several big prizes.
-                    if (!_mountsItems[item.month].ContainsKey(item.day))
+                    if (!_monthsItems[item.month].ContainsKey(item.day))
                     {
-                        _mountsItems[item.month].Add(item.day, item);
+                        _monthsItems[item.month].Add(item.day, item);
                     }
                 }
                 else    //altrimenti lo aggiungo a _bigRewards ordinato per week
@@ -167,9 +166,9 @@ namespace DailyReward
             {
                 // Any day of the week missing from the JSON, or a missing big prize, turns off the
                 // whole panel for the week.
-                if (_mountsItems[Calendar.GetMonth(startRemoveDate)].ContainsKey(Calendar.GetDayOfMonth(startRemoveDate)))
+                if (_monthsItems[Calendar.GetMonth(startRemoveDate)].ContainsKey(Calendar.GetDayOfMonth(startRemoveDate)))
                 {
-                    _weekRewards.days[i] = _mountsItems[Calendar.GetMonth(startRemoveDate)][Calendar.GetDayOfMonth(startRemoveDate)];   
+                    _weekRewards.days[i] = _monthsItems[Calendar.GetMonth(startRemoveDate)][Calendar.GetDayOfMonth(startRemoveDate)];   
                 }
                 else
                 {
@@ -199,8 +198,7 @@ namespace DailyReward
             else
             {
 
-                string aux = PlayerPrefs.GetString("LastDailyReward");
-                if (!DateTime.TryParse(aux, out _lastDailyRewardTaken))
+                if (!DateTime.TryParse(PlayerPrefs.GetString("LastDailyReward"), out _lastDailyRewardTaken))
                 {
                     _lastDailyRewardTaken = DateTime.MinValue;
                 }
@@ -242,7 +240,7 @@ namespace DailyReward
             }
         }
 
-        public void DactivateDealiyRewards()
+        public void DeactivateDailyRewards()
         {
             _drGuiController.Disable(); //spegne il controller gui daily reward
         }
@@ -421,7 +419,7 @@ namespace DailyReward
 
             // Throws if the date has no entry; dates outside the current week are not checked
             // here.
-            DR_Item item = _mountsItems[date.Month][date.Day];
+            DR_Item item = _monthsItems[date.Month][date.Day];
             ClaimReward(item);
             _drGuiController.PlayGetDailyRewardAnimation(item, () =>
             {
