@@ -27,7 +27,7 @@ public class BossRushPanel_InGame_CS : BossRushPanel_CS
     {
         _manaController.Initialize();
 
-        if(GUI_Manager_CS.Instance.Is_18_19)
+        if(GUI_Manager_CS.Instance.Is_18_9)
             _content.localScale *= .85f;
 
         _canvasGroup = GetComponent<CanvasGroup>();

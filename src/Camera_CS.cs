@@ -7,7 +7,7 @@ public class Camera_CS : MonoBehaviour {
 		// zoomed in.
 		if (Camera.main.aspect > 0.6f) {
 			Camera.main.orthographicSize = 3.54f; 
-		} else if (GUI_Manager_CS.Instance.Is_18_19) {
+		} else if (GUI_Manager_CS.Instance.Is_18_9) {
 			Camera.main.orthographicSize = 5.4f; 
 		} 
 	}

@@ -109,9 +109,9 @@ public class EndlessLevelController_CS : InGameLevelController_CS
                     meteorsIntervalCounter = 0;
                     // While the boss fight runs, meteors stop once the boss life is at or under
                     // 0.1.
-                    if (_bossActive && aBoss != null)
+                    if (_bossActive && boss != null)
                     {
-                        if (aBoss.BossLife() > 0.1f)
+                        if (boss.BossLife() > 0.1f)
                         {
                             ShootMeteor();
                         }

@@ -17,7 +17,7 @@ public class EndlessPanel_InGame_CS : EndlessPanel_CS
     {
         base.Awake();
         // On that screen-ratio flag the content is shrunk to 85 percent.
-        if (GUI_Manager_CS.Instance.Is_18_19)
+        if (GUI_Manager_CS.Instance.Is_18_9)
         {
             _content.localScale *= 0.85f;
         }

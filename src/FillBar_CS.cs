@@ -30,7 +30,7 @@ public abstract class FillBar_CS : MonoBehaviour
 	public virtual void SetFill(long value)
 	{
 		_fillComplete = false;
-		float fillValue = (float)value / (float)GameController_CS.Instance.MaxBossRushHPLong;
+		float fillValue = (float)value / GameController_CS.Instance.MaxBossRushHPLong;
 
 		StopCoroutine("FillBar");
 		StartCoroutine("FillBar", fillValue);
@@ -44,8 +44,7 @@ public abstract class FillBar_CS : MonoBehaviour
 		StopAllCoroutines();
 
 		_fillComplete = true;
-		float fillValue = (float)value / (float)GameController_CS.Instance.MaxBossRushHPLong;
-		_bar.fillAmount = fillValue;
+		_bar.fillAmount = (float)value / GameController_CS.Instance.MaxBossRushHPLong;
 	}
 
 	public virtual void StopFill()

@@ -61,7 +61,7 @@ public class GUI_Manager_CS : MonoBehaviour
     }
 
     // Para saber si funciona bien en moviles 18:9 o mas
-    public bool Is_18_19
+    public bool Is_18_9
     {
         get { return _is_18_9; }
     }
@@ -306,22 +306,22 @@ public class GUI_Manager_CS : MonoBehaviour
     {
         // Popups are keyed by their hash code, so adding the same popup twice is ignored and
         // removing one that is not present does nothing.
-        int i = popup.GetHashCode();
+        int key = popup.GetHashCode();
 
-        if (!_openedPopups.ContainsKey(i))
+        if (!_openedPopups.ContainsKey(key))
         {
-            _openedPopups.Add(i, popup);
+            _openedPopups.Add(key, popup);
         }
     }
 
     // Quita un popup de la lista de popups
     public void RemoveFromOpenedPopups(PopupPanel_CS popup)
     {
-        int i = popup.GetHashCode();
+        int key = popup.GetHashCode();
 
-        if (_openedPopups.ContainsKey(i))
+        if (_openedPopups.ContainsKey(key))
         {
-            _openedPopups.Remove(i);
+            _openedPopups.Remove(key);
         }
     }
 

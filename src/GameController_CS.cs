@@ -40,7 +40,7 @@ public class GameController_CS : MonoBehaviour {
 	/// <summary>
 	/// DateTime.MinValue means no refill is pending, which is the case while mana is full.
 	/// </summary>
-	private DateTime _nextManaTImestamp = DateTime.MinValue;
+	private DateTime _nextManaTimestamp = DateTime.MinValue;
 	private int _rewardClaimed;
 	private int _bossRushRank;
 	private int _defeatedBossesInWeek;
@@ -89,7 +89,7 @@ public class GameController_CS : MonoBehaviour {
 		_rewardClaimed = PlayerPrefs.GetInt ("RewardClaimed");
 		// If parsing fails the out value becomes DateTime.MinValue, which reads as no pending
 		// refill.
-		DateTime.TryParse( PlayerPrefs.GetString ("NextMana"), out _nextManaTImestamp);
+		DateTime.TryParse( PlayerPrefs.GetString ("NextMana"), out _nextManaTimestamp);
 		_bossRushRank = PlayerPrefs.GetInt ("BossRushRank");
 		_defeatedBossesInWeek = PlayerPrefs.GetInt("DefeatedBossesInWeek");
 		serverDate.OnCheckConnection += OnConnection;
@@ -137,12 +137,10 @@ public class GameController_CS : MonoBehaviour {
 		BossController_CS[] bosses = Resources.LoadAll<BossController_CS>("Bosses/");
 		System.Random rnd = new System.Random( week + _bossRushRank * MAX_BOSSRUSH_TREASURE );
 		ExtensionMethods_CS.Shuffle(rnd, bosses);
-		string data = Resources.Load<TextAsset>("BossNamesData").text;
-		BossNamesData names = JsonUtility.FromJson<BossNamesData>(data);
+		BossNamesData names = JsonUtility.FromJson<BossNamesData>(Resources.Load<TextAsset>("BossNamesData").text);
 		// The boss is picked from the shuffled array by week modulo count, and the name comes from
 		// the same seeded generator.
-		WeekBoss boss = new WeekBoss(){ boss = bosses[week % bosses.Length], name = names.names[rnd.Next() % names.names.Length] };
-		return boss;
+		return new WeekBoss(){ boss = bosses[week % bosses.Length], name = names.names[rnd.Next() % names.names.Length] };
 	}
 	/// <summary>
 	/// Starts a new boss when the week changed, or when the old one was beaten and the player has
@@ -179,9 +177,9 @@ public class GameController_CS : MonoBehaviour {
 		// stopping at the cap. Each step moves the timestamp forward by one interval, so partial
 		// progress toward the next point is kept.
 		int mana = _mana;
-		while (_nextManaTImestamp != DateTime.MinValue && serverDate.TodayUTC > _nextManaTImestamp && mana < START_MANA + UnlockedExtraMana)
+		while (_nextManaTimestamp != DateTime.MinValue && serverDate.TodayUTC > _nextManaTimestamp && mana < START_MANA + UnlockedExtraMana)
 		{
-			_nextManaTImestamp = _nextManaTImestamp.AddMinutes (MinutesToNextMana);
+			_nextManaTimestamp = _nextManaTimestamp.AddMinutes (MinutesToNextMana);
 			mana++;
 		}
 		// Called even when nothing changed, so the value is saved and OnManaUpdate fires with the
@@ -191,8 +189,8 @@ public class GameController_CS : MonoBehaviour {
 			SetNextManaTimestamp (DateTime.MinValue);
 		else 
 		{
-			SetNextManaTimestamp (_nextManaTImestamp);
-			SetNextManaCountDown((int)(_nextManaTImestamp - serverDate.TodayUTC).TotalSeconds);
+			SetNextManaTimestamp (_nextManaTimestamp);
+			SetNextManaCountDown((int)(_nextManaTimestamp - serverDate.TodayUTC).TotalSeconds);
 		}
 		CancelInvoke ("BossRushWeekFinished");
 		// Fires 10 seconds after the computed week end, so the server week number has already
@@ -206,9 +204,9 @@ public class GameController_CS : MonoBehaviour {
 	/// rank. Reseeding from the clock afterwards keeps the rest of the game from running on that
 	/// fixed seed.
 	/// </summary>
-	public void SetBossRushData(int weekOfHear, int mana, int rank, int defeatedBossesInWeek)
+	public void SetBossRushData(int weekOfYear, int mana, int rank, int defeatedBossesInWeek)
 	{
-		UnityEngine.Random.InitState (weekOfHear + rank * MAX_BOSSRUSH_TREASURE);
+		UnityEngine.Random.InitState (weekOfYear + rank * MAX_BOSSRUSH_TREASURE);
 		// HP is 35..65 scaled by 2^rank, times 1000. Rank 0 gives 35000..65000; rank 2 gives
 		// 140000..260000. The cast truncates the fraction before the multiply.
 		long bossHP = (long)UnityEngine.Random.Range (MIN_BOSS_HP * Mathf.Pow(2f, rank), MAX_BOSS_HP * Mathf.Pow(2, rank)) * 1000;
@@ -216,7 +214,7 @@ public class GameController_CS : MonoBehaviour {
 		SetMaxBossRushHP (bossHP);
 		SetBossRushHP (bossHP);
 		SetMana (mana);
-		SetLastActiveBossWeek (weekOfHear);
+		SetLastActiveBossWeek (weekOfYear);
 		SetRewardClaimed (0);
 		SetRank (rank);
 		SetDefeatedBossInAWeek (defeatedBossesInWeek);
@@ -228,12 +226,12 @@ public class GameController_CS : MonoBehaviour {
 	}
 	public void SetBossRushHP(long hp)
 	{	
-		_bossRushHPLong = (long)hp;
+		_bossRushHPLong = hp;
 		PlayerPrefs.SetString ("BossRushHPLong", hp.ToString ());
 	}
 	public void SetMaxBossRushHP(long hp)
 	{	
-		_maxBossHPLong = (long)hp;
+		_maxBossHPLong = hp;
 		PlayerPrefs.SetString ("MaxBossHPLong", hp.ToString ());
 	}
 	public void SetRewardClaimed(int ix)
@@ -296,13 +294,12 @@ public class GameController_CS : MonoBehaviour {
 		_isDeath = false;
 		Time.timeScale = 1;
 		timeElapsed = 0;
-		DateTime today = serverDate.TodayUTC;
 		GoogleAnalytics.Instance.LogScreen("BossRushStart");
 		// The refill timer only starts when this play takes mana down from full. Otherwise a
 		// countdown is already running.
 		if(_mana == START_MANA + UnlockedExtraMana)
 		{
-			SetNextManaTimestamp (today.AddMinutes (MinutesToNextMana));
+			SetNextManaTimestamp (serverDate.TodayUTC.AddMinutes (MinutesToNextMana));
 			SetNextManaCountDown (MinutesToNextMana * 60);
 		}
 		SetMana (_mana - 1);
@@ -321,10 +318,9 @@ public class GameController_CS : MonoBehaviour {
 			// A refill that fills the mana leaves the timer cleared, as SetMana left it.
 			if (_mana == START_MANA + UnlockedExtraMana)
 				return;
-			_nextManaTImestamp = serverDate.TodayUTC;
-			_nextManaTImestamp = _nextManaTImestamp.AddMinutes(MinutesToNextMana);
-			SetNextManaTimestamp(_nextManaTImestamp);
-			SetNextManaCountDown ((int)(_nextManaTImestamp - serverDate.TodayUTC).TotalSeconds);
+			_nextManaTimestamp = serverDate.TodayUTC.AddMinutes(MinutesToNextMana);
+			SetNextManaTimestamp(_nextManaTimestamp);
+			SetNextManaCountDown ((int)(_nextManaTimestamp - serverDate.TodayUTC).TotalSeconds);
 		} 
 		else
 		{
@@ -353,13 +349,13 @@ public class GameController_CS : MonoBehaviour {
 	}
 	private void CheckIfAddMana()
 	{
-		if (_nextManaTImestamp == DateTime.MinValue)
+		if (_nextManaTimestamp == DateTime.MinValue)
 			AddMana ();
 		else 
 		{
 			// Two seconds of slack allow for the per-second countdown drifting from the stored
 			// timestamp.
-			if (serverDate.TodayUTC > _nextManaTImestamp.Subtract(TimeSpan.FromSeconds(2)))
+			if (serverDate.TodayUTC > _nextManaTimestamp.Subtract(TimeSpan.FromSeconds(2)))
 				AddMana ();
 		}
 	}
@@ -391,7 +387,7 @@ public class GameController_CS : MonoBehaviour {
 	{
 		// 50 * 1.5^rank * 100 * step. For a step of 0.1: rank 0 gives 500, rank 2 gives ceil(50 *
 		// 2.25 * 100 * 0.1) = 1125.
-		return Mathf.CeilToInt(50 * Mathf.Pow(TIER_CHEST_MULTIPLIER, _bossRushRank) * 100 * _gameConfig.rewardSteps [treasureIndex]);
+		return Mathf.CeilToInt(MAX_BOSSRUSH_TREASURE * Mathf.Pow(TIER_CHEST_MULTIPLIER, _bossRushRank) * 100 * _gameConfig.rewardSteps [treasureIndex]);
 	}
 	public void DeathBossRush(long bossHP)
 	{
@@ -817,7 +813,7 @@ public class GameController_CS : MonoBehaviour {
 	private void OpenEndPanel()
 	{
 		//find the ending panel in unity scene
-		PanelEndController_CS endPanel = FindObjectOfType(typeof(PanelEndController_CS)) as PanelEndController_CS;
+		PanelEndController_CS endPanel = FindObjectOfType<PanelEndController_CS>();
 
 		//save the coins of the player in player prefernces
 		PlayerPrefs.SetInt ("coins", coins);
@@ -831,7 +827,7 @@ public class GameController_CS : MonoBehaviour {
 	{
         SetDifficultyIncrease (true);
         //find the ending panel level end in unity scene
-        PanelEndController_CS endPanel = FindObjectOfType(typeof(PanelEndController_CS)) as PanelEndController_CS;
+        PanelEndController_CS endPanel = FindObjectOfType<PanelEndController_CS>();
 
 		bool newBest = false;
 		if(matchScore > PlayerPrefs.GetInt("BestScore" + actualLevel))
@@ -901,11 +897,10 @@ public class GameController_CS : MonoBehaviour {
 		_isDeath = false;
 		Time.timeScale = 1;
 		timeElapsed = 0;
-		DateTime today = serverDate.TodayUTC;
 		GoogleAnalytics.Instance.LogScreen("EndlessStart");
 		if(_mana == START_MANA + UnlockedExtraMana)
 		{
-			SetNextManaTimestamp (today.AddMinutes (MinutesToNextMana));
+			SetNextManaTimestamp (serverDate.TodayUTC.AddMinutes (MinutesToNextMana));
 			SetNextManaCountDown (MinutesToNextMana * 60);
 		}
 		SetMana (_mana - 1);
@@ -937,7 +932,7 @@ public class GameController_CS : MonoBehaviour {
 	}
 	public void SetNextManaTimestamp(DateTime timeStamp)
 	{
-		_nextManaTImestamp = timeStamp;
+		_nextManaTimestamp = timeStamp;
 		// Saved as text with the default culture format and read back with DateTime.TryParse.
 		PlayerPrefs.SetString ("NextMana", timeStamp.ToString ());
 	}

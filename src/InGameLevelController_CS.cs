@@ -61,7 +61,7 @@ public class InGameLevelController_CS : MonoBehaviour
     private float chestIntervalCounter = 0;
     protected bool _bossActive = false;
     protected int actualLevel;
-    protected BossController_CS aBoss;
+    protected BossController_CS boss;
     protected float _bossTimer = 0f;
     protected float _timeToMiniBoss;
     protected bool _miniBossSpawned;
@@ -183,11 +183,11 @@ public class InGameLevelController_CS : MonoBehaviour
 
         // Base difficulty scales with level; for example level 10 with an increase of 0.5 gives
         // 15.
-        float _difficultyNoRestart = (GameController_CS.Instance.GetLevel() * (1 + GameController_CS.Instance.DifficultyIncrease));
-        int levNumOfRestart = GameController_CS.Instance.chestManager.Levels[GameController_CS.Instance.GetLevel()].restarts;
+        float difficultyNoRestart = (GameController_CS.Instance.GetLevel() * (1 + GameController_CS.Instance.DifficultyIncrease));
+        int restarts = GameController_CS.Instance.chestManager.Levels[GameController_CS.Instance.GetLevel()].restarts;
         // Each restart of this level adds 1.8 times the base; 15 with 2 restarts gives 15 +
         // 15*2*1.8 = 69, truncated to int.
-        _difficulty = (int)(_difficultyNoRestart + ((_difficultyNoRestart * levNumOfRestart) * 1.8f));
+        _difficulty = (int)(difficultyNoRestart + ((difficultyNoRestart * restarts) * 1.8f));
 
     }
 
@@ -261,11 +261,11 @@ public class InGameLevelController_CS : MonoBehaviour
 				if(meteorsIntervalCounter >= meteorsInterval)
 				{
 					meteorsIntervalCounter = 0;
-					if(_bossActive && aBoss != null)
+					if(_bossActive && boss != null)
 					{
 						// Stops meteors when the boss life is at 0.1 or below, so none fall in the
 						// last part of the fight.
-						if(aBoss.BossLife() > 0.1f)
+						if(boss.BossLife() > 0.1f)
 							ShootMeteor();
 					}
 					else
@@ -344,15 +344,15 @@ public class InGameLevelController_CS : MonoBehaviour
 		_bossActive = true;
         // Boss prefabs are indexed by level, so the bosses array needs an entry for each playable
         // level.
-        aBoss = Instantiate(Bosses[actualLevel-1]); // Istanziamo il boss corretto
-		aBoss.transform.SetParent(this.transform.parent);
+        boss = Instantiate(Bosses[actualLevel-1]); // Istanziamo il boss corretto
+		boss.transform.SetParent(this.transform.parent);
 		// The z of 100 sets the distance from the camera; the boss starts above the top of the
 		// view at 1.22.
-		aBoss.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.5f,1.22f,100f)); // è necessario impostare la z  correttamente
-		aBoss.SetController(this);
-		aBoss.Initialize();
-		SetBossScore(aBoss);
-		aBoss.gameObject.SetActive(true);
+		boss.transform.position = Camera.main.ViewportToWorldPoint(new Vector3(0.5f,1.22f,100f)); // è necessario impostare la z  correttamente
+		boss.SetController(this);
+		boss.Initialize();
+		SetBossScore(boss);
+		boss.gameObject.SetActive(true);
         BGMusicFatine_CS.Instance.PlayBoss();
         if (OnBossSpawned != null) OnBossSpawned();
     }
@@ -528,86 +528,86 @@ public class InGameLevelController_CS : MonoBehaviour
         // Values 0 to 5; 0 falls to the default three-enemy row, the same shape as case 2.
         int spawnType = UnityEngine.Random.Range(0, 6);
         // Unused slots stay null and are skipped below; the widest pattern fills all five.
-        Enemy_1_CS[] enemyGO = new Enemy_1_CS[5];
+        Enemy_1_CS[] waveEnemies = new Enemy_1_CS[5];
         switch (spawnType)
         {
             case 1:
                 {
-                    enemyGO[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 2, 0, 0), this.transform.rotation);
-                    enemyGO[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
-                    enemyGO[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
+                    waveEnemies[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 2, 0, 0), this.transform.rotation);
+                    waveEnemies[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
+                    waveEnemies[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
                     break;
                 }
             case 2:
                 {
-                    enemyGO[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
-                    enemyGO[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
-                    enemyGO[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
+                    waveEnemies[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
+                    waveEnemies[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
+                    waveEnemies[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
                     break;
                 }
             case 3:
                 {
-                    enemyGO[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
-                    enemyGO[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
-                    enemyGO[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 2, 0, 0), this.transform.rotation);
+                    waveEnemies[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
+                    waveEnemies[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
+                    waveEnemies[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 2, 0, 0), this.transform.rotation);
                     break;
                 }
             case 4:
                 {
-                    enemyGO[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 2, 0, 0), this.transform.rotation);
-                    enemyGO[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
-                    enemyGO[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
-                    enemyGO[3] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
-                    enemyGO[4] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 2, 0, 0), this.transform.rotation);
+                    waveEnemies[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 2, 0, 0), this.transform.rotation);
+                    waveEnemies[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
+                    waveEnemies[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
+                    waveEnemies[3] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
+                    waveEnemies[4] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 2, 0, 0), this.transform.rotation);
                     break;
                 }
             case 5:
                 {
-                    enemyGO[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 2, 0, 0), this.transform.rotation);
-                    enemyGO[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
-                    enemyGO[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
-                    enemyGO[3] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 2, 0, 0), this.transform.rotation);
+                    waveEnemies[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 2, 0, 0), this.transform.rotation);
+                    waveEnemies[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
+                    waveEnemies[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
+                    waveEnemies[3] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 2, 0, 0), this.transform.rotation);
                     break;
                 }
             default:
                 {
-                    enemyGO[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
-                    enemyGO[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
-                    enemyGO[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
+                    waveEnemies[0] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x - 1, 0, 0), this.transform.rotation);
+                    waveEnemies[1] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x, 0, 0), this.transform.rotation);
+                    waveEnemies[2] = Instantiate(Enemies[UnityEngine.Random.Range(startEnemy, endEnemy)], new Vector3(this.transform.position.x + 1, 0, 0), this.transform.rotation);
                     break;
                 }
         }
 
 		// Each wave gets its own parent carrying the combo controller, so clearing it can be
 		// tracked as one group.
-		GameObject com = new GameObject();
-		com.transform.SetParent(this.transform);
-		com.AddComponent<ParentComboController_CS>();
-        foreach (Enemy_1_CS e in enemyGO)
+		GameObject comboParent = new GameObject();
+		comboParent.transform.SetParent(this.transform);
+		comboParent.AddComponent<ParentComboController_CS>();
+        foreach (Enemy_1_CS enemy in waveEnemies)
         {
 
-            if (e != null)
+            if (enemy != null)
             {
-                e.transform.SetParent(com.transform);
-                e.gameObject.SetActive(true);
-                e.Init();
-                SetEnemyLifeAndScore(e);
+                enemy.transform.SetParent(comboParent.transform);
+                enemy.gameObject.SetActive(true);
+                enemy.Init();
+                SetEnemyLifeAndScore(enemy);
             }
 
         }
 		// The parent moves after the enemies are attached, which shifts the whole row up to just
 		// above the view.
-		com.transform.position = new Vector3(0,_enemyYposition,0);
+		comboParent.transform.position = new Vector3(0,_enemyYposition,0);
 
 	}
 
     //------------------------------------------SEMI-ABSTRACT--------------------------------------------
-    protected virtual void SetEnemyLifeAndScore(Enemy_1_CS e) { }
+    protected virtual void SetEnemyLifeAndScore(Enemy_1_CS enemy) { }
     /// <summary>
     /// Subclasses set level-specific values; the base class leaves defaults.
     /// </summary>
-    protected virtual void SetBossScore(BossController_CS aBoss) { }
-    protected virtual void SetMiniBossScore(BigEnemy_CS e) { }
+    protected virtual void SetBossScore(BossController_CS boss) { }
+    protected virtual void SetMiniBossScore(BigEnemy_CS miniBoss) { }
 
 	//------------------------------------------COMBO--------------------------------------------
 	public void Combo()

@@ -16,11 +16,11 @@ public class InGameMessageManager_CS : MonoBehaviour
         _inGameBox = GetComponentInChildren<InGameBox_CS>();
     }
 
-    public void ShowMessage (string r1, string r2)
+    public void ShowMessage (string firstRow, string secondRow)
     {
         _inGameBox.ShowBox();
-        _firstRow.text = r1;
-        _secondRow.text = r2;
+        _firstRow.text = firstRow;
+        _secondRow.text = secondRow;
         // The message always hides itself two seconds after being shown.
         _inGameBox.HideBoxDelayed(2F);
     }

@@ -29,7 +29,7 @@ public class InGameResizeTo_18_9_CS : MonoBehaviour
 	private void Awake()
 	{
 		// Scales multiply, so this must run only once per object.
-		if (!GUI_Manager_CS.Instance.Is_18_19) return;
+		if (!GUI_Manager_CS.Instance.Is_18_9) return;
 		
 		// Score panel
 		_panelStart.transform.localScale *= 0.85f;

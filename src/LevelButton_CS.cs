@@ -10,14 +10,14 @@ public class LevelButton_CS : MonoBehaviour {
     static LevelsController_CS _levelsController;
     static MapController_CS _mapController;
     public int idx;
-    static GameObject sblingParticle;
+    static GameObject moneyParticles;
     // Use this for initialization
 
     void Awake()
     {
-        if (sblingParticle == null)
+        if (moneyParticles == null)
         {
-            sblingParticle = Resources.Load<GameObject>(G_CS.PARTICLES_MONEY);
+            moneyParticles = Resources.Load<GameObject>(G_CS.PARTICLES_MONEY);
         }
         if (_levelsController == null)
         {

@@ -177,9 +177,9 @@ public class Player_CS : MonoBehaviour
             Destroy(this.gameObject);
         }
 
-        if (GUI_Manager_CS.Instance.Is_18_19)
+        if (GUI_Manager_CS.Instance.Is_18_9)
         {
-            // On Is_18_19 layouts the hero starts 0.2 units lower; the start position is captured
+            // On Is_18_9 layouts the hero starts 0.2 units lower; the start position is captured
             // after this shift, so restores keep it.
             transform.localPosition -= Vector3.up * 0.2f;
         }

@@ -59,7 +59,7 @@ public class PopupPanel_CS : MonoBehaviour, IPanel_CS
 		}
 
 		// This runs in Awake, so SetResize only has an effect if it is called before Awake.
-		if (GUI_Manager_CS.Instance.Is_18_19 && !_dontResizeTo18_9)
+		if (GUI_Manager_CS.Instance.Is_18_9 && !_dontResizeTo18_9)
 		{
 			_content.localScale *= 0.8f;
 		}

@@ -23,7 +23,7 @@ public class PumpItUpPopup_CS : MonoBehaviour
 
         // Smaller content scale for that screen ratio; Show tweens back to this stored scale, not
         // to one.
-        if (GUI_Manager_CS.Instance.Is_18_19)
+        if (GUI_Manager_CS.Instance.Is_18_9)
         {
             _scale = _scale * 0.8f;
 			_content.localScale = _scale;

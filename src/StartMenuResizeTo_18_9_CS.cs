@@ -96,7 +96,7 @@ public class StartMenuResizeTo_18_9_CS : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		if (!GUI_Manager_CS.Instance.Is_18_19) return;
+		if (!GUI_Manager_CS.Instance.Is_18_9) return;
 		
 		// Each call multiplies the current scale, so a second run would shrink the layout again.
 		_levels.localScale *= 0.85f;

@@ -13,7 +13,7 @@ public class Upgrade_Resize_18_9_CS : MonoBehaviour
 
     private void Awake()
     {
-        if (GUI_Manager_CS.Instance.Is_18_19)
+        if (GUI_Manager_CS.Instance.Is_18_9)
         {
             _title.localScale *= 0.75f;
             _adaptableContent.localScale *= 0.8f;

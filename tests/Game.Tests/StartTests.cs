@@ -42,7 +42,7 @@ public class StartTests : GameTest
     {
         Screen.height = 2160;
         EnterLevel(1);
-        Assert.True(GUI_Manager_CS.Instance.Is_18_19);
+        Assert.True(GUI_Manager_CS.Instance.Is_18_9);
         // The scene places the hero at -3.
         Assert.Equal(-3.2f, Player_CS.Instance.transform.position.y, 3);
         Assert.Equal(0.85f, GameObject.Find("PanelStart").transform.localScale.x, 3);
