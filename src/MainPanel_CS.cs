@@ -147,7 +147,7 @@ public class MainPanel_CS : MonoBehaviour, IPanel_CS
     {
         // Expects the first child to be the content rect; raising its bottom offset makes room for
         // the banner.
-        RectTransform rt = (RectTransform)transform.GetChild(0);
-        rt.offsetMin = new Vector2(rt.offsetMin.x, height);
+        RectTransform content = (RectTransform)transform.GetChild(0);
+        content.offsetMin = new Vector2(content.offsetMin.x, height);
     }
 }

@@ -81,22 +81,22 @@ public class ManaIcon_CS : MonoBehaviour
 
         SFXManagerFatine_CS.Instance.BubbleMana();
 
-        ParticleSystem p = Instantiate(_particleSystem, transform);
-        p.transform.position = transform.position;
-        p.transform.localPosition -= Vector3.up * ((RectTransform)transform).sizeDelta.y / 2;
+        ParticleSystem particles = Instantiate(_particleSystem, transform);
+        particles.transform.position = transform.position;
+        particles.transform.localPosition -= Vector3.up * ((RectTransform)transform).sizeDelta.y / 2;
         // Reparenting to the canvas while keeping world position makes the effect outlive and draw
         // above the icon.
-        p.transform.SetParent(GetComponentInParent<Canvas>().transform, true);
-        p.loop = false;
+        particles.transform.SetParent(GetComponentInParent<Canvas>().transform, true);
+        particles.loop = false;
 
         // The particles stop after 0.5 s of real time, so game time scaling doesn't hold them.
-        StartCoroutine("StopParticles", p);
+        StartCoroutine("StopParticles", particles);
     }
 
-    IEnumerator StopParticles(ParticleSystem p)
+    IEnumerator StopParticles(ParticleSystem particles)
     {
         yield return new WaitForSecondsRealtime(0.5f);
-        p.Stop();
+        particles.Stop();
     }
 
     public void SetFillFast()
@@ -135,11 +135,11 @@ public class ManaIcon_CS : MonoBehaviour
         _fullIconImage.color = Color.white;
         _emptyIconImage.color = Color.white;
 
-        Transform locker_trans = transform.GetChild(1);
+        Transform locker = transform.GetChild(1);
 
-        if (locker_trans != null)
+        if (locker != null)
         {
-            locker_trans.gameObject.SetActive(false);
+            locker.gameObject.SetActive(false);
         }
     }
 }

@@ -50,7 +50,7 @@ public class MyButton_CS : MonoBehaviour, IPointerClickHandler
         }
     }
     
-    public void OnPointerClick(PointerEventData p)
+    public void OnPointerClick(PointerEventData eventData)
     {
         if (!_button.interactable)
         {

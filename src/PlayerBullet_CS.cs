@@ -35,9 +35,9 @@ public class PlayerBullet_CS : MonoBehaviour
         }
     }
 
-    public void MultiplyPower(float m)
+    public void MultiplyPower(float multiplier)
     {
         // Rounded up, so damage 1 times 1.2 becomes 2.
-        damage = Mathf.CeilToInt(damage * m);
+        damage = Mathf.CeilToInt(damage * multiplier);
     }
 }

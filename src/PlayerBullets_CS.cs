@@ -60,7 +60,7 @@ public class PlayerBullets_CS : MonoBehaviour {
 			// Clones are parented to this object; Update destroys the volley once every child is
 			// gone.
 			PlayerBullet_CS bullet_1_Clone = Instantiate(bullet_1, transform);
-			bullet_1_Clone.transform.localPosition = (Vector3)bullet_1_Pos;
+			bullet_1_Clone.transform.localPosition = bullet_1_Pos;
 
 			// A damage of zero or less keeps the damage already set on the prefab.
 			if (bullet_1_damage > 0)
@@ -75,7 +75,7 @@ public class PlayerBullets_CS : MonoBehaviour {
 		if (bullet_2 != null) 
 		{
 			PlayerBullet_CS bullet_2_Clone = Instantiate(bullet_2, transform);
-			bullet_2_Clone.transform.localPosition = (Vector3)bullet_2_Pos;
+			bullet_2_Clone.transform.localPosition = bullet_2_Pos;
 
 			if (bullet_2_damage > 0)
 				bullet_2_Clone.damage = bullet_2_damage;
@@ -87,7 +87,7 @@ public class PlayerBullets_CS : MonoBehaviour {
 		if (bullet_3 != null) 
 		{
 			PlayerBullet_CS bullet_3_Clone = Instantiate(bullet_3, transform);
-			bullet_3_Clone.transform.localPosition = (Vector3)bullet_3_Pos;
+			bullet_3_Clone.transform.localPosition = bullet_3_Pos;
 
 			if (bullet_3_damage > 0)
 				bullet_3_Clone.damage = bullet_3_damage;
@@ -99,7 +99,7 @@ public class PlayerBullets_CS : MonoBehaviour {
 		if (bullet_4 != null) 
 		{
 			PlayerBullet_CS bullet_4_Clone = Instantiate(bullet_4, transform);
-			bullet_4_Clone.transform.localPosition = (Vector3)bullet_4_Pos;
+			bullet_4_Clone.transform.localPosition = bullet_4_Pos;
 
 			if (bullet_4_damage > 0)
 				bullet_4_Clone.damage = bullet_4_damage;
@@ -111,7 +111,7 @@ public class PlayerBullets_CS : MonoBehaviour {
 		if (bullet_5 != null) 
 		{
 			PlayerBullet_CS bullet_5_Clone = Instantiate(bullet_5, transform);
-			bullet_5_Clone.transform.localPosition = (Vector3)bullet_5_Pos;
+			bullet_5_Clone.transform.localPosition = bullet_5_Pos;
 
 			if (bullet_5_damage > 0)
 				bullet_5_Clone.damage = bullet_5_damage;
@@ -123,7 +123,7 @@ public class PlayerBullets_CS : MonoBehaviour {
 		if (bullet_6 != null) 
 		{
 			PlayerBullet_CS bullet_6_Clone = Instantiate(bullet_6, transform);
-			bullet_6_Clone.transform.localPosition = (Vector3)bullet_6_Pos;
+			bullet_6_Clone.transform.localPosition = bullet_6_Pos;
 
 			if (bullet_6_damage > 0)
 				bullet_6_Clone.damage = bullet_6_damage;

@@ -19,7 +19,7 @@ public class Player_BossRush_CS : Player_CS {
         if (_isPlayerAlive && !IsShieldActive) {
             _isPlayerAlive = false;
             _camera.DOShakePosition(0.15f, 1, 100, 120, true);
-            GameObject playerCloneExplosion = (GameObject)Instantiate(playerExplosion, transform.position,
+            GameObject playerCloneExplosion = Instantiate(playerExplosion, transform.position,
                 playerExplosion.transform.rotation);
             playerCloneExplosion.SetActive(true);
             BossRushGameController_CS.Instance.Death();

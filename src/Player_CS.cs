@@ -466,9 +466,6 @@ public class Player_CS : MonoBehaviour
             return;
         }
 
-        bool isBulletMax = IsBulletsMax();
-
-
         // Counter is reset to zero instead of carrying the remainder, so at low frame rates shots
         // come slightly less often than every 0.11 s.
         shootIntervalCounter += Time.deltaTime;
@@ -508,38 +505,38 @@ public class Player_CS : MonoBehaviour
             {
                 var level = LeftCompanion.upgradeLevel;
 
-                var leftCompanion_Position = new Vector2(_leftCompanion.position.x, _leftCompanion.position.y + 0.5f);
+                var leftCompanionPosition = new Vector2(_leftCompanion.position.x, _leftCompanion.position.y + 0.5f);
 
                 // Companion bullet type is half the upgrade level, and odd levels fire a pair;
                 // e.g. level 5 fires two Bullets[2], level 4 one Bullets[2].
                 float mod2 = level % 2.0f;
-                int mod2Level = (int)(level * 0.5f);
+                int bulletIndex = (int)(level * 0.5f);
 
                 // Higher levels reuse the last bullet type.
-                if (mod2Level > Bullets.Length - 1)
+                if (bulletIndex > Bullets.Length - 1)
                 {
-                    mod2Level = Bullets.Length - 1;
+                    bulletIndex = Bullets.Length - 1;
                 }
 
                 if (mod2 != 0.0f)
                 {
                     ShotADragonBullet(
-                        Bullets[mod2Level],
-                        new Vector2(leftCompanion_Position.x - 0.12f, leftCompanion_Position.y),
+                        Bullets[bulletIndex],
+                        new Vector2(leftCompanionPosition.x - 0.12f, leftCompanionPosition.y),
                         LeftCompanion.Power
                     );
 
                     ShotADragonBullet(
-                        Bullets[mod2Level],
-                        new Vector2(leftCompanion_Position.x + 0.12f, leftCompanion_Position.y),
+                        Bullets[bulletIndex],
+                        new Vector2(leftCompanionPosition.x + 0.12f, leftCompanionPosition.y),
                         LeftCompanion.Power
                     );
                 }
                 else
                 {
                     ShotADragonBullet(
-                        Bullets[mod2Level],
-                        leftCompanion_Position,
+                        Bullets[bulletIndex],
+                        leftCompanionPosition,
                         LeftCompanion.Power
                     );
                 }
@@ -549,35 +546,35 @@ public class Player_CS : MonoBehaviour
             {
                 var level = RightCompanion.upgradeLevel;
 
-                var rightCompanion_Position = new Vector2(_rightCompanion.position.x, _rightCompanion.position.y + 0.5f);
+                var rightCompanionPosition = new Vector2(_rightCompanion.position.x, _rightCompanion.position.y + 0.5f);
 
                 float mod2 = level % 2.0f;
-                int mod2Level = (int)(level * 0.5f);
+                int bulletIndex = (int)(level * 0.5f);
 
-                if (mod2Level > Bullets.Length - 1)
+                if (bulletIndex > Bullets.Length - 1)
                 {
-                    mod2Level = Bullets.Length - 1;
+                    bulletIndex = Bullets.Length - 1;
                 }
 
                 if (mod2 != 0.0f)
                 {
                     ShotADragonBullet(
-                        Bullets[mod2Level],
-                        new Vector2(rightCompanion_Position.x - 0.12f, rightCompanion_Position.y),
+                        Bullets[bulletIndex],
+                        new Vector2(rightCompanionPosition.x - 0.12f, rightCompanionPosition.y),
                         RightCompanion.Power
                     );
 
                     ShotADragonBullet(
-                        Bullets[mod2Level],
-                        new Vector2(rightCompanion_Position.x + 0.12f, rightCompanion_Position.y),
+                        Bullets[bulletIndex],
+                        new Vector2(rightCompanionPosition.x + 0.12f, rightCompanionPosition.y),
                         RightCompanion.Power
                     );
                 }
                 else
                 {
                     ShotADragonBullet(
-                        Bullets[mod2Level],
-                        rightCompanion_Position,
+                        Bullets[bulletIndex],
+                        rightCompanionPosition,
                         RightCompanion.Power
                     );
                 }
@@ -585,15 +582,15 @@ public class Player_CS : MonoBehaviour
         }
     }
 
-    private void ShotABullet(GameObject aBulletRec, Vector2 position)
+    private void ShotABullet(GameObject bulletPrefab, Vector2 position)
     {
-        var newBullet = Instantiate(aBulletRec, position, transform.rotation);
+        var newBullet = Instantiate(bulletPrefab, position, transform.rotation);
         newBullet.gameObject.SetActive(true);
     }
 
-    private void ShotADragonBullet(PlayerBullet_CS aBulletRec, Vector2 position, float multiplier)
+    private void ShotADragonBullet(PlayerBullet_CS bulletPrefab, Vector2 position, float multiplier)
     {
-        var newBullet = Instantiate(aBulletRec, position, transform.rotation);
+        var newBullet = Instantiate(bulletPrefab, position, transform.rotation);
         newBullet.transform.localScale = new Vector3(0.6f, 0.6f, 1.0f);
         // Damage rounds up after both multipliers, so any positive multiplier gives at least 1
         // damage on a positive base.
@@ -698,7 +695,6 @@ public class Player_CS : MonoBehaviour
 			}
             else if (other.gameObject.layer == LayerMask.NameToLayer("Meteor"))
 			{
-				var meteor = other.GetComponent<Meteor_CS>();
 				Death();
 			}
 			else if (other.gameObject.layer == LayerMask.NameToLayer("Coin"))

@@ -68,8 +68,8 @@ public class PowerupChest_CS : MonoBehaviour
 			// Reward is granted before the object is destroyed, using the current level.
 			ChestTaken();
 
-            GameObject g = Instantiate(explosion, transform.position, explosion.transform.rotation);
-            g.SetActive(true);
+            GameObject effect = Instantiate(explosion, transform.position, explosion.transform.rotation);
+            effect.SetActive(true);
 			SFXManagerFatine_CS.Instance.PowerUp();
 
 			_isFlying = false;

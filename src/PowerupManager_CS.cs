@@ -61,9 +61,9 @@ public class PowerupManager_CS : MonoBehaviour
     {
         // Duplicate powerup types would make Add throw, so Initialize must run once with unique
         // types.
-        foreach (Powerup_CS p in GameController_CS.Instance.Data.powerups)
+        foreach (Powerup_CS powerup in GameController_CS.Instance.Data.powerups)
         {
-            powerupsDictionary.Add(p.type, p);
+            powerupsDictionary.Add(powerup.type, powerup);
         }
 
         ServerDate.OnCheckConnection += OnConnection;
@@ -103,20 +103,20 @@ public class PowerupManager_CS : MonoBehaviour
     {
         // Expiry times are stored as DateTime.ToBinary text; an empty string leaves the MinValue
         // default.
-        string p = PlayerPrefs.GetString(G_CS.MAGNET_TIME);
-        if (p != string.Empty)
+        string saved = PlayerPrefs.GetString(G_CS.MAGNET_TIME);
+        if (saved != string.Empty)
         {
-            _magnetDateTime = DateTime.FromBinary(Convert.ToInt64(p));
+            _magnetDateTime = DateTime.FromBinary(Convert.ToInt64(saved));
         }
-        p = PlayerPrefs.GetString(G_CS.GRIFFIN_TIME);
-        if (p != string.Empty)
+        saved = PlayerPrefs.GetString(G_CS.GRIFFIN_TIME);
+        if (saved != string.Empty)
         {
-            _griffinDateTime = DateTime.FromBinary(Convert.ToInt64(p));
+            _griffinDateTime = DateTime.FromBinary(Convert.ToInt64(saved));
         }
-        p = PlayerPrefs.GetString(G_CS.SHIELD_TIME);
-        if (p != string.Empty)
+        saved = PlayerPrefs.GetString(G_CS.SHIELD_TIME);
+        if (saved != string.Empty)
         {
-            _shieldDateTime = DateTime.FromBinary(Convert.ToInt64(p));
+            _shieldDateTime = DateTime.FromBinary(Convert.ToInt64(saved));
         }
     }
 
@@ -214,10 +214,10 @@ public class PowerupManager_CS : MonoBehaviour
         if (OnShieldEquipped != null) OnShieldEquipped();
     }
 
-    public Powerup_CS GetPowerupPrefabOfType(PowerupTypes t)
+    public Powerup_CS GetPowerupPrefabOfType(PowerupTypes type)
     {
         // Throws if the type was not registered in Initialize.
-        return powerupsDictionary[t];
+        return powerupsDictionary[type];
     }
 
     void OnConnection(bool connected)
@@ -226,17 +226,17 @@ public class PowerupManager_CS : MonoBehaviour
 	    if (connected && PlayerPrefs.GetInt(GRIFFIN_TO_SET) == 1)
         {
             PlayerPrefs.SetInt(GRIFFIN_TO_SET, 0);
-            SetVideoGriffinTime(5);
+            SetVideoGriffinTime(PowerUpDuration);
         }
 	    if (connected && PlayerPrefs.GetInt(MAGNET_TO_SET) == 1)
         {
             PlayerPrefs.SetInt(MAGNET_TO_SET, 0);
-            SetVideoMagnetTime(5);
+            SetVideoMagnetTime(PowerUpDuration);
         }
 	    if (connected && PlayerPrefs.GetInt(SHIELD_TO_SET) == 1)
         {
             PlayerPrefs.SetInt(SHIELD_TO_SET, 0);
-            SetVideoShieldTime(5);
+            SetVideoShieldTime(PowerUpDuration);
         }
     }
 

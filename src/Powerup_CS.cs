@@ -44,8 +44,8 @@ public class Powerup_CS : MonoBehaviour {
 		else
 		if (other.gameObject.layer == LayerMask.NameToLayer("Player"))
 		{
-			GameObject g = Instantiate(explosion, transform.position, explosion.transform.rotation);
-			g.SetActive(true);
+			GameObject effect = Instantiate(explosion, transform.position, explosion.transform.rotation);
+			effect.SetActive(true);
 			SFXManagerFatine_CS.Instance.PowerUp();
 			Destroy(gameObject);
 		}

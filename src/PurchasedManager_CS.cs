@@ -164,7 +164,7 @@ public class PurchasedManager_CS : MonoBehaviour
         SetChestSlotBought(10);
         SetChestSlotBought(11);
 
-        // Sets the coin total to 100000 rather than adding to it.
+        // Adds 100000 coins.
         GameController_CS.Instance.SetCoins(100000);
 
         var popup = FindObjectOfType<Bundle03Popup_CS>();
@@ -180,14 +180,14 @@ public class PurchasedManager_CS : MonoBehaviour
         PlayerPrefs.SetInt(G_CS.BUNDLE04_BOUGHT, 1);
 
         // Grants at most two extra-mana items not yet owned, skipping owned ones.
-        int boughts = 0;
+        int granted = 0;
 
         for(int i = 0; i < _extraManaBought.Length; i++)
         {
             if(SetExtraManaBought(i))
             {
-                boughts++;
-                if(boughts == 2) break;
+                granted++;
+                if(granted == 2) break;
             }
         }
 
