@@ -87,11 +87,11 @@ public class AdCampaign {
 
 	void StorePNG(byte[] bArr) {
 		if (!IsPNGCachePathInPersistentData()) {
-			symeFenSDKManager.Instance.utils.DebugLog("Invalid cache path for campaign " + campaignId);
+			SymeFenSDKManager.Instance.utils.DebugLog("Invalid cache path for campaign " + campaignId);
 			return;
 		}
 		File.WriteAllBytes(PNGCachePath, bArr);
-		symeFenSDKManager.Instance.utils.DebugLog("PNG successfully saved to " + PNGCachePath);
+		SymeFenSDKManager.Instance.utils.DebugLog("PNG successfully saved to " + PNGCachePath);
 	}
 
 	public bool IsPNGCached() {
@@ -104,7 +104,7 @@ public class AdCampaign {
 		if (!IsPNGCached()) {
 			// The image for the orientation at construction time is fetched; rotating later does
 			// not fetch the other one.
-			symeFenSDKManager.Instance.nerworkUtils.FetchBytesFromUrl(
+			SymeFenSDKManager.Instance.nerworkUtils.FetchBytesFromUrl(
 				this.StorePNG, 
 				PELRETIX.Utils.GetOrientation() == PELRETIX.Utils.Orientation.Portrait ? imageUrlPortrait : imageUrlLandscape);
 		}
@@ -130,7 +130,7 @@ public class AdCampaign {
 		bool imageCachingBool = considerImageCaching ? IsPNGCached() : true;
 		// Passes only when the target app is not installed, so the promotion is not shown to
 		// people who already have it.
-		bool appInstalledBool = considerAppInstallation ? !symeFenSDKManager.Instance.utils.IsAppInstalled(protocol) : true;
+		bool appInstalledBool = considerAppInstallation ? !SymeFenSDKManager.Instance.utils.IsAppInstalled(protocol) : true;
 		bool repeatCounterBool = considerRepeatCounter ? ValidRepeatCounter() : true;
 
 		return imageCachingBool && appInstalledBool && repeatCounterBool;
@@ -154,7 +154,7 @@ public class AdCampaign {
 		// The file is read without a cached check, so callers must ensure IsPNGCached first.
 		tex.LoadImage(File.ReadAllBytes(PNGCachePath));
 
-		RawImage img = symeFenSDKManager.Instance.interstitialPanel.GetComponent<RawImage>();
+		RawImage img = SymeFenSDKManager.Instance.interstitialPanel.GetComponent<RawImage>();
 
 		// assign the imasge; the texture of an earlier showing was made here too and goes
 		if (img.texture != null)
@@ -163,7 +163,7 @@ public class AdCampaign {
  
 		// Screens of 6 inches or less use about 92% of the fitted side and larger ones about 69%;
 		// an image whose orientation differs from the screen always gets the larger share.
-		float desiredImageScale = symeFenSDKManager.Instance.GetScreenInches() <= 6 ? 0.915625f : 0.68619794f;
+		float desiredImageScale = SymeFenSDKManager.Instance.GetScreenInches() <= 6 ? 0.915625f : 0.68619794f;
 
 		// obtain image orientation
 		PELRETIX.Utils.Orientation imgOrientation = (img.texture.height > img.texture.width) ? PELRETIX.Utils.Orientation.Portrait : PELRETIX.Utils.Orientation.Landscape;
@@ -181,7 +181,7 @@ public class AdCampaign {
 		// now in order for the image to have the same aspect ratio as the asset loaded (for example 1080x960 0.8888...)
 		// we chose as reference the set best fitting value for the orientation and
 		// calculated, according the aspect ratio of the image, the other one
-		RectTransform panel = symeFenSDKManager.Instance.interstitialPanel.GetComponent<RectTransform>();
+		RectTransform panel = SymeFenSDKManager.Instance.interstitialPanel.GetComponent<RectTransform>();
 		if (PELRETIX.Utils.GetOrientation() == PELRETIX.Utils.Orientation.Portrait) {
 			// device is in portrait mode - we fit the width
 			panel.sizeDelta = new Vector2(scaledImageWidthIfPortrait, scaledImageWidthIfPortrait * imageScaleRatio);
@@ -190,7 +190,7 @@ public class AdCampaign {
 			panel.sizeDelta = new Vector2(scaledImageHeightIfLandscape / imageScaleRatio, scaledImageHeightIfLandscape);
 		}
 
-		RectTransform rtrnInterstitial = symeFenSDKManager.Instance.interstitialPanel.transform as RectTransform;
+		RectTransform rtrnInterstitial = SymeFenSDKManager.Instance.interstitialPanel.transform as RectTransform;
 	
 		// Put the close button in the upper left corner
 		Transform trnCloseButton = rtrnInterstitial.GetChild(0);
@@ -215,19 +215,19 @@ public class AdCampaign {
 			_tempEventSystem.gameObject.AddComponent<StandaloneInputModule> ();
 		}
 
-		Transform background = symeFenSDKManager.Instance.interstitialPanel.transform.parent.Find("Background");
+		Transform background = SymeFenSDKManager.Instance.interstitialPanel.transform.parent.Find("Background");
 		if(background != null) {
 			background.gameObject.SetActive(true);
-			symeFenSDKManager.Instance.StartCoroutine(ImageTransition(background.gameObject.GetComponent<RawImage>(), 
-                                                                     symeFenSDKManager.Instance.constants.configs.kInternalInterstitialAnimation, 
+			SymeFenSDKManager.Instance.StartCoroutine(ImageTransition(background.gameObject.GetComponent<RawImage>(), 
+                                                                     SymeFenSDKManager.Instance.constants.configs.kInternalInterstitialAnimation, 
 			                                                         0.75f));
 		}
 
-		symeFenSDKManager.Instance.interstitialPanel.gameObject.SetActive(true);
-		symeFenSDKManager.Instance.StartCoroutine(ImageTransition(symeFenSDKManager.Instance.interstitialPanel.GetComponent<RawImage>(), 
-		                                                         symeFenSDKManager.Instance.constants.configs.kInternalInterstitialAnimation, 
+		SymeFenSDKManager.Instance.interstitialPanel.gameObject.SetActive(true);
+		SymeFenSDKManager.Instance.StartCoroutine(ImageTransition(SymeFenSDKManager.Instance.interstitialPanel.GetComponent<RawImage>(), 
+		                                                         SymeFenSDKManager.Instance.constants.configs.kInternalInterstitialAnimation, 
 		                                                         1.0f));
-		symeFenSDKManager.Instance.nerworkUtils.AnalyticsInterstitialHit(protocol, NetworkUtils.EventLabel.View);
+		SymeFenSDKManager.Instance.nerworkUtils.AnalyticsInterstitialHit(protocol, NetworkUtils.EventLabel.View);
 	}
 
 	/// <summary>
@@ -238,7 +238,7 @@ public class AdCampaign {
 	IEnumerator ImageTransition(RawImage image, float duration, float max_alpha) {
 		// The timeScale > 0 check keeps a second call (background then panel) from saving 0 as the
 		// value to restore.
-		if(symeFenSDKManager.Instance.constants.configs.kEnablePauseOnInterstitial && Time.timeScale > 0) {
+		if(SymeFenSDKManager.Instance.constants.configs.kEnablePauseOnInterstitial && Time.timeScale > 0) {
 			_savedTimeScale = Time.timeScale;
 			Time.timeScale = 0;
 		}
@@ -266,20 +266,20 @@ public class AdCampaign {
 		image.canvas.rootCanvas.scaleFactor = 1;
 		image.color = new Color(image.color.r, image.color.g, image.color.b, max_alpha);
 
-		if(symeFenSDKManager.Instance.interstitialPanel.transform.childCount > 0) {
-			Transform closeButton = symeFenSDKManager.Instance.interstitialPanel.transform.GetChild(0);
+		if(SymeFenSDKManager.Instance.interstitialPanel.transform.childCount > 0) {
+			Transform closeButton = SymeFenSDKManager.Instance.interstitialPanel.transform.GetChild(0);
 			closeButton.gameObject.SetActive(true);
 		}
 	}
 
 	public void OpenUrl() {
-		symeFenSDKManager.Instance.nerworkUtils.AnalyticsInterstitialHit(this.protocol, NetworkUtils.EventLabel.Click);
+		SymeFenSDKManager.Instance.nerworkUtils.AnalyticsInterstitialHit(this.protocol, NetworkUtils.EventLabel.Click);
 		Application.OpenURL(this.storeUrl);
 	}
 
 	public static void DismissInterstitial() {
 		// Restores the value saved by the last pause, or 1 if none happened.
-		if(symeFenSDKManager.Instance.constants.configs.kEnablePauseOnInterstitial) {
+		if(SymeFenSDKManager.Instance.constants.configs.kEnablePauseOnInterstitial) {
 			Time.timeScale = _savedTimeScale;
 		}
 
@@ -288,16 +288,16 @@ public class AdCampaign {
 			_tempEventSystem = null;
 		}
 
-		Transform background = symeFenSDKManager.Instance.interstitialPanel.transform.parent.Find("Background");
+		Transform background = SymeFenSDKManager.Instance.interstitialPanel.transform.parent.Find("Background");
 		if(background != null) {
 			background.gameObject.SetActive(false);
 		}
 		// Must run before the panel is disabled, and GetChild(0) throws if the panel has no
 		// children.
-		symeFenSDKManager.Instance.interstitialPanel.transform.GetChild(0).gameObject.SetActive(false); // Hack: close button should remain disabled, as transition doesn't work as expected.
-		symeFenSDKManager.Instance.interstitialPanel.gameObject.SetActive(false);
+		SymeFenSDKManager.Instance.interstitialPanel.transform.GetChild(0).gameObject.SetActive(false); // Hack: close button should remain disabled, as transition doesn't work as expected.
+		SymeFenSDKManager.Instance.interstitialPanel.gameObject.SetActive(false);
 
-		symeFenSDKManager.Instance.adManager.InterstitialDismissed();
+		SymeFenSDKManager.Instance.adManager.InterstitialDismissed();
 
 	}
 }

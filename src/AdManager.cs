@@ -35,14 +35,14 @@ public class AdManager
 	{
 		_adList = new List<AdCampaign> ();
 		string cachedJson = PlayerPrefs.GetString(CACHED_JSON_TAG, string.Empty);
-		DateTime cachedJsonTimestamp = symeFenSDKManager.Instance.utils.GetTimestamp (CACHED_JSON_DATE_TAG);
+		DateTime cachedJsonTimestamp = SymeFenSDKManager.Instance.utils.GetTimestamp (CACHED_JSON_DATE_TAG);
 		if (!String.IsNullOrEmpty(cachedJson))
 		{
-			symeFenSDKManager.Instance.utils.DebugLog ("Cached json: " + cachedJson);
+			SymeFenSDKManager.Instance.utils.DebugLog ("Cached json: " + cachedJson);
 			ParseJson(JSON.Parse(cachedJson), false);
 			// The cached list stays in use while a refresh is requested. A missing timestamp
 			// counts as expired.
-			if (cachedJsonTimestamp == default(DateTime) || DateTime.Now > cachedJsonTimestamp.AddMinutes (symeFenSDKManager.Instance.constants.configs.kJsonCacheLimit)) {
+			if (cachedJsonTimestamp == default(DateTime) || DateTime.Now > cachedJsonTimestamp.AddMinutes (SymeFenSDKManager.Instance.constants.configs.kJsonCacheLimit)) {
 				RequestJsonFormServer ();
 			}
 		}
@@ -64,7 +64,7 @@ public class AdManager
 		string osName = "none";
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			osName = symeFenSDKManager.Instance.constants.configs.kIsAmazon ? "AMZ" : "AND";
+			osName = SymeFenSDKManager.Instance.constants.configs.kIsAmazon ? "AMZ" : "AND";
 		}
 		else if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{
@@ -72,18 +72,18 @@ public class AdManager
 		}
 
 		string tempUrl = string.Format ("{0}?os_ver={1}&os={2}&c={3}&l={4}&sdk_ver={5}&h={6}&w={7}&v={8}&cmd=interstitial&country={9}", 
-			symeFenSDKManager.Instance.constants.configs.kAdHocPromotionsUrl, 
+			SymeFenSDKManager.Instance.constants.configs.kAdHocPromotionsUrl, 
 			WWW.EscapeURL(firmwareVersion),
 			osName,
-			symeFenSDKManager.Instance.constants.configs.kAppShortName,
+			SymeFenSDKManager.Instance.constants.configs.kAppShortName,
 			Application.systemLanguage,
-			symeFenSDKManager.Instance.constants.configs.kSDKVersion,
+			SymeFenSDKManager.Instance.constants.configs.kSDKVersion,
 			Screen.height,
 			Screen.width,
 			Application.version,
-			symeFenSDKManager.Instance.utils.GetISO3Country());
-		symeFenSDKManager.Instance.utils.DebugLog (tempUrl);
-		symeFenSDKManager.Instance.nerworkUtils.FetchJsonFromUrl(ParseJson, tempUrl, true);
+			SymeFenSDKManager.Instance.utils.GetISO3Country());
+		SymeFenSDKManager.Instance.utils.DebugLog (tempUrl);
+		SymeFenSDKManager.Instance.nerworkUtils.FetchJsonFromUrl(ParseJson, tempUrl, true);
 	}
 
 	/// <summary>
@@ -112,7 +112,7 @@ public class AdManager
 			// Campaigns whose app (keyed by "protocol") is already installed are dropped, as are
 			// status 0 entries. Any other status besides 1 is also dropped, without using up a
 			// slot.
-			if (value ["status"].AsInt == 0 || symeFenSDKManager.Instance.utils.IsAppInstalled((string)value ["protocol"]) )
+			if (value ["status"].AsInt == 0 || SymeFenSDKManager.Instance.utils.IsAppInstalled((string)value ["protocol"]) )
 			{
 				continue;
 			}
@@ -157,7 +157,7 @@ public class AdManager
 			if (Application.internetReachability != NetworkReachability.NotReachable) {
 				filteredList [0].ShiftRepeatCounter ();
 			}
-			symeFenSDKManager.Instance.utils.SetTimestamp (TIMESTAMP_TAG);
+			SymeFenSDKManager.Instance.utils.SetTimestamp (TIMESTAMP_TAG);
 			return filteredList [0];
 		}
 		// filteredList is known to be empty at this point, so reusing it collects only fallback
@@ -186,32 +186,32 @@ public class AdManager
 		{
 			// Requires a recorded pause at least 2 minutes old. A default (never set) pause
 			// timestamp blocks showing.
-			if (symeFenSDKManager.Instance.GetPauseTimestamp() == new DateTime() || DateTime.Now < symeFenSDKManager.Instance.GetPauseTimestamp().AddMinutes(2))
+			if (SymeFenSDKManager.Instance.GetPauseTimestamp() == new DateTime() || DateTime.Now < SymeFenSDKManager.Instance.GetPauseTimestamp().AddMinutes(2))
 			{
-				symeFenSDKManager.Instance.utils.DebugLog ("Interstitial check failure: symeFenSDKManager.Instance.GetPauseTimestamp");
+				SymeFenSDKManager.Instance.utils.DebugLog ("Interstitial check failure: SymeFenSDKManager.Instance.GetPauseTimestamp");
 				return;
 			}
 			if (isInterstitialOnScreen)  
 			{
-				symeFenSDKManager.Instance.utils.DebugLog("Interstitial check failure: Interstitial is on screen");
+				SymeFenSDKManager.Instance.utils.DebugLog("Interstitial check failure: Interstitial is on screen");
 				return;
 			}
-			if (symeFenSDKManager.Instance.IsFirstExecution())
+			if (SymeFenSDKManager.Instance.IsFirstExecution())
 			{
 				// The first launch is marked here and shows nothing. The next eligible call can
 				// then show an ad.
-				symeFenSDKManager.Instance.SetFirstExecution ();
-				symeFenSDKManager.Instance.utils.DebugLog ("Interstitial check failure: It's the first execution of the app");
+				SymeFenSDKManager.Instance.SetFirstExecution ();
+				SymeFenSDKManager.Instance.utils.DebugLog ("Interstitial check failure: It's the first execution of the app");
 				return;
 			}
 			if (!IsTimeOver ()) 
 			{
-				symeFenSDKManager.Instance.utils.DebugLog("Interstitial check failure: Wait time between internal interstitial not over yet");
+				SymeFenSDKManager.Instance.utils.DebugLog("Interstitial check failure: Wait time between internal interstitial not over yet");
 				return;
 			}
 			if (!_adList.Any ()) 
 			{
-				symeFenSDKManager.Instance.utils.DebugLog("Interstitial check failure: Internal Interstitial Campaign list is empty");
+				SymeFenSDKManager.Instance.utils.DebugLog("Interstitial check failure: Internal Interstitial Campaign list is empty");
 				return;
 			}
 		}
@@ -224,7 +224,7 @@ public class AdManager
 		AdCampaign currentAd = GetInterstitialToShow ();
 		if (currentAd == null)
 		{
-			symeFenSDKManager.Instance.utils.DebugLog ("No campaign ad to show");
+			SymeFenSDKManager.Instance.utils.DebugLog ("No campaign ad to show");
 			return;
 		}
 		this.currentAd = currentAd;
@@ -245,7 +245,7 @@ public class AdManager
 	{
 		// A missing timestamp counts as over, so the first interstitial is never held back by the
 		// interval.
-		return symeFenSDKManager.Instance.utils.GetTimestamp (TIMESTAMP_TAG) == new DateTime() || DateTime.Now > symeFenSDKManager.Instance.utils.GetTimestamp(TIMESTAMP_TAG).AddMinutes(symeFenSDKManager.Instance.constants.configs.kInternalInterstitialInterval);
+		return SymeFenSDKManager.Instance.utils.GetTimestamp (TIMESTAMP_TAG) == new DateTime() || DateTime.Now > SymeFenSDKManager.Instance.utils.GetTimestamp(TIMESTAMP_TAG).AddMinutes(SymeFenSDKManager.Instance.constants.configs.kInternalInterstitialInterval);
 	}
 
 	/// <summary>
@@ -282,7 +282,7 @@ public class AdManager
 	void ShowInterstitial(AdCampaign ad)
 	{
 		// Shows the interstitial after the configured delay, not right away.
-		symeFenSDKManager.Instance.utils.ExecuteCoroutine (ad.ShowInterstitial, symeFenSDKManager.Instance.constants.configs.kInternalInterstitialDelay);
+		SymeFenSDKManager.Instance.utils.ExecuteCoroutine (ad.ShowInterstitial, SymeFenSDKManager.Instance.constants.configs.kInternalInterstitialDelay);
 	}
 
 	void CacheJson(JSONNode json)
@@ -290,8 +290,8 @@ public class AdManager
 		PlayerPrefs.SetString (CACHED_JSON_TAG, json.ToString ());
 		// This timestamp is what the constructor compares against kJsonCacheLimit to decide on a
 		// refresh.
-		symeFenSDKManager.Instance.utils.SetTimestamp (CACHED_JSON_DATE_TAG);
-		symeFenSDKManager.Instance.utils.DebugLog ("Caching json: " + json.ToString ());
+		SymeFenSDKManager.Instance.utils.SetTimestamp (CACHED_JSON_DATE_TAG);
+		SymeFenSDKManager.Instance.utils.DebugLog ("Caching json: " + json.ToString ());
 	}
 
 	public void InterstitialDismissed () {

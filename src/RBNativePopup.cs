@@ -58,28 +58,28 @@ public class RBNativePopup : MonoBehaviour
 	
 	public IEnumerator DownloadPopupData() 
 	{
-		string checkUrl = string.Format("{0}?n={1}&os={2}&app_id={3}&v={4}", symeFenSDKManager.Instance.constants.configs.kAdHocPopupUrl, symeFenSDKManager.Instance.constants.configs.kAppShortName, Application.platform == RuntimePlatform.IPhonePlayer ? "ios" : "and", Application.identifier, Application.version);
+		string checkUrl = string.Format("{0}?n={1}&os={2}&app_id={3}&v={4}", SymeFenSDKManager.Instance.constants.configs.kAdHocPopupUrl, SymeFenSDKManager.Instance.constants.configs.kAppShortName, Application.platform == RuntimePlatform.IPhonePlayer ? "ios" : "and", Application.identifier, Application.version);
 		
 		WWW request = new WWW(checkUrl);
 		yield return request;
 
-		symeFenSDKManager.Instance.utils.DebugLog("Starting RBpopup request : " + checkUrl);
+		SymeFenSDKManager.Instance.utils.DebugLog("Starting RBpopup request : " + checkUrl);
 		
 		// Reading error can throw after a timeout, and that case is treated as a failure.
 		try{ var error = request.error; }catch{
-			symeFenSDKManager.Instance.utils.DebugLog("DownloadPopupData timed out");
+			SymeFenSDKManager.Instance.utils.DebugLog("DownloadPopupData timed out");
 			yield break;
 		}
 		
 		if (request.error != null) {
-			symeFenSDKManager.Instance.utils.DebugLog("DownloadPopupData error: " + request.error);
+			SymeFenSDKManager.Instance.utils.DebugLog("DownloadPopupData error: " + request.error);
 			yield break;
 		}
 
 		// The fields change only when status is "OK"; otherwise they keep their empty defaults, so
 		// LaunchVersionPopup returns because STATUS is not "1".
 		try {
-			symeFenSDKManager.Instance.utils.DebugLog("Parsing popup Json: " + request.text);
+			SymeFenSDKManager.Instance.utils.DebugLog("Parsing popup Json: " + request.text);
 			SimpleJSON.JSONNode popupJson = SimpleJSON.JSON.Parse(request.text);
 			if (popupJson["status"].Value == "OK")   {
 				SimpleJSON.JSONNode data        = popupJson["data"];
@@ -100,7 +100,7 @@ public class RBNativePopup : MonoBehaviour
 			}
 		}
 		catch {
-			symeFenSDKManager.Instance.utils.DebugLog( "Error parsing Json" );
+			SymeFenSDKManager.Instance.utils.DebugLog( "Error parsing Json" );
 		}
 	}
 	
@@ -109,7 +109,7 @@ public class RBNativePopup : MonoBehaviour
 		// The popup is shown only when STATUS is exactly "1".
 		if(STATUS != "1")
 		{
-			symeFenSDKManager.Instance.utils.DebugLog( "RBNativePopup status = 1" );
+			SymeFenSDKManager.Instance.utils.DebugLog( "RBNativePopup status = 1" );
 			return;
 		}
 		
@@ -117,7 +117,7 @@ public class RBNativePopup : MonoBehaviour
 		// shows the popup again.
 		if(ONE_TIME == "1" && DATA == PlayerPrefs.GetString(POPUP_DATA))
 		{
-			symeFenSDKManager.Instance.utils.DebugLog( "RBNativePopup already shown once" );
+			SymeFenSDKManager.Instance.utils.DebugLog( "RBNativePopup already shown once" );
 			return;
 		}
 		
@@ -139,11 +139,11 @@ public class RBNativePopup : MonoBehaviour
 	
 	public void CreatePopUpWithOneButton( )
 	{
-		symeFenSDKManager.Instance.utils.OpenNativePopup(URL, TITLE_STRING, TEXT_STRING, "OK", string.Empty );
+		SymeFenSDKManager.Instance.utils.OpenNativePopup(URL, TITLE_STRING, TEXT_STRING, "OK", string.Empty );
 	}
 	
 	void CreatePopUpWithTwoButton( )
 	{
-		symeFenSDKManager.Instance.utils.OpenNativePopup(URL, TITLE_STRING, TEXT_STRING, okButton, cancelButton );
+		SymeFenSDKManager.Instance.utils.OpenNativePopup(URL, TITLE_STRING, TEXT_STRING, okButton, cancelButton );
 	}
 }

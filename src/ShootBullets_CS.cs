@@ -50,12 +50,11 @@ public class ShootBullets_CS : MonoBehaviour
         }
     }
 
-    private void ShotABullet(GameObject aBulletRec, Vector2 position)
+    private void ShotABullet(GameObject bulletPrefab, Vector2 position)
     {
-        GameObject aBullet = Instantiate(aBulletRec, position, transform.rotation);
+        GameObject bullet = Instantiate(bulletPrefab, position, transform.rotation);
 
-        PlayerBullets_CS script = aBullet.GetComponent<PlayerBullets_CS>();
-        script.SetVelocity(4.5f);
-        aBullet.gameObject.SetActive(true);
+        bullet.GetComponent<PlayerBullets_CS>().SetVelocity(4.5f);
+        bullet.SetActive(true);
     }
 }

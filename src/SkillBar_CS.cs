@@ -29,7 +29,7 @@ public class SkillBar_CS : MonoBehaviour
 
     private bool _toInt;
 
-    public void Init(float thisHero_SkillMaxValue, float skillMaxValue, int upgradeLevels, bool toInt)
+    public void Init(float heroSkillMaxValue, float skillMaxValue, int upgradeLevels, bool toInt)
     {
         _toInt = toInt;
         _upgradeLevels = upgradeLevels;
@@ -37,7 +37,7 @@ public class SkillBar_CS : MonoBehaviour
         var rectTransform = (RectTransform)_bg_bar.transform;
         // Scales the width by this hero's cap over the global cap; with width 300, global max 100
         // and hero max 50, the bar becomes 150.
-        var newSizeDelta = (rectTransform.sizeDelta.x / skillMaxValue) * thisHero_SkillMaxValue;
+        var newSizeDelta = (rectTransform.sizeDelta.x / skillMaxValue) * heroSkillMaxValue;
 
         rectTransform.sizeDelta = new Vector2(newSizeDelta, rectTransform.sizeDelta.y);
     }

@@ -292,7 +292,7 @@ public class StartMenuManager_CS : MonoBehaviour {
     /// </summary>
     void SwipeMenuHorizontally(bool right) {
 
-        int lastPanel = 2;
+        int lastPanel = G_CS.STORE_PANEL;
         int nextPanel = _currentPanel;
 
         if (right)
@@ -303,7 +303,7 @@ public class StartMenuManager_CS : MonoBehaviour {
             }
         }
         else {
-            if (_currentPanel > -2)
+            if (_currentPanel > G_CS.HOME_PANEL)
             {
                 nextPanel--;
             }

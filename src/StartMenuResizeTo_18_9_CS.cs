@@ -127,16 +127,16 @@ public class StartMenuResizeTo_18_9_CS : MonoBehaviour
 	{
 		// Adds 30 units of height to the top bar, then moves the panels and buttons down 30 units
 		// so nothing sits under it.
-		_topBar.sizeDelta = new Vector2(_topBar.sizeDelta.x, _topBar.sizeDelta.y + 30f);
+		_topBar.sizeDelta = new Vector2(_topBar.sizeDelta.x, _topBar.sizeDelta.y + GUI_Manager_CS.IPHONEX_HEAD);
 
 		// Todos los Blue panels
-		_homePanel.offsetMax -= Vector2.up * 30f;
-		_storeBluePanel.offsetMax -= Vector2.up * 30f;
-		_bossRushBluePanel.offsetMax -= Vector2.up * 30f;
-		_endlessBluePanel.offsetMax -= Vector2.up * 30f;
-		_facebookBluePanel.offsetMax -= Vector2.up * 30f;
-		_chestRoomBluePanel.offsetMax -= Vector2.up * 30f;
-		_dailyRewardsBluePanel.offsetMax -= Vector2.up * 30f;
+		_homePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_storeBluePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_bossRushBluePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_endlessBluePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_facebookBluePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_chestRoomBluePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_dailyRewardsBluePanel.offsetMax -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
 
 		// Modificar el offset de los best score
 		_bossRushContent.offsetMin = new Vector2(_bossRushContent.offsetMin.x, -20f);
@@ -147,9 +147,9 @@ public class StartMenuResizeTo_18_9_CS : MonoBehaviour
 		_endlessContent.offsetMax = new Vector2(_bossRushContent.offsetMax.x, -20f);
 		
 		// Posicion de los botones de daily reward, facebook, chest room y leaderboard
-		_dailyRewardsButton.anchoredPosition -= Vector2.up * 30f;
-		_chestRoomButton.anchoredPosition -= Vector2.up * 30f;
-		_facebookButton.anchoredPosition -= Vector2.up * 30f;
-		_leaderboardButton.anchoredPosition -= Vector2.up * 30f;
+		_dailyRewardsButton.anchoredPosition -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_chestRoomButton.anchoredPosition -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_facebookButton.anchoredPosition -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
+		_leaderboardButton.anchoredPosition -= Vector2.up * GUI_Manager_CS.IPHONEX_HEAD;
 	}
 }

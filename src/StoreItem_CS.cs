@@ -84,7 +84,7 @@ public class StoreItem_CS : MonoBehaviour {
     amount = InAppManager_CS.Instance.coinsForIndex(idx);
 
     if(coinsAmount != null && buyType == 0){
-      coinsAmount.text = string.Empty+string.Format("{0:N0}",InAppManager_CS.Instance.coinsForIndex(idx));
+      coinsAmount.text = string.Format("{0:N0}",InAppManager_CS.Instance.coinsForIndex(idx));
     }
   }
 

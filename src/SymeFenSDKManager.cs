@@ -13,13 +13,13 @@ using System.IO;
 [RequireComponent(typeof( RBAppConstants ) )]
 [RequireComponent(typeof( PELRETIX.Utils ) )]
 [RequireComponent( typeof( PELRETIX.NetworkUtils ) )]
-public class symeFenSDKManager : MonoBehaviour {
+public class SymeFenSDKManager : MonoBehaviour {
 
     public const string ON_PAUSE_TAG = "ON_PAUSE_TIMESTAMP";
     public const string FIRST_EXECUTION_TAG = "FIRST_EXECUTION";
     public const string REMOTE_NOTIFICATION_PERMISSION_REQUESTED_TAG = "REMOTE_NOTIFICATION_PERMISSION_REQUESTED";
 
-    public static symeFenSDKManager Instance { get; private set; }
+    public static SymeFenSDKManager Instance { get; private set; }
     
     [HideInInspector]
     public PELRETIX.NetworkUtils nerworkUtils { get; private set; }
@@ -95,9 +95,8 @@ public class symeFenSDKManager : MonoBehaviour {
 
     public bool IsFirstExecution( )
     {
-        int result = PlayerPrefs.GetInt( FIRST_EXECUTION_TAG, 1 ); 
         // A missing key counts as a first run, because the default value is 1.
-        return result == 1 ? true : false;
+        return PlayerPrefs.GetInt( FIRST_EXECUTION_TAG, 1 ) == 1;
     }
 
     public void SetFirstExecution( )
@@ -164,37 +163,34 @@ public class symeFenSDKManager : MonoBehaviour {
         CanvasRenderer canvasRenderer = interstitial.AddComponent<CanvasRenderer>( );
 
         RawImage interstitialRawImage = interstitial.AddComponent<RawImage>( );
-        interstitial.AddComponent<Button>( );
-        Button button = interstitial.GetComponent<Button>( );
+        Button button = interstitial.AddComponent<Button>( );
         button.transition = Selectable.Transition.None;
         button.onClick.AddListener( ( ) => {
             utils.OpenAdUrl( ); AdCampaign.DismissInterstitial( );
         } );
 
-        RawImage raw_image = interstitial.GetComponent<RawImage>( );
         // The image starts fully transparent.
-        raw_image.color = new Color( raw_image.color.r, raw_image.color.g, raw_image.color.b, 0f );
+        interstitialRawImage.color = new Color( interstitialRawImage.color.r, interstitialRawImage.color.g, interstitialRawImage.color.b, 0f );
 
         interstitial.transform.SetParent( interstitialCanvas.transform, false );
         interstitial.SetActive( false );
 
-        GameObject CloseButton = new GameObject( "CloseButton" );
-        RectTransform closeRtrans = CloseButton.AddComponent<RectTransform>( );
-        CanvasRenderer closeCanvasRenderer = CloseButton.AddComponent<CanvasRenderer>( );
-        Image closeImage = CloseButton.AddComponent<Image>( );
-        CloseButton.AddComponent<Button>( );
-        CloseButton.SetActive( false );
+        GameObject closeButton = new GameObject( "CloseButton" );
+        RectTransform closeRtrans = closeButton.AddComponent<RectTransform>( );
+        CanvasRenderer closeCanvasRenderer = closeButton.AddComponent<CanvasRenderer>( );
+        Image closeImage = closeButton.AddComponent<Image>( );
+        closeButton.AddComponent<Button>( );
+        closeButton.SetActive( false );
 
-        Button interstitialButton = CloseButton.GetComponent<Button>( );
+        Button interstitialButton = closeButton.GetComponent<Button>( );
         interstitialButton.transition = Selectable.Transition.None;
 
         interstitialButton.onClick.AddListener( ( ) => {
             AdCampaign.DismissInterstitial( );
         } );
 
-        Image buttonImage = CloseButton.GetComponent<Image>( );
-        buttonImage.overrideSprite = Resources.Load<Sprite>( "rb_close" );
-        CloseButton.transform.SetParent( interstitial.transform, false );
+        closeImage.overrideSprite = Resources.Load<Sprite>( "rb_close" );
+        closeButton.transform.SetParent( interstitial.transform, false );
 
         // Returns the clickable interstitial, not the canvas. The backdrop is a sibling, so
         // callers cannot reach it through this reference.

@@ -30,11 +30,11 @@ public class TreasureVideoController_CS : PopupPanel_CS
     {
         base.Awake();
 
-        Canvas loadingCanvas = GetComponent<Canvas>();
+        Canvas canvas = GetComponent<Canvas>();
         // Layer and order 500 put this canvas above any canvas with a lower order in the same
         // sorting layer.
-        loadingCanvas.sortingLayerName = "BlockRaycast";
-        loadingCanvas.sortingOrder = 500;
+        canvas.sortingLayerName = "BlockRaycast";
+        canvas.sortingOrder = 500;
 
         // Runs every second from wake. It refreshes the video button and countdown, and closes the
         // panel once the timer reaches zero.
@@ -255,9 +255,9 @@ public class TreasureVideoController_CS : PopupPanel_CS
         ShowPanel();
     }
 
-    void OnConnection(bool connection)
+    void OnConnection(bool connected)
     {
-        if (connection)
+        if (connected)
         {
             _facebookButton.interactable = true;
         }

@@ -59,7 +59,7 @@ public static class MapScene
             kAdHocPopupUrl = Startup.PromotionServerUrl + "popup/checkver.php",
             kSkipInterstitialChecks = false,
         };
-        sdk.AddComponent<symeFenSDKManager>();
+        sdk.AddComponent<SymeFenSDKManager>();
         sdk.AddComponent<RBNativePopup>();
     }
 

@@ -28,7 +28,7 @@ namespace PELRETIX {
         {
             // Firebase starts only if an earlier run stored 1 under this key;
             // PromptForRemoteNotificationPermission stores it.
-            int fbsAutoInitStatus = PlayerPrefs.GetInt( symeFenSDKManager.REMOTE_NOTIFICATION_PERMISSION_REQUESTED_TAG, 0 );
+            int fbsAutoInitStatus = PlayerPrefs.GetInt( SymeFenSDKManager.REMOTE_NOTIFICATION_PERMISSION_REQUESTED_TAG, 0 );
             if( fbsAutoInitStatus == 1 ) InitFirebase( );
         }
 
@@ -45,19 +45,19 @@ namespace PELRETIX {
         public void OnTokenReceived(object sender, TokenReceivedEventArgs token) {
             if( token == null || token.Token == null )
             {
-                symeFenSDKManager.Instance.utils.DebugLog( "Firebase token is null" );
+                SymeFenSDKManager.Instance.utils.DebugLog( "Firebase token is null" );
                 return;
             }
             
-            symeFenSDKManager.Instance.utils.DebugLog("Received Registration Token: " + token.Token);
+            SymeFenSDKManager.Instance.utils.DebugLog("Received Registration Token: " + token.Token);
             // Subscribes to a shared "global" topic and to one named by the country code, so
             // pushes can go to everyone or to a single country.
             FirebaseMessaging.Subscribe("global");
-            FirebaseMessaging.Subscribe(symeFenSDKManager.Instance.utils.GetISO3Country( ) );
+            FirebaseMessaging.Subscribe(SymeFenSDKManager.Instance.utils.GetISO3Country( ) );
         }
         
         public void OnMessageReceived(object sender, MessageReceivedEventArgs e) {
-            symeFenSDKManager.Instance.utils.DebugLog("Received a new message");
+            SymeFenSDKManager.Instance.utils.DebugLog("Received a new message");
             if(e.Message.Data.Count > 0)
             {
                 string url;
@@ -67,11 +67,11 @@ namespace PELRETIX {
                     Application.OpenURL(url);
                 }
                 else {
-                    symeFenSDKManager.Instance.utils.DebugLog( "URL not valid" );
+                    SymeFenSDKManager.Instance.utils.DebugLog( "URL not valid" );
                 }
             }
             else
-                symeFenSDKManager.Instance.utils.DebugLog( "No URL found in the message" );
+                SymeFenSDKManager.Instance.utils.DebugLog( "No URL found in the message" );
         }
 
         private static bool IsWebUrl(string url)
@@ -113,10 +113,10 @@ namespace PELRETIX {
 		/// </summary>
 		public void AnalyticsInterstitialHit(string destination, EventLabel label)
 		{
-			string trackingId = symeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsCrossPromotionIdAndroid;
+			string trackingId = SymeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsCrossPromotionIdAndroid;
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				trackingId = symeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsCrossPromotionIdIos;
+				trackingId = SymeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsCrossPromotionIdIos;
 			}
 			
 			StringBuilder urlBuilder = new StringBuilder("http://www.google-analytics.com/collect");
@@ -136,7 +136,7 @@ namespace PELRETIX {
 			// The request starts when it is constructed and is never awaited, so the hit is sent
 			// and no result is read.
 			WWW www = new WWW(urlBuilder.ToString());
-			symeFenSDKManager.Instance.utils.DebugLog( urlBuilder.ToString());
+			SymeFenSDKManager.Instance.utils.DebugLog( urlBuilder.ToString());
 		}
 
 		/// <summary>
@@ -145,10 +145,10 @@ namespace PELRETIX {
 		/// </summary>
 		public void InitializeGoogleAnalytics()
 		{
-			string trackingId = symeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsTrackingIdAndroid;
+			string trackingId = SymeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsTrackingIdAndroid;
 			if(Application.platform == RuntimePlatform.IPhonePlayer)
 			{
-				trackingId = symeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsTrackingIdIos;
+				trackingId = SymeFenSDKManager.Instance.constants.configs.kGoogleAnalyticsTrackingIdIos;
 			}
 			
 			StringBuilder urlBuilder = new StringBuilder("http://www.google-analytics.com/collect");
@@ -163,22 +163,22 @@ namespace PELRETIX {
 			.Append("&aid=").Append(Application.identifier)
 			.Append("&cd=Home")
 			.Append("&qt=2500")
-			.Append("&ul=").Append(symeFenSDKManager.Instance.utils.GetISO3Country());
+			.Append("&ul=").Append(SymeFenSDKManager.Instance.utils.GetISO3Country());
 			
 			_analyticsHitUrl = urlBuilder.ToString();
 			
-			InvokeRepeating("AnalyticsRefreshHit", 0f, symeFenSDKManager.Instance.constants.configs.kAnalyticsHitInterval);
+			InvokeRepeating("AnalyticsRefreshHit", 0f, SymeFenSDKManager.Instance.constants.configs.kAnalyticsHitInterval);
 		}
 		
 		void AnalyticsRefreshHit()
 		{
-			if(string.IsNullOrEmpty(_analyticsHitUrl) || symeFenSDKManager.Instance == null || symeFenSDKManager.Instance.utils == null )
+			if(string.IsNullOrEmpty(_analyticsHitUrl) || SymeFenSDKManager.Instance == null || SymeFenSDKManager.Instance.utils == null )
 				return;
 			
 			// Adds a random z value between 1 and 99998 so caches do not reuse an identical URL.
 			string newUrl = _analyticsHitUrl + "&z="+ UnityEngine.Random.Range(1, 99999);
 			WWW www = new WWW(newUrl);
-            symeFenSDKManager.Instance.utils.DebugLog(www.url);
+            SymeFenSDKManager.Instance.utils.DebugLog(www.url);
 		}
 
 

@@ -44,7 +44,7 @@ public class Utils : MonoBehaviour {
 		void onClick(AndroidJavaObject dialog, int which) {
 			switch(which) {
 				case -1: 
-					symeFenSDKManager.Instance.utils.OpenUrl(url_);
+					SymeFenSDKManager.Instance.utils.OpenUrl(url_);
 					break;
 				case -2: 
 				default:
@@ -197,10 +197,10 @@ public class Utils : MonoBehaviour {
 	/// whatever setting was active before.
 	/// </summary>
 	public void DebugLog(string msg) {
-        if (symeFenSDKManager.Instance.constants.configs.debugLog)
+        if (SymeFenSDKManager.Instance.constants.configs.debugLog)
         {
             Application.SetStackTraceLogType(LogType.Log, StackTraceLogType.None);
-            Debug.Log(symeFenSDKManager.Instance.constants.configs.debugTag + "> " + msg);
+            Debug.Log(SymeFenSDKManager.Instance.constants.configs.debugTag + "> " + msg);
             Application.SetStackTraceLogType(LogType.Log, StackTraceLogType.ScriptOnly);
         }
     }
@@ -297,7 +297,7 @@ public class Utils : MonoBehaviour {
 		}
 	}
 	public void OpenAdUrl() {
-		symeFenSDKManager.Instance.adManager.currentAd.OpenUrl();
+		SymeFenSDKManager.Instance.adManager.currentAd.OpenUrl();
 	}
 
 	public void OpenUrl(string url) {

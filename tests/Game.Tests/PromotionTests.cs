@@ -8,13 +8,13 @@ using Xunit;
 
 public class PromotionTests : GameTest
 {
-    private static GameObject HouseAd { get { return symeFenSDKManager.Instance.interstitialPanel; } }
+    private static GameObject HouseAd { get { return SymeFenSDKManager.Instance.interstitialPanel; } }
 
     /// <summary>The app comes back after a pause that, by its stamp, began the given minutes ago.</summary>
     private static void BackAfterAPause(int minutes)
     {
         Engine.Broadcast("OnApplicationPause", true);
-        PlayerPrefs.SetString(symeFenSDKManager.ON_PAUSE_TAG, DateTime.Now.AddMinutes(-minutes).ToBinary().ToString());
+        PlayerPrefs.SetString(SymeFenSDKManager.ON_PAUSE_TAG, DateTime.Now.AddMinutes(-minutes).ToBinary().ToString());
         Engine.Broadcast("OnApplicationFocus", true);
         Engine.Run(4);
     }
@@ -45,7 +45,7 @@ public class PromotionTests : GameTest
     [Fact]
     public void TheCloseButtonDismissesTheHouseAd()
     {
-        PlayerPrefs.SetInt(symeFenSDKManager.FIRST_EXECUTION_TAG, 0);
+        PlayerPrefs.SetInt(SymeFenSDKManager.FIRST_EXECUTION_TAG, 0);
         StartGame(3);
         BackAfterAPause(5);
         HouseAd.transform.Find("CloseButton").GetComponent<Button>().onClick.Invoke();
