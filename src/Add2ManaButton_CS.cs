@@ -43,7 +43,7 @@ public class Add2ManaButton_CS : MonoBehaviour
     {
         // Cap example: with 2 extra slots unlocked the button stays active only while Mana is
         // below 7.
-        if (ready && GameController_CS.Instance.Mana < 5 + GameController_CS.Instance.UnlockedExtraMana)
+        if (ready && GameController_CS.Instance.Mana < GameController_CS.START_MANA + GameController_CS.Instance.UnlockedExtraMana)
         {
             _button.interactable = true;
         }

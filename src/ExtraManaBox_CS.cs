@@ -48,7 +48,7 @@ public class ExtraManaBox_CS : MonoBehaviour
     {
         _filledExtraManas = 0;
         // Mana above the base 5 fills the extra slots; example: 7 mana fills two icons.
-        for (int i = 0; i < GameController_CS.Instance.Mana - 5; i++)
+        for (int i = 0; i < GameController_CS.Instance.Mana - GameController_CS.START_MANA; i++)
         {
             _manaIcons[i].SetFillFast();
             _filledExtraManas++;

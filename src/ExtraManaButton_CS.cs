@@ -12,7 +12,7 @@ public class ExtraManaButton_CS : MonoBehaviour
     public void OnButtonClick()
     {
         // Three extra slots is the most; the next slot count indexes the product to buy.
-        if (InAppManager.PurchasedManager.UnlockedExtraMana == 3)
+        if (InAppManager.PurchasedManager.UnlockedExtraMana == GameController_CS.MAX_EXTRA_MANA)
             return;
         InAppManager.BuyProductID(InAppManager_CS.kProductID_ExtraMana[InAppManager.PurchasedManager.UnlockedExtraMana]);
         GetComponentInParent<PopupPanel_CS>().ClosePanel();

@@ -40,7 +40,7 @@ public class FacebookRefillManaButton_CS : MonoBehaviour
             _button.interactable = false;
             return;
         }
-        if (GameController_CS.Instance.Mana < 5 + GameController_CS.Instance.UnlockedExtraMana)
+        if (GameController_CS.Instance.Mana < GameController_CS.START_MANA + GameController_CS.Instance.UnlockedExtraMana)
         {
             _button.interactable = true;
         }
@@ -50,7 +50,7 @@ public class FacebookRefillManaButton_CS : MonoBehaviour
     public void OnButtonClicked()
     {
         // Does nothing when mana is already at the cap.
-        if (GameController_CS.Instance.Mana == 5 + GameController_CS.Instance.UnlockedExtraMana)
+        if (GameController_CS.Instance.Mana == GameController_CS.START_MANA + GameController_CS.Instance.UnlockedExtraMana)
             return;
         if (ServerDate.Connected)
         {

@@ -66,11 +66,11 @@ public class ManaController_CS : MonoBehaviour {
 
         // Ceiling is five plus the unlocked extras; with two extras a sixth fill past seven
         // charges is ignored.
-        if (_filledManas + 1 > 5 + GameController_CS.Instance.UnlockedExtraMana)
+        if (_filledManas + 1 > GameController_CS.START_MANA + GameController_CS.Instance.UnlockedExtraMana)
             return;
 
         // The first five fills go to the regular box, the rest to the extra box.
-        if (_filledManas < 5)
+        if (_filledManas < GameController_CS.START_MANA)
             _regularManaBox.FillAMana();        
         else    
             _extraManaBox.FillAMana();
@@ -84,7 +84,7 @@ public class ManaController_CS : MonoBehaviour {
 
         // Emptying goes the other way: with six filled the extra box is emptied first; five or
         // fewer comes from the regular box.
-        if (_filledManas <= 5)
+        if (_filledManas <= GameController_CS.START_MANA)
             _regularManaBox.EmptyAMana(func);
         else
             _extraManaBox.EmptyAMana(func);
@@ -95,7 +95,7 @@ public class ManaController_CS : MonoBehaviour {
 
     public void OnClick() {
         // A popup for buying extra charges appears only while fewer than three are unlocked.
-        if (GameController_CS.Instance.UnlockedExtraMana < 3)
+        if (GameController_CS.Instance.UnlockedExtraMana < GameController_CS.MAX_EXTRA_MANA)
         {
             _buyExtraPopup.ShowPanel();
         }
@@ -104,7 +104,7 @@ public class ManaController_CS : MonoBehaviour {
     private void UpdateNextManaCountdown()
     {
         // At full capacity no refill is pending, so the countdown shows dashes.
-        if (GameController.Mana == 5 + GameController.UnlockedExtraMana)
+        if (GameController.Mana == GameController_CS.START_MANA + GameController.UnlockedExtraMana)
             _nextMana.text = "NEXT\n--:--";
         else
             _nextMana.text = "NEXT\n" + GameController.NextManaCountdown.Minutes.ToString("00") + ":" + GameController.NextManaCountdown.Seconds.ToString("00");

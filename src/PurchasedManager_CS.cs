@@ -18,7 +18,7 @@ public class PurchasedManager_CS : MonoBehaviour
     private bool _bundle04Bought = false;
 
     private int _unlockedExtraMana = 0;
-    private bool[] _extraManaBought = new bool[3];
+    private bool[] _extraManaBought = new bool[GameController_CS.MAX_EXTRA_MANA];
 
     // manage all puchased status for all In App purchases
 
@@ -228,7 +228,7 @@ public class PurchasedManager_CS : MonoBehaviour
             PlayerPrefs.SetInt(G_CS.EXTRA_MANA_BOUGHT+ "_" + index, 1);
 			if (OnBuyExtraMana != null) OnBuyExtraMana(index);
             // Mana becomes 5 plus the extra count read from the game controller.
-            GameController_CS.Instance.SetMana(5 + GameController_CS.Instance.UnlockedExtraMana); 
+            GameController_CS.Instance.SetMana(GameController_CS.START_MANA + GameController_CS.Instance.UnlockedExtraMana); 
             
             return true;
         }

@@ -26,7 +26,7 @@ public class RegularManaBox_CS : MonoBehaviour {
 
         int i = 0;
         // Fills at most five icons, even if the current count is higher.
-        for (; i < GameController_CS.Instance.Mana && i < 5; i++)
+        for (; i < GameController_CS.Instance.Mana && i < GameController_CS.START_MANA; i++)
         {
             _potions[i].SetFillFast();
         }
@@ -41,7 +41,7 @@ public class RegularManaBox_CS : MonoBehaviour {
 
     public void FillAMana()
     {
-        if (_fillManas + 1 > 5)
+        if (_fillManas + 1 > GameController_CS.START_MANA)
             return;
 
         _fillManas++;

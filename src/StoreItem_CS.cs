@@ -70,7 +70,7 @@ public class StoreItem_CS : MonoBehaviour {
     }
 
     // Mana cap is 5 plus unlocked extra; with 2 extra, the button turns off at 7.
-    if(buyType == 5 && GameController_CS.Instance.Mana >= 5 + GameController_CS.Instance.UnlockedExtraMana){
+    if(buyType == 5 && GameController_CS.Instance.Mana >= GameController_CS.START_MANA + GameController_CS.Instance.UnlockedExtraMana){
       GetComponent<Button>().interactable = false;
       priceText.text = "FULL";
     }
