@@ -318,8 +318,7 @@ public class GameController_CS : MonoBehaviour {
 			// A refill that fills the mana leaves the timer cleared, as SetMana left it.
 			if (_mana == START_MANA + UnlockedExtraMana)
 				return;
-			_nextManaTimestamp = serverDate.TodayUTC.AddMinutes(MinutesToNextMana);
-			SetNextManaTimestamp(_nextManaTimestamp);
+			SetNextManaTimestamp(serverDate.TodayUTC.AddMinutes(MinutesToNextMana));
 			SetNextManaCountDown ((int)(_nextManaTimestamp - serverDate.TodayUTC).TotalSeconds);
 		} 
 		else

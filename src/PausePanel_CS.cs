@@ -48,12 +48,11 @@ public class PausePanel_CS : PopupPanel_CS
         _countDown = true;
         _timer.enabled = true;
         GUI_Manager_CS.Instance.BlockScreen();
-        var sequence = DOTween.Sequence();
-        _pulse = sequence;
+        _pulse = DOTween.Sequence();
 
         // Endless pulse, 1.15 s per loop, using unscaled time because the game is paused; it is
         // killed when the countdown ends.
-        sequence.Append(_timer.transform.DOScale(Vector3.one * 1.3f, .15f)).Append(
+        _pulse.Append(_timer.transform.DOScale(Vector3.one * 1.3f, .15f)).Append(
         _timer.transform.DOScale(Vector3.one, .15f)).Append(
         _timer.transform.DOScale(Vector3.one, .7f)).SetUpdate(true).SetLoops(-1);
     }
